@@ -1,0 +1,8 @@
+ 
+ /// <summary>
+ /// Values are positional ints starting at MINE_WALL = 0.
+ /// </summary>
+ public enum ExplosionType{
+	MINE_WALL,
+	MINE_CENTER
+ }

@@ -1,0 +1,16 @@
+namespace GoogleMobileAds.Api
+{
+    /// <summary>
+    /// Values are fixed explicitly, so reordering members keeps their ints.
+    /// </summary>
+    public enum AdPosition
+    {
+        Top = 0,
+        Bottom = 1,
+        TopLeft = 2,
+        TopRight = 3,
+        BottomLeft = 4,
+        BottomRight = 5,
+        Center = 6
+    }
+}

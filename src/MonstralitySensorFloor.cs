@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Floor trigger placed as a child of the Monstrality object. Only the torso-group parts, types 6
+/// to 8, start the landing.
+/// </summary>
+public class MonstralitySensorFloor : MonoBehaviour
+{
+
+    void OnTriggerEnter2D(Collider2D _collider)
+    {
+        if (_collider.gameObject.tag == "Player")
+        {
+            // Any collider tagged "Player" must carry a RagdollPart, or this line throws.
+            if (_collider.gameObject.GetComponent<RagdollPart>().GetPartType() == 6
+                || _collider.gameObject.GetComponent<RagdollPart>().GetPartType() == 7
+                || _collider.gameObject.GetComponent<RagdollPart>().GetPartType() == 8)
+            {
+                transform.parent.gameObject.GetComponent<Monstrality>().OnFloor();
+            }
+        }
+    }
+}
