@@ -60,3 +60,9 @@ public class Achievement80 : BaseAchievement{
 		}
 	}
 }
+
+public class Achievement9 : BaseAchievement{
+	
+	public Achievement9(){
+	}
+}

@@ -363,8 +363,7 @@ public class FatalityManager : MonoBehaviour {
                 
                 m_currFatality = Instantiate(m_gravitality) as GameObject;
 
-                // This calls SetWeapon on the prefab asset, not on the instance just created.
-                m_gravitality.GetComponent<Gravitality>().SetWeapon(weap);
+                m_currFatality.GetComponent<Gravitality>().SetWeapon(weap);
                 Achievement60.Progress();
                 break;
             case (int)FatalityType.FATALITY_DISKALITY:

@@ -7,6 +7,11 @@ using UnityEngine.UI;
 /// </summary>
 public class HealthGUI : MonoBehaviour
 {
+    // The part ids each part gets from Ragdoll's InitHealth; the same as RagdollPart.T_*.
+    public const int HEAD = RagdollPart.T_HEAD, BODY0 = RagdollPart.T_BODY_0, BODY1 = RagdollPart.T_BODY_1, BODY2 = RagdollPart.T_BODY_2;
+    public const int LHAND0 = RagdollPart.T_ARM_L_0, LHAND1 = RagdollPart.T_ARM_L_1, RHAND0 = RagdollPart.T_ARM_R_0, RHAND1 = RagdollPart.T_ARM_R_1;
+    public const int LLEG0 = RagdollPart.T_LEG_L_0, LLEG1 = RagdollPart.T_LEG_L_1, RLEG0 = RagdollPart.T_LEG_R_0, RLEG1 = RagdollPart.T_LEG_R_1;
+
     GameObject m_weapons1;
 	BuildingGUI m_buildingGUI;
 	Ragdoll m_ragdoll;

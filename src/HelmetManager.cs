@@ -35,6 +35,12 @@ public class HelmetManager : MonoBehaviour
     [SerializeField]
     GameObject m_openHatPref;
 
+    /// <summary>
+    /// By helmet index, like m_helmetsPref: the FatalityType whose scene opens that helmet, or -1.
+    /// </summary>
+    [SerializeField]
+    List<int> m_helmetsFatality = new List<int>();
+
     SpriteRenderer m_helmetSpriteRenderer;
 
     Animator m_openHelmetAnim;
@@ -196,13 +202,31 @@ public class HelmetManager : MonoBehaviour
 
         OpenHelmet( _rend);
     }
+    /// <summary>
+    /// Opens the helmet whose entry in m_helmetsFatality is this fatality type, if there is one.
+    /// </summary>
     public void OpenFromFatality(int _type)
     {
+        int id = m_helmetsFatality.IndexOf(_type);
+        if(id > -1)
+            OpenHelmet(id);
     }
 
+    /// <summary>
+    /// Unlocks a helmet, saves the unlocks and shows the notice with the helmet on it; an unlocked
+    /// helmet is not announced again.
+    /// </summary>
     public void OpenHelmet(int _id)
     {
+        if(IsHelmetOpen(_id))
+            return;
 
+        m_openHelmetsIndex.Add(_id);
+        PlayerPrefs.SetString("helmets", SaveString.FromList(m_openHelmetsIndex));
+
+        m_openHelmetAnim = (Instantiate(m_openHatPref) as GameObject).GetComponent<Animator>();
+        m_openHelmetAnim.GetComponentInChildren<SpriteRenderer>().sprite = m_helmets[_id];
+        StartCoroutine(HideOpenHelmet());
     }
 
     IEnumerator HideOpenHelmet()

@@ -78,7 +78,7 @@ public class Monstrality : MonoBehaviour
 
         body0.SetImpuls(new Vector2(-1, 0));
         body1.SetImpuls(new Vector2(0, 1));
-        body1.SetImpuls(new Vector2(1, 0));
+        body2.SetImpuls(new Vector2(1, 0));
 
         GameObject blood = Instantiate(m_blood);
         blood.transform.position = m_mainBody.GetPosition();

@@ -383,8 +383,21 @@ public class Ragdoll : MonoBehaviour
 		m_isTeleportation = false;
 	}
 	
+	/// <summary>
+	/// Freezes (true) or releases (false) the alive parts; a frozen part also loses its speed, so it
+	/// stays where it was put until released.
+	/// </summary>
 	public void SetRagdollKinematic(bool _val)
 	{
+		for(int i = 0; i<m_arrNotDeadPartOfRagdoll.Count; i++)
+		{
+			m_arrNotDeadPartOfRagdoll[i].rigidbody.isKinematic = _val;
+			if(_val)
+			{
+				m_arrNotDeadPartOfRagdoll[i].rigidbody.velocity = Vector2.zero;
+				m_arrNotDeadPartOfRagdoll[i].rigidbody.angularVelocity = 0;
+			}
+		}
 	}
 
 	public void JointLimitsOn(bool _val)
@@ -462,14 +475,12 @@ public class Ragdoll : MonoBehaviour
 
 			dealt -= remainder;
 
-			// With 2..5 alive roots the 33% remainder is taken off but applied to no torso part,
-			// so only the shared 67% lands.
 			if(dontSpreadBodyDamage) {
 				// Torso damage is split in three equal shares whatever body segment was hit.
 				m_body0.TakeDamage(remainder/3, weaponType, impulse, weap);
 				m_body1.TakeDamage(remainder/3, weaponType, impulse, weap);
 				m_body2.TakeDamage(remainder/3, weaponType, impulse, weap);
-			} else if(count <= 1) {
+			} else {
 				m_body0.TakeDamage(remainder/3, weaponType, impulse, weap);
 				m_body1.TakeDamage(remainder/3, weaponType, impulse, weap);
 				m_body2.TakeDamage(remainder/3, weaponType, impulse, weap);

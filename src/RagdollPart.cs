@@ -74,6 +74,17 @@ public class RagdollPart : CachedTransform
     public const int T_LEG_R_0 = 11;
     public const int T_LEG_R_1 = 12;
 
+    // The same ids under the names DealDamage and GetPartByType use.
+    public const int TYPE_HEAD = T_HEAD, TYPE_LHAND0 = T_ARM_L_0, TYPE_LHAND1 = T_ARM_L_1, TYPE_RHAND0 = T_ARM_R_0, TYPE_RHAND1 = T_ARM_R_1;
+    public const int TYPE_BODY0 = T_BODY_0, TYPE_BODY1 = T_BODY_1, TYPE_BODY2 = T_BODY_2;
+    public const int TYPE_LLEG0 = T_LEG_L_0, TYPE_LLEG1 = T_LEG_L_1, TYPE_RLEG0 = T_LEG_R_0, TYPE_RLEG1 = T_LEG_R_1;
+
+    public static class PartType
+    {
+        public const int HEAD = T_HEAD;
+        public const int BODY = T_BODY_0;
+    }
+
     private float _oldAcidAlpha = -1f;
     private float _oldFreezAlpha = -1f;
 
@@ -719,6 +730,11 @@ public class RagdollPart : CachedTransform
     }
 
 
+
+    public void TakeDamage(float _damage, int weaponType)
+    {
+        TakeDamage(_damage, weaponType, Vector2.zero, null);
+    }
 
     public void TakeDamage(float _damage, int weaponType, Vector2 impulse, GameObject weap)
     {

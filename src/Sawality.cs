@@ -77,8 +77,7 @@ public class Sawality : MonoBehaviour
                 pos = new Vector3();
                 pos += m_ragdoll.GetPos();
                 pos.x += Random.Range(-0.2f, 0.2f);
-                // A range of 0.2 to 0.2 always adds exactly 0.2.
-                pos.y += Random.Range(0.2f, 0.2f);
+                pos.y += Random.Range(-0.2f, 0.2f);
                 m_bloodManager.SpawnAllBlood(pos, bloodDir, 1, false, true);
 
                 //decals

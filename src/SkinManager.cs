@@ -155,8 +155,20 @@ public class SkinManager : MonoBehaviour
 		HelmetManager.instance.SetHelmetShowing();
 	}
 
+	/// <summary>
+	/// Unlocks a look, saves the unlocks and shows the unlock notice; an unlocked look is not
+	/// announced again.
+	/// </summary>
 	public void OpenSkin(SkinEnum _skin)
 	{
+		if (IsSkinOpen (_skin))
+			return;
+
+		m_openSkinIndex.Add ((int)_skin);
+		PlayerPrefs.SetString ("skins", SaveString.FromList (m_openSkinIndex));
+
+		m_openSkinAnim = (Instantiate (m_openSkinPref) as GameObject).GetComponent<Animator> ();
+		StartCoroutine (HideOpenSkin ());
 	}
 
 	/// <summary>

@@ -45,10 +45,10 @@ public class Spikes : BaseWeapon
 	List<Sprite> m_bloodList;
 
 	/// <summary>
-	/// Static, so the attack sound cooldown is shared by all spike traps. It counts down every
-	/// frame, even after END.
+	/// Static, so the attack sound cooldown is shared by all spike traps: the time at which the
+	/// next attack sound may play.
 	/// </summary>
-	static float _soundAttackTimeout = 0.1f;
+	static float _nextSoundAttackTime;
 	private string m_bloodState = string.Empty;
 
 	protected override void Start ()
@@ -86,7 +86,9 @@ public class Spikes : BaseWeapon
 	{
 		base.Update ();
 
-		_soundAttackTimeout -= Time.deltaTime;
+		m_ach99Checker -= Time.deltaTime;
+		if (m_ach99Checker < 0)
+			m_ach99Checker = 0;
 
 		if (m_state == State.END) {
 			return;
@@ -176,19 +178,15 @@ public class Spikes : BaseWeapon
 			Achievement97.Progress ();
 
 			// At most one attack sound every 0.8 seconds across all traps.
-			if(_soundAttackTimeout <= 0)
+			if(Time.time >= _nextSoundAttackTime)
 			{
-				_soundAttackTimeout = 0.8f;
+				_nextSoundAttackTime = Time.time + 0.8f;
 				SoundManager.PlaySoundWeapon (_audioSource, WeaponSoundType.SPIKES_ATTACK, 0.7f);
 			}
 		}
 
 		// Throttles achievement activations to about one every 0.1 seconds when several bodies
-		// enter at once.
-		m_ach99Checker -= Time.deltaTime;
-		if (m_ach99Checker < 0)
-			m_ach99Checker = 0;
-
+		// enter at once; the timer runs down in Update.
 		if(m_ach99Checker <= 0)
 		{
 			m_ach99Checker = 0.1f;

@@ -403,10 +403,9 @@ public class Spring : BaseWeapon
 		m_canShot = false;
 		m_shotDelay = 0;
 		Attack(_part, 0);
-		// Blood advances by maxAmmo/count per shot; with 10 ammo and 5 sprites that is 2, so the
-		// indices are 2, 4, 4... after clamping to 4. This needs PlayMode to have filled
-		// m_bloodList.
-		m_bloodProgress += (float)m_maxAmmo / m_bloodList.Count;
+		// Blood advances by count/maxAmmo per shot; with 10 ammo and 5 sprites that is 0.5, so the
+		// indices are 1, 1, 2, 2... up to 4. This needs PlayMode to have filled m_bloodList.
+		m_bloodProgress += (float)m_bloodList.Count / m_maxAmmo;
 		int bloodIndex = Mathf.CeilToInt(m_bloodProgress);
 		if (bloodIndex > m_bloodList.Count - 1)
 		{

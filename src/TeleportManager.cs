@@ -170,7 +170,7 @@ public class TeleportManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Places every live ragdoll part at the exit anchor, freezes the ragdoll and blocks both
+    /// Places every live ragdoll part around the exit anchor, freezes the ragdoll and blocks both
     /// sensors so the arrival does not trigger a return trip. Joints and sensors come back later in
     /// UpdateSensors.
     /// </summary>
@@ -252,9 +252,8 @@ public class TeleportManager : MonoBehaviour
 
             dist = start - (Vector2)m_arrNotDeadPartOfRagdoll[i].transform.position;
 
-            // Rotating the target about itself returns the target, so all parts land on the anchor
-            // and dist is never used.
-            Vector2 new_point = target;
+            // Each part keeps its offset from the entry anchor, turned about the exit anchor.
+            Vector2 new_point = target - dist;
             Vector2 center = target;
 
             q = Quaternion.AngleAxis(rotationZ, Vector3.forward);

@@ -135,8 +135,15 @@ public class icegun : BaseWeapon
         m_inAttack = false;
     }
 
+    /// <summary>
+    /// An ice bullet hit a part. Shoot spent the bullet's ammo when it fired, so the one the shot
+    /// takes is given back, as Sawgun does for its blades.
+    /// </summary>
     public void DealDamage(RagdollPart _part)
-    {}
+    {
+        Attack(_part, 0f);
+        m_ammo++;
+    }
 
     private IEnumerator Shoot() {  
                  

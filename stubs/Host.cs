@@ -33,6 +33,9 @@ namespace StandIn
 
 		public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
 
+		/// <summary>Every live object in the scenes (not prefab templates), active or not.</summary>
+		public static IEnumerable<GameObject> Objects { get { return GameObject.AllInScene; } }
+
 		internal static void LoadScene(string name, bool additive)
 		{
 			if (!s_scenes.TryGetValue(name, out Action build)) throw new ArgumentException("Scene '" + name + "' is not registered with the host.");
@@ -318,6 +321,42 @@ namespace StandIn
 			Input.EndFrame();
 			Physics2D.ResetLayerCollisions();
 			PlayerPrefs.Forget();
+		}
+
+		private static Dictionary<FieldInfo, object> s_initialStatics;
+
+		/// <summary>Puts the static fields of an assembly's types back to their values at the first call,
+		/// as a new process would have them (the game keeps singletons, counters and flags in statics).</summary>
+		public static void ResetStatics(Assembly assembly)
+		{
+			if (s_initialStatics == null)
+			{
+				s_initialStatics = new Dictionary<FieldInfo, object>();
+				foreach (Type t in assembly.GetTypes())
+				{
+					if (t.ContainsGenericParameters) continue;
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral) s_initialStatics[f] = Copy(f.GetValue(null));
+				}
+				return;
+			}
+			foreach (KeyValuePair<FieldInfo, object> kv in s_initialStatics)
+			{
+				if (!kv.Key.IsInitOnly) { kv.Key.SetValue(null, Copy(kv.Value)); continue; }
+				object current = kv.Key.GetValue(null);
+				if (current is Array a) Array.Copy((Array)kv.Value, a, a.Length);
+				else if (current is IList list) { list.Clear(); foreach (object o in (IList)kv.Value) list.Add(o); }
+				else if (current is IDictionary d) { d.Clear(); foreach (DictionaryEntry e in (IDictionary)kv.Value) d.Add(e.Key, e.Value); }
+			}
+		}
+
+		private static object Copy(object value)
+		{
+			if (value is Array a) return a.Clone();
+			if ((value is IList || value is IDictionary) && value.GetType().IsGenericType)
+				return Activator.CreateInstance(value.GetType(), value);
+			return value;
 		}
 
 		// ----- coroutines -----

@@ -311,7 +311,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.Name == "m_gameObject") continue;
-					if (script && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) continue;
+					if (script && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
 					f.SetValue(copy, Copy(f.GetValue(source), map, script));
 				}
 			}

@@ -24,6 +24,8 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
 
 	/// <summary>Inspector decoration: vertical space before a field.</summary>
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
