@@ -116,6 +116,7 @@ public class Game : MonoBehaviour
 		m_ragdoll = ragdoll;
 		m_ragdoll.Init();
 		m_ragdoll.SetId(++m_ragdollId);
+		SkinManager.instance.SetCurrentSkin(false);
 		guiManager.GetHealthGUI().Init(m_ragdoll);
 	}
 
@@ -192,6 +193,7 @@ public class Game : MonoBehaviour
 
 		placementGrid.AllWeaponsBuildingMode();
 		guiManager.ShowGUI(GUIManager.BUILDING_GUI);
+		FatalitySound.BuildingMode();
 
 		AdvanceTutorial(GameSave.STEP_4, GameSave.STEP_5);
 		if (PlayerMoney.GetEuros() > 0)

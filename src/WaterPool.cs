@@ -80,9 +80,10 @@ public class WaterPool : BaseWeapon
 		fishOnRagdoll = 0;
 		for (int i = 0; i < arrRogdollPartOnWater.Count; i++)
 		{
-			if (arrRogdollPartOnWater[i] != null)
+			RagdollPart part = arrRogdollPartOnWater[i] != null ? arrRogdollPartOnWater[i].GetComponent<RagdollPart>() : null;
+			if (part != null)
 			{
-				ExitWater(arrRogdollPartOnWater[i].GetComponent<RagdollPart>());
+				ExitWater(part);
 			}
 		}
 		arrRogdollPartOnWater.Clear();
@@ -162,9 +163,10 @@ public class WaterPool : BaseWeapon
 
 	private void OnTriggerExit2D(Collider2D _collider)
 	{
-		if (arrRogdollPartOnWater.Remove(_collider.gameObject))
+		RagdollPart part = _collider.gameObject.GetComponent<RagdollPart>();
+		if (arrRogdollPartOnWater.Remove(_collider.gameObject) && part != null)
 		{
-			ExitWater(_collider.gameObject.GetComponent<RagdollPart>());
+			ExitWater(part);
 		}
 	}
 
