@@ -70,7 +70,7 @@ public static partial class Scenes
 		Obj("blood_holder", decals);
 		Obj("shock_holder", decals);
 		DecalManager dm = decals.AddComponent<DecalManager>();
-		Obj("FatalityManager", null, typeof(FatalityManager));
+		BuildFatalities(Obj("FatalityManager", null, typeof(FatalityManager)).GetComponent<FatalityManager>());
 		DamagesManager damages = Obj("DamagesManager", null, typeof(DamagesManager)).GetComponent<DamagesManager>();
 		damages.m_damagePrefab = Kit.Prefab("damage", d => { }, typeof(TextMesh));
 		BuildPools(Obj("PoolManager", null, typeof(PoolManager)).GetComponent<PoolManager>());
@@ -116,23 +116,24 @@ public static partial class Scenes
 		for (int i = 1; i <= 11; i++) Add<SkinSwitcher>(body, "GameObject (" + i + ")");
 	}
 
-	/// <summary>The room's walls: colliders tagged "walls" on the walls layer.</summary>
+	/// <summary>The room's walls: one object "walls", tagged and layered "walls", with a box
+	/// collider for the floor, the ceiling and each side (the portals cut gaps in them).</summary>
 	static void BuildWalls()
 	{
 		GameObject walls = Obj("walls", null, typeof(WallManager));
-		Wall(walls, "floor", new Vector3(0f, -5f, 0f), new Vector2(20f, 1f));
-		Wall(walls, "ceiling", new Vector3(0f, 5f, 0f), new Vector2(20f, 1f));
-		Wall(walls, "wall_left", new Vector3(-9f, 0f, 0f), new Vector2(1f, 10f));
-		Wall(walls, "wall_right", new Vector3(9f, 0f, 0f), new Vector2(1f, 10f));
+		walls.tag = "walls";
+		walls.layer = LayerMask.NameToLayer("walls");
+		Wall(walls, new Vector2(0f, -5f), new Vector2(20f, 1f));
+		Wall(walls, new Vector2(0f, 5f), new Vector2(20f, 1f));
+		Wall(walls, new Vector2(-9f, 0f), new Vector2(1f, 10f));
+		Wall(walls, new Vector2(9f, 0f), new Vector2(1f, 10f));
 	}
 
-	static void Wall(GameObject parent, string name, Vector3 pos, Vector2 size)
+	static void Wall(GameObject walls, Vector2 offset, Vector2 size)
 	{
-		GameObject w = Obj(name, parent, typeof(BoxCollider2D));
-		w.transform.position = pos;
-		w.GetComponent<BoxCollider2D>().size = size;
-		w.tag = "walls";
-		w.layer = LayerMask.NameToLayer("walls");
+		BoxCollider2D box = walls.AddComponent<BoxCollider2D>();
+		box.offset = offset;
+		box.size = size;
 	}
 }
 

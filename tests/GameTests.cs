@@ -32,11 +32,11 @@ public class GameTests : HostTest
 		RagdollPart head = ragdoll.GetPartByType(RagdollPart.T_HEAD);
 		float health = head.GetCurrHealth();
 		head.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, -2.5f);
-		Host.Collide(head.gameObject, Program.Obj("walls/floor"));
+		Host.Collide(head.gameObject, Program.Obj("walls"));
 		Assert.Equal(health, head.GetCurrHealth());
 
 		head.GetComponent<Rigidbody2D>().velocity = new Vector2(0f, -8f);
-		Host.Collide(head.gameObject, Program.Obj("walls/floor"));
+		Host.Collide(head.gameObject, Program.Obj("walls"));
 		Host.Run(0.5f);
 		Assert.True(head.GetCurrHealth() < health);
 		Assert.True(ragdoll.GetTotalDamage() > 0f);
