@@ -320,6 +320,7 @@ namespace StandIn
 			Time.Reset();
 			Input.EndFrame();
 			Physics2D.ResetLayerCollisions();
+			Store.Reset();
 			PlayerPrefs.Forget();
 		}
 

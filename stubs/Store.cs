@@ -23,6 +23,8 @@ namespace StandIn
 			return paid;
 		}
 
+		internal static void Reset() { s_payNext = false; }
+
 		public static bool IsOwned(string productId) { return File.Exists(ReceiptPath(productId)); }
 
 		private static string ReceiptPath(string productId) { return Path.Combine(Application.persistentDataPath, "store_" + productId + ".receipt"); }
