@@ -34,7 +34,8 @@ public static partial class Scenes
 
 		GameObject progressHolder = Ui("TotalAchievementsProgress_holder", canvas);
 		Ui("TotalAchievementsProgress_pc", progressHolder);
-		GameObject progress = Ui("TotalAchievementsProgress_mobile", progressHolder);
+		// Sandbox has no achievements, nor weapons to open along the health bar: those hide there.
+		GameObject progress = Ui("TotalAchievementsProgress_mobile", progressHolder, typeof(HideIfInSandbox));
 		Label("text", progress);
 		Ui("progress", progress);
 		progress.AddComponent<TotalAchievementsProgress>();
@@ -83,6 +84,7 @@ public static partial class Scenes
 		Ui("sandbox_open", canvas, typeof(Animator));
 		Ui("tutorial_holder", canvas);
 		Ui("back", canvas);
+		BuildRoomsAndShop(canvas);
 
 		GUIManager gm = canvas.AddComponent<GUIManager>();
 		gm.m_tutorialPrefab_mobile = Kit.Prefab("tutorial", BuildTutorial, typeof(RectTransform));
@@ -93,7 +95,7 @@ public static partial class Scenes
 	{
 		for (int i = 1; i <= 3; i++)
 		{
-			GameObject a = Ui("achievement_" + i, g, typeof(Animator));
+			GameObject a = Ui("achievement_" + i, g, typeof(Animator), typeof(HideIfInSandbox));
 			foreach (string s in new[] { "ach_num", "caption", "description", "reward" }) Label(s, a);
 			Ui("ach_progress", a);
 			Ui("description2_bg", a);
@@ -169,7 +171,7 @@ public static partial class Scenes
 		Ui("health_gradient", g, typeof(Image), typeof(DamageGradient));
 		Ui("damage_record", g);
 		Ui("record_bar", g);
-		GameObject weapons = Ui("weapons_1", g);
+		GameObject weapons = Ui("weapons_1", g, typeof(HideIfInSandbox));
 		int n = 0, count = 0;
 		foreach ((string tab, int[] ids) in Palette) count += ids.Length;
 		foreach ((string tab, int[] ids) in Palette)

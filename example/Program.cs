@@ -31,7 +31,8 @@ public static class Program
   state                                  print Game.state
   quit                                   quit as the player would (OnApplicationQuit, PlayerPrefs saved)
   restart                                quit, then start again from the saved data
-paths: an object's name, then its children's names, separated by '/' (Canvas/BaseGUI_holder/BaseGUI_mobile/money)";
+paths: an object's name, then its children's names, separated by '/' (Canvas/BaseGUI_holder/BaseGUI_mobile/money);
+a path with spaces goes in double quotes (""Main Camera"")";
 
 	public static int Main(string[] args)
 	{
@@ -73,7 +74,8 @@ paths: an object's name, then its children's names, separated by '/' (Canvas/Bas
 	/// <summary>Runs one command and returns what it prints, or null.</summary>
 	public static string Run(string line)
 	{
-		string[] a = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		// Words are split at spaces; a name with spaces is written in double quotes.
+		string[] a = System.Text.RegularExpressions.Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
 		switch (a[0])
 		{
 			case "help": return Help;

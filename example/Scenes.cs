@@ -70,6 +70,7 @@ public static partial class Scenes
 		Obj("blood_holder", decals);
 		Obj("shock_holder", decals);
 		DecalManager dm = decals.AddComponent<DecalManager>();
+		Weapons.ShockDecals(dm);
 		BuildFatalities(Obj("FatalityManager", null, typeof(FatalityManager)).GetComponent<FatalityManager>());
 		DamagesManager damages = Obj("DamagesManager", null, typeof(DamagesManager)).GetComponent<DamagesManager>();
 		damages.m_damagePrefab = Kit.Prefab("damage", d => { }, typeof(TextMesh));

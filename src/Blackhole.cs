@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Black hole: once the ragdoll comes within its radius it pulls every living part toward its
-/// centre and hurts the part it holds on each shot (a level 2 hole also sets it on fire, see
-/// RagdollPart.TakeDamage). The pull ends when the ragdoll gets away or the ammo runs out.
+/// Black hole: once the ragdoll comes within its radius it pulls every living part toward the
+/// radius centre and hurts the nearest part on each shot (a level 2 hole also sets it on fire,
+/// see RagdollPart.TakeDamage). The pull ends when the ragdoll gets away or the ammo runs out.
 /// </summary>
 public class Blackhole : BaseWeapon
 {
@@ -27,7 +27,6 @@ public class Blackhole : BaseWeapon
 	protected override void OnShot(RagdollPart _part, float distance)
 	{
 		base.OnShot(_part, distance);
-		ChangeState(Const.WEAPON_ATTAK);
 		if (!m_inAttack)
 		{
 			m_inAttack = true;
@@ -47,7 +46,7 @@ public class Blackhole : BaseWeapon
 		{
 			return;
 		}
-		Vector2 center = m_weaponObj.transform.position;
+		Vector2 center = m_radiusRenderer.transform.position;
 		var parts = m_ragdoll.GetPartsOfRagdoll();
 		for (int i = 0; i < parts.Count; i++)
 		{

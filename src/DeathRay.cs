@@ -43,7 +43,6 @@ public class DeathRay : BaseWeapon
 			Catch(ragdoll);
 		}
 		base.Attack(_part, distance);
-		ChangeState(Const.WEAPON_ATTAK);
 		if (m_ammo <= 0)
 		{
 			StopDealDamage();

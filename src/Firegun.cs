@@ -42,7 +42,6 @@ public class Firegun : BaseWeapon
 	protected override void OnShot(RagdollPart _part, float distance)
 	{
 		base.OnShot(_part, distance);
-		ChangeState(Const.WEAPON_ATTAK);
 		Flame(true);
 	}
 

@@ -123,8 +123,9 @@ public class GUIManager : MonoBehaviour
     {
         m_damageGUI.SetActive(true);
         // Tutorial progress 5 moves to STEP_6 when the panel opens, and HideDamageGUI moves 6 on
-        // to STEP_7, so the step advances only when the panel is opened and then closed in order.
-        if (GameSave.GetTutorialProgress() == 5)
+        // to STEP_7, so the step advances only when the panel is opened and then closed in order;
+        // sandbox has no tutorial, so neither step moves there.
+        if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == 5)
         {
             SetTutorialStage2(GameSave.STEP_6);
             GameSave.SetTutorialProgress2(GameSave.STEP_6);
@@ -140,7 +141,7 @@ public class GUIManager : MonoBehaviour
     {
 
         m_damageGUI.SetActive(false);
-        if (GameSave.GetTutorialProgress() == 6)
+        if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == 6)
         {
             // Looks up the GUIManager on "Canvas" instead of using this instance, so the result
             // depends on that object being present.
@@ -165,7 +166,7 @@ public class GUIManager : MonoBehaviour
     public void ShowUpgradesGUI()
     {
 		// Opening upgrades at STEP_9 moves the tutorial on to STEP_10.
-		if (GameSave.GetTutorialProgress() == GameSave.STEP_9) {
+		if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == GameSave.STEP_9) {
             GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(GameSave.STEP_10);
             GameSave.SetTutorialProgress2(GameSave.STEP_10);
         }

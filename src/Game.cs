@@ -31,6 +31,8 @@ public class Game : MonoBehaviour
 	private Ragdoll m_ragdoll;
 	private int m_ragdollId;
 
+	private const string SANDBOX_MODE_KEY = "sandboxMode";
+
 	void Awake()
 	{
 		// Set before any Start: RagdollPart and Stake read it there.
@@ -47,8 +49,35 @@ public class Game : MonoBehaviour
 		state = Const.GAME_STATE_BUILDING;
 		m_timeSpeed = 1.0f;
 
+		// The mode chosen with the sandbox button holds for this whole start: HideIfInSandbox and
+		// the screens read it once.
+		GameMode.SetInSandbox(GameSave.IsSandboxOpened() && PlayerPrefs.GetInt(SANDBOX_MODE_KEY) == 1);
+
 		// Every other member of GUIManager needs Init first, and the ragdoll parts reach it in Start.
 		guiManager.Init();
+		// The upgrades bought come back before any weapon reads its level.
+		guiManager.GetUpgradesGUI().SetWeaponLevels(GameSave.GetUpgrades());
+
+		if (GameMode.GetInSandbox())
+		{
+			guiManager.GetBaseGUI().ShowSendboxLabel();
+		}
+		else
+		{
+			guiManager.GetBaseGUI().HideSendboxLabel();
+		}
+	}
+
+	/// <summary>
+	/// The sandbox button: chooses the mode of the next start; refused until the first fatality has
+	/// opened sandbox.
+	/// </summary>
+	public void ChooseSandbox(bool sandbox)
+	{
+		if (GameSave.IsSandboxOpened())
+		{
+			PlayerPrefs.SetInt(SANDBOX_MODE_KEY, sandbox ? 1 : 0);
+		}
 	}
 
 	void Start()
@@ -75,6 +104,8 @@ public class Game : MonoBehaviour
 		// The saved record places the record line and reopens the weapons it has passed.
 		guiManager.GetHealthGUI().SetRecordDamage(GameMode.GetDamageRecord(), false, true);
 		guiManager.GetBaseGUI().SetVisibleAchievements(3);
+		// A first drop broken off by quitting asks for the start again.
+		AdvanceTutorial(GameSave.STEP_4, GameSave.STEP_3);
 		ShowTutorialStage();
 	}
 
@@ -177,7 +208,13 @@ public class Game : MonoBehaviour
 		// during the scene).
 		if (state == "fatality")
 		{
+			// The first finished scene opens sandbox mode, and the player is told so.
+			bool sandboxOpened = GameSave.IsSandboxOpened();
 			fatalityManager.DestroyCurrFatality();
+			if (!sandboxOpened && GameSave.IsSandboxOpened())
+			{
+				guiManager.ShowSandboxOpen();
+			}
 		}
 		else if (state != "play")
 		{

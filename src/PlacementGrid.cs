@@ -165,6 +165,14 @@ public class PlacementGrid : MonoBehaviour
 		}
 		_SaveObjects();
 
+		// Tutorial page 6 asks for another weapon before the next start; buying one shows the start
+		// button again.
+		if (isNew && !GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == GameSave.STEP_7)
+		{
+			GameSave.SetTutorialProgress2(GameSave.STEP_8);
+			Game.instance.guiManager.SetTutorialStage2(GameSave.STEP_8);
+		}
+
 		if (isNew && NeedsPartner(placed))
 		{
 			SelectWeapon(placed.GetWeaponType());
@@ -419,6 +427,27 @@ public class PlacementGrid : MonoBehaviour
 		_SaveObjects();
 	}
 
+	/// <summary>
+	/// The room-save button's action: the placed objects are saved as a room with what they cost,
+	/// the weapons they use and those weapons' upgrade levels, and the room's picture beside it.
+	/// </summary>
+	public void SaveRoom(string name)
+	{
+		bool[] used = new bool[m_weaponPrefabs.Length];
+		foreach (GridElement element in m_elements)
+		{
+			used[element.GetWeaponType()] = true;
+		}
+		List<int> levels = Game.instance.guiManager.GetUpgradesGUI().GetWeaponLevelsAsList();
+		for (int id = 0; id < used.Length; id++)
+		{
+			levels[id] = used[id] ? levels[id] : 0;
+		}
+		_SaveObjects();
+		GameSave.SaveRoom(name, GetCurrentRoomSetupCost(), used, levels, PlayerPrefs.GetString(SAVE_KEY));
+		GameObject.Find("ScreenshotCamera").GetComponent<ScreenshotCamera>().SaveScreenshot(name);
+	}
+
 	private static List<string[]> ParseObjects(string text)
 	{
 		List<string[]> entries = new List<string[]>();
@@ -441,7 +470,7 @@ public class PlacementGrid : MonoBehaviour
 
 	private bool IsLocked(int id)
 	{
-		return !m_fullVersion && m_weaponPrefabs[id] != null && LockWeaponForMobile.IsWeaponInLockList(m_weaponPrefabs[id]);
+		return !m_fullVersion && !IAPManager.HasFullVersion() && m_weaponPrefabs[id] != null && LockWeaponForMobile.IsWeaponInLockList(m_weaponPrefabs[id]);
 	}
 
 	private int GetPrice(int id)

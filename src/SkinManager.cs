@@ -58,9 +58,8 @@ public class SkinManager : MonoBehaviour
 			m_openSkinIndex.Add ((int)SkinEnum.Robot);
 		}
 
-		// The current look is always reset to Robot here, whatever was saved under "currentSkin"
-		// or set in the Inspector.
-		m_currentSkinType = SkinEnum.Robot;
+		// The current look is the one saved under "currentSkin", Robot when none was saved.
+		m_currentSkinType = PlayerPrefs.HasKey("currentSkin") ? (SkinEnum)PlayerPrefs.GetInt("currentSkin") : SkinEnum.Robot;
 	}
 	#endregion
 

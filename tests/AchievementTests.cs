@@ -1,0 +1,178 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The achievement slots of the base screen: what is handed out, how the hooks move it, what it
+/// pays. A slot shows its achievement's position in the order, plus one, in "ach_num".
+/// </summary>
+public class AchievementTests : HostTest
+{
+	const string Slot = "Canvas/BaseGUI_holder/BaseGUI_mobile/achievement_";
+
+	static string Number(int slot) { return Text(Slot + slot + "/ach_num"); }
+	static float Progress(int slot) { return Program.Obj(Slot + slot + "/ach_progress").transform.localScale.x; }
+	static bool Completed(int slot) { return Program.Obj(Slot + slot).GetComponent<Animator>().GetTrigger("completed"); }
+
+	/// <summary>A save in which every position before the given one is done, but those left open.</summary>
+	static void DoneBefore(int position, params int[] open)
+	{
+		for (int i = 0; i < position; i++)
+			if (System.Array.IndexOf(open, i) < 0) GameSave.CompleteAchievement(i);
+		PlayerPrefs.Save();
+	}
+
+	/// <summary>A mine bought from the palette and put on the floor of column x.</summary>
+	static Mine PlaceMine(int x)
+	{
+		PlacementGrid grid = Game.instance.placementGrid;
+		Assert.True(grid.SelectWeapon(0));
+		Host.Step();
+		Assert.True(grid.Place(x, 0, GridElement.FLOOR));
+		return Host.Objects.Select(g => g.GetComponent<Mine>()).First(m => m != null && m.transform.position.x == x - PlacementGrid.WIDTH / 2);
+	}
+
+	/// <summary>The ragdoll's lowest body part lands on the mine.</summary>
+	static void Explode(Game game, Mine mine)
+	{
+		RagdollPart part = game.GetRagdoll().GetPartByType(RagdollPart.T_BODY_2);
+		part.transform.position = mine.transform.position;
+		Host.Trigger(mine.gameObject, part.gameObject);
+		Host.Step();
+	}
+
+	/// <summary>A hit as a weapon deals it, then a frame.</summary>
+	static void Hit(Game game, float damage, WEAPON weapon = WEAPON.WALL)
+	{
+		game.GetRagdoll().DealDamage(RagdollPart.T_HEAD, damage, (int)weapon, Vector2.zero);
+		Host.Step();
+	}
+
+	/// <summary>The round goes on for the given seconds, with a light hit every second keeping it alive.</summary>
+	static void Play(Game game, float seconds)
+	{
+		for (; seconds >= 1f; seconds -= 1f) { Hit(game, 1f); Host.Run(1f); }
+		Host.Run(seconds);
+		Assert.Equal("play", Game.state);
+	}
+
+	[Fact]
+	public void SlotsHandOutOpenAchievementsPayInTheirCurrencyAndMoveOnForGood()
+	{
+		// Open: position 0 (achievement 1, a mine placed, $170) and 18 on (13: 500 shocker damage, €1).
+		DoneBefore(18, 0);
+		Game game = StartGame();
+		Assert.Equal(new[] { "1", "19", "20" }, new[] { Number(1), Number(2), Number(3) });
+		Assert.Equal("$170", Text(Slot + "1/reward"));
+		Assert.Equal("€1", Text(Slot + "2/reward"));
+		int dollars = PlayerMoney.GetDollars(), euros = PlayerMoney.GetEuros();
+
+		PlaceMine(7);
+		dollars -= Game.instance.placementGrid.GetCost(0);
+		Host.Step();
+		Assert.True(Completed(1));
+		Assert.Equal(1f, Progress(1));
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+		Host.Step();
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+
+		game.StartRound();
+		Hit(game, 300f, WEAPON.SHOCKER);
+		Assert.Equal(0.6f, Progress(2), 3);
+		Hit(game, 200f, WEAPON.SHOCKER);
+		Assert.True(Completed(2));
+		Assert.Equal(euros + 1, PlayerMoney.GetEuros());
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+
+		// The "completed" clip's events: the slot takes the next open position.
+		Host.Send(Program.Obj(Slot + "1").GetComponent<GUIAchievement>(), "NextAchievement");
+		Assert.Equal("21", Number(1));
+		Host.Step();
+		Assert.Equal(0f, Progress(1));
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+
+		Restart();
+		Assert.Equal(new[] { "20", "21", "22" }, new[] { Number(1), Number(2), Number(3) });
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+		Assert.Equal(euros + 1, PlayerMoney.GetEuros());
+	}
+
+	[Fact]
+	public void CounterAddsEachMineBlownUpAndStartsOverWithEachRoundInTheLaterSlots()
+	{
+		// Position 2, the third slot at the first start: achievement 2, two mines blown up.
+		Game game = StartGame();
+		Assert.Equal("3", Number(3));
+		Mine left = PlaceMine(4), right = PlaceMine(10);
+
+		game.StartRound();
+		Explode(game, left);
+		Assert.Equal(0.5f, Progress(3));
+		Host.Run(3f);
+		Assert.Equal("build", Game.state);
+		int dollars = PlayerMoney.GetDollars();
+
+		game.StartRound();
+		Host.Step();
+		Assert.Equal(0f, Progress(3));
+		Explode(game, left);
+		Assert.False(Completed(3));
+		Explode(game, right);
+		Assert.True(Completed(3));
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+	}
+
+	[Fact]
+	public void TimeWindowCountsOnlyTheLastThreeSeconds()
+	{
+		// Position 85: achievement 99, five spike activations within 3 s (Spikes passes Time.time).
+		DoneBefore(85);
+		Game game = StartGame();
+		Assert.Equal("86", Number(1));
+		game.StartRound();
+
+		for (int i = 0; i < 5; i++)
+		{
+			Achievement99.AddActivation(Time.time);
+			Play(game, 1f);
+		}
+		Assert.False(Completed(1));
+		Assert.Equal(2f / 5f, Progress(1), 3);
+		Play(game, 2.5f);
+		Assert.Equal(0f, Progress(1));
+
+		for (int i = 0; i < 5; i++)
+		{
+			Achievement99.AddActivation(Time.time);
+			Host.Run(0.5f);
+		}
+		Assert.True(Completed(1));
+	}
+
+	[Fact]
+	public void StreakRunsFromStartToStopAndMustLastInOneGo()
+	{
+		// Position 43: achievement 112, more than 5 s in zero gravity (Ragdoll.ZeroG starts it,
+		// ReduceZeroG stops it once no zero gravity is left).
+		DoneBefore(43);
+		Game game = StartGame();
+		Assert.Equal("44", Number(1));
+		game.StartRound();
+
+		game.ZeroG();
+		Play(game, 3f);
+		Assert.Equal(0.6f, Progress(1), 1);
+		game.ReduceZeroG();
+		Host.Step();
+		Assert.Equal(0f, Progress(1));
+
+		// A second zero gravity overlapping the first keeps the streak going when the first ends.
+		game.ZeroG();
+		game.ZeroG();
+		Play(game, 3f);
+		game.ReduceZeroG();
+		Play(game, 2.5f);
+		Assert.True(Completed(1));
+	}
+}
