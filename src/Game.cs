@@ -186,7 +186,6 @@ public class Game : MonoBehaviour
 		guiManager.StartGame();
 		guiManager.ShowGUI(GUIManager.INGAME_GUI);
 		guiManager.InitDamageStats();
-		guiManager.GetHealthGUI().Init(m_ragdoll);
 
 		placementGrid.AllWeaponsPlayMode();
 		m_ragdoll.Drop();
