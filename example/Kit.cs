@@ -51,7 +51,7 @@ public static class Kit
 	public static GameObject Prefab(string name, Action<GameObject> build, params Type[] components)
 	{
 		GameObject g = Host.Prefab(name, components);
-		Host.Deferred(() => build(g), null);
+		Host.Deferred(() => build(g));
 		return g;
 	}
 }

@@ -43,7 +43,7 @@ namespace StandIn
 				foreach (GameObject g in GameObject.AllInScene)
 					if (g.transform.parent == null && g.m_scene != DontDestroyScene) Object.Destroy(g);
 			CurrentScene = name;
-			Deferred(build, null);
+			Deferred(build);
 		}
 
 		internal static void UnloadScene(string name)
@@ -53,7 +53,7 @@ namespace StandIn
 		}
 
 		/// <summary>Builds objects without waking them; once built, the active ones get Awake and OnEnable.</summary>
-		public static void Deferred(Action build, Func<GameObject> unused)
+		public static void Deferred(Action build)
 		{
 			s_suspended++;
 			try { build(); }

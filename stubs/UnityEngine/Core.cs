@@ -251,7 +251,7 @@ namespace UnityEngine
 				Transform rt = root.transform;
 				if (placed) { rt.SetParent(parent, true); rt.position = position; rt.rotation = rotation; }
 				else rt.SetParent(parent, false);
-			}, () => root);
+			});
 			return original is GameObject ? (T)(Object)root : (T)map[original];
 		}
 
