@@ -19,7 +19,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void SpikesPinThePartBleedItEveryTickAndLetItGo()
 	{
-		Game game = Start(SPIKE);
+		Game game = StartWithFullVersion(SPIKE);
 		Spikes spikes = Put(SPIKE, 7, 0, GridElement.FLOOR).GetComponent<Spikes>();
 		game.StartRound();
 		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
@@ -48,7 +48,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void StakePiercesTheBodyHoldsItOnItsJointAndLetsGoAtItsBase()
 	{
-		Game game = Start(STAKE);
+		Game game = StartWithFullVersion(STAKE);
 		Stake stake = Put(STAKE, 7, 0, GridElement.FLOOR).GetComponent<Stake>();
 		game.StartRound();
 		Ragdoll ragdoll = game.GetRagdoll();
@@ -86,7 +86,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void HookCatchesThePartOnAJointTearsAtItAndLetsGoAfterItsTime()
 	{
-		Game game = Start(HOOK);
+		Game game = StartWithFullVersion(HOOK);
 		Hook hook = Put(HOOK, 3, 8, GridElement.CEILING).GetComponent<Hook>();
 		game.StartRound();
 		RagdollPart arm = Part(game, RagdollPart.T_ARM_R_1);
@@ -117,7 +117,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void SpringThrowsThePartOnItsPadAndTheMinesBlastPushesAway()
 	{
-		Game game = Start(SPRING);
+		Game game = StartWithFullVersion(SPRING);
 		Spring spring = Put(SPRING, 3, 0, GridElement.FLOOR).GetComponent<Spring>();
 		Mine mine = Put(MINE, 11, 0, GridElement.FLOOR).GetComponent<Mine>();
 		game.StartRound();
@@ -148,7 +148,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void GrenadeFliesAtThePartAndItsBlastHurtsEveryPartInItsRadiusByDistance()
 	{
-		Game game = Start(GRANATOMET);
+		Game game = StartWithFullVersion(GRANATOMET);
 		Granatomet launcher = Put(GRANATOMET, 0, 4, GridElement.LEFT).GetComponent<Granatomet>();
 		game.StartRound();
 		RagdollPart head = Part(game, RagdollPart.T_HEAD);
@@ -175,7 +175,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void BarrelFliesOffWithTheRagdollAndItsBlastOnTheWallHurtsEveryPartInItsRadius()
 	{
-		Game game = Start(BARREL);
+		Game game = StartWithFullVersion(BARREL);
 		Barrel barrel = Put(BARREL, 7, 0, GridElement.FLOOR).GetComponent<Barrel>();
 		game.StartRound();
 		Ragdoll ragdoll = game.GetRagdoll();
@@ -202,7 +202,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void PortalPairCutsTheFloorAndMovesTheRagdollThatEntersOneOutOfTheOther()
 	{
-		Game game = Start(TELEPORT);
+		Game game = StartWithFullVersion(TELEPORT);
 		Teleport first = Put(TELEPORT, 3, 0, GridElement.FLOOR).GetComponent<Teleport>();
 		Host.Step();                                                   // the partner comes into hand
 		Assert.True(Grid().Place(11, 0, GridElement.FLOOR));
@@ -241,7 +241,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void GravityGunTakesTheWeightWhileItHoldsTheBodyAndGivesItBack()
 	{
-		Game game = Start(GRAVITY_GUN);
+		Game game = StartWithFullVersion(GRAVITY_GUN);
 		GravityGun gun = Put(GRAVITY_GUN, 0, 4, GridElement.LEFT).GetComponent<GravityGun>();
 		game.StartRound();
 		Ragdoll ragdoll = game.GetRagdoll();
@@ -268,7 +268,7 @@ public class TrapTests : HostTest
 	[Fact]
 	public void ZeroGravityFieldFloatsTheRagdollForItsTimeOncePerChargeThenRestoresIt()
 	{
-		Game game = Start(ZERO_GRAVITY);
+		Game game = StartWithFullVersion(ZERO_GRAVITY);
 		ZeroGravity field = Put(ZERO_GRAVITY, 7, 0, GridElement.FLOOR).GetComponent<ZeroGravity>();
 		game.StartRound();
 		Ragdoll ragdoll = game.GetRagdoll();
@@ -297,35 +297,7 @@ public class TrapTests : HostTest
 
 	// ----- helpers -----
 
-	static PlacementGrid Grid() { return Program.Obj("PlacementGrid").GetComponent<PlacementGrid>(); }
-
-	static RagdollPart Part(Game game, int type) { return game.GetRagdoll().GetPartByType(type); }
-
 	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
-
-	/// <summary>Starts the game, buys the full version as the player would, and opens the weapons.</summary>
-	static Game Start(params int[] ids)
-	{
-		Game game = StartGame();
-		Store.PayNextPurchase();
-		IAPManager.StartPurchase();
-		foreach (int id in ids) game.guiManager.GetBuildingGUI().OpenWeapon(id, false);
-		return game;
-	}
-
-	/// <summary>Picks the weapon in the palette and, the next frame, puts it on the cell.</summary>
-	static GridElement Put(int id, int x, int y, int placement)
-	{
-		Assert.True(Grid().SelectWeapon(id));
-		Host.Step();
-		Assert.True(Grid().Place(x, y, placement));
-		return At(x, y);
-	}
-
-	static GridElement At(int x, int y)
-	{
-		return Host.Objects.Select(g => g.GetComponent<GridElement>()).Single(e => e != null && e.cellX == x && e.cellY == y && e.GetMyPlacement() != 0);
-	}
 
 	/// <summary>What a blast deals in all: each living part within the radius takes the damage less
 	/// its share of the radius it stands off the centre.</summary>
@@ -341,24 +313,5 @@ public class TrapTests : HostTest
 	static bool FloorBelow(Vector3 point)
 	{
 		return Physics2D.RaycastAll(point, Vector2.down, 1f).Any(h => h.collider.gameObject.name == "walls");
-	}
-
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; !done(); i++)
-		{
-			Assert.True(i < seconds / Host.FrameTime, "not within " + seconds + " s");
-			Host.Step();
-		}
-	}
-
-	static T Get<T>(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(target);
-		}
-		throw new ArgumentException("no field " + field);
 	}
 }

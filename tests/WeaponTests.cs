@@ -383,34 +383,6 @@ public class WeaponTests : HostTest
 
 	struct Hit { public float total, part; }
 
-	static PlacementGrid Grid() { return Program.Obj("PlacementGrid").GetComponent<PlacementGrid>(); }
-
-	static RagdollPart Part(Game game, int type) { return game.GetRagdoll().GetPartByType(type); }
-
-	/// <summary>Starts the game, buys the full version as the player would, and opens the weapons.</summary>
-	static Game StartWithFullVersion(params int[] ids)
-	{
-		Game game = StartGame();
-		Store.PayNextPurchase();
-		IAPManager.StartPurchase();
-		foreach (int id in ids) game.guiManager.GetBuildingGUI().OpenWeapon(id, false);
-		return game;
-	}
-
-	/// <summary>Picks the weapon in the palette and, the next frame, puts it on the cell.</summary>
-	static GridElement Put(int id, int x, int y, int placement)
-	{
-		Assert.True(Grid().SelectWeapon(id));
-		Host.Step();
-		Assert.True(Grid().Place(x, y, placement));
-		return At(x, y);
-	}
-
-	static GridElement At(int x, int y)
-	{
-		return Host.Objects.Select(g => g.GetComponent<GridElement>()).Single(e => e != null && e.cellX == x && e.cellY == y && e.GetMyPlacement() != 0);
-	}
-
 	static GameObject Blade() { return Host.Objects.FirstOrDefault(g => g.name == "suriken"); }
 
 	/// <summary>Steps frames until the weapon spends an ammo; returns the damage that frame dealt.</summary>
@@ -423,26 +395,7 @@ public class WeaponTests : HostTest
 		return new Hit { total = game.GetRagdoll().GetTotalDamage() - total, part = health - part.GetCurrHealth() };
 	}
 
-	static void RunUntil(Func<bool> done, float seconds)
-	{
-		for (int i = 0; !done(); i++)
-		{
-			Assert.True(i < seconds / Host.FrameTime, "not within " + seconds + " s");
-			Host.Step();
-		}
-	}
-
 	/// <summary>Segments of the arc a circle progressor draws, and those of cur out of max (32 for all).</summary>
 	static int Arc(Transform progressor) { return progressor.GetComponent<MeshFilter>().mesh.vertices.Length / 2 - 1; }
 	static int Segments(int cur, int max) { return Mathf.CeilToInt(32f * cur / max); }
-
-	static T Get<T>(object target, string field)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) return (T)f.GetValue(target);
-		}
-		throw new ArgumentException("no field " + field);
-	}
 }
