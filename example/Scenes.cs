@@ -44,6 +44,7 @@ public static partial class Scenes
 
 		BuildSounds();
 		BuildManagers();
+		BuildDecalCombiner();
 		BuildCanvas();
 		BuildBackground();
 		BuildWalls();
@@ -56,6 +57,17 @@ public static partial class Scenes
 		Game g = game.GetComponent<Game>();
 		g.m_ragdollStartPos = ragdoll.transform.position;
 		g.m_ragdollPrefab = Kit.Prefab("ragdoll", r => BuildRagdollParts(r));
+	}
+
+	/// <summary>The decal baker: on S its camera renders the decals into a texture that replaces its children.</summary>
+	static void BuildDecalCombiner()
+	{
+		Camera camera = Obj("DecalCamera", null, typeof(Camera)).GetComponent<Camera>();
+		camera.enabled = false;
+		camera.targetTexture = new RenderTexture(512, 512, 0);
+		combiner c = Obj("DecalCombiner", null).AddComponent<combiner>();
+		Fields.Set(c, "m_camera", camera);
+		Fields.Set(c, "m_renderTexture", camera.targetTexture);
 	}
 
 	static void BuildSounds()

@@ -59,4 +59,24 @@ public class GameTests : HostTest
 		Assert.Equal(2, Restart().countStarts);
 		Assert.Equal(3, Restart().countStarts);
 	}
+
+	[Fact]
+	public void PressingSBakesTheDecalsIntoOneSpriteTheSizeOfTheView()
+	{
+		StartGame();
+		GameObject combiner = Program.Obj("DecalCombiner");
+		new GameObject("old").transform.SetParent(combiner.transform);
+
+		Host.PressKey(KeyCode.S);
+		Host.Step();
+		Host.Step();
+
+		Assert.Equal(1, combiner.transform.childCount);
+		Transform screen = combiner.transform.GetChild(0);
+		Assert.Equal("screen", screen.name);
+		Assert.NotNull(screen.GetComponent<SpriteRenderer>().sprite);
+		Camera main = Camera.main;
+		Assert.Equal((int)((int)(main.orthographicSize * 200) * main.aspect) / 512f, screen.localScale.x, 3);
+		Assert.False(Program.Obj("DecalCamera").GetComponent<Camera>().enabled);
+	}
 }
