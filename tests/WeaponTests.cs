@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class WeaponTests : HostTest
 {
-	const int MINE = 0, MINIGUN = 5, GUN = 6, LIGHTNING = 13, SHOTGUN = 19, SAWGUN = 24, LASER = 28, ICEGUN = 33, MINI_LASER = 34;
+	const int MINE = 0, MINIGUN = 5, BLOCK = 11, GUN = 6, LIGHTNING = 13, SHOTGUN = 19, SAWGUN = 24, LASER = 28, ICEGUN = 33, MINI_LASER = 34;
 
 	[Fact]
 	public void WeaponIsPaidOnPlacingRefusedWhereItsMaskForbidsMovedAndRefundedOnDelete()
@@ -54,6 +54,10 @@ public class WeaponTests : HostTest
 		Assert.True(mine == null);
 		Assert.Equal(money + price, PlayerMoney.GetDollars());
 		Assert.Equal(0, grid.GetCurrentRoomSetupCost());
+
+		Game.instance.guiManager.GetBuildingGUI().OpenWeapon(BLOCK, false);
+		Put(BLOCK, 7, 4, GridElement.CENTER);
+		Assert.False(grid.SelectWeapon(BLOCK));               // one block at most (WeaponsCounter)
 	}
 
 	[Fact]
