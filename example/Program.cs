@@ -125,11 +125,11 @@ a path with spaces goes in double quotes (""Main Camera"")";
 
 	private static object Invoke(Component c, string method, string[] args)
 	{
-		MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+		MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
 			?? throw new ArgumentException("no public " + method + " with " + args.Length + " arguments on " + c.GetType().Name);
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-		try { return m.Invoke(c, values); }
+		try { return m.Invoke(m.IsStatic ? null : c, values); }
 		catch (TargetInvocationException e) { throw e.InnerException; }
 	}
 
