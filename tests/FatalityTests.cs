@@ -58,10 +58,7 @@ public class FatalityTests : HostTest
 		}
 		Game.instance.guiManager.GetBuildingGUI().OpenWeapon(id, false);
 		PlayerMoney.IncDollars(grid.GetCost(id));
-		Assert.True(grid.SelectWeapon(id));
-		Host.Step();
-		Assert.True(grid.Place(x, y, placement));
-		return Host.Objects.Last(g => g.GetComponent<GridElement>() != null && g.GetComponent<GridElement>().GetWeaponType() == id);
+		return Put(id, x, y, placement).gameObject;
 	}
 
 	static GameObject Scene(string name) { return Program.Obj("FatalityManager/" + name + "(Clone)"); }
