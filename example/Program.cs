@@ -18,11 +18,12 @@ public static class Program
 	public const string Help = @"commands (one a line; # starts a comment):
   wait <seconds>                         run the game loop for that long
   step [frames]                          run single frames
-  call <path> <Component> <Method> [args]  call a public method (a button's or animation event's wiring)
+  call <path> <Component> <Method> [args]  call a method, public or not (a button's or animation event's wiring)
   get <path> <Component> <member>        print a field, property or no-argument method's value
   set <path> <Component> <field> <value> set a field or property
   text <path>                            print the Text shown at path
   active <path>                          print whether the object at path is active
+  show <path> on|off                     show or hide the object at path (a button wired to SetActive)
   move <path> <x> <y>                    move an object (world position)
   velocity <path> <x> <y>                set the Rigidbody2D velocity of an object
   trigger <pathA> <pathB> [enter|stay|exit]    deliver a trigger contact
@@ -86,6 +87,7 @@ a path with spaces goes in double quotes (""Main Camera"")";
 			case "set": SetMember(Comp(a[1], a[2]), a[3], a[4]); return null;
 			case "text": return Obj(a[1]).GetComponent<Text>().text;
 			case "active": return Obj(a[1]).activeInHierarchy ? "active" : "inactive";
+			case "show": Obj(a[1]).SetActive(a[2] == "on"); return null;
 			case "move": Obj(a[1]).transform.position = new Vector3(F(a[2]), F(a[3]), Obj(a[1]).transform.position.z); return null;
 			case "velocity": Obj(a[1]).GetComponent<Rigidbody2D>().velocity = new Vector2(F(a[2]), F(a[3])); return null;
 			case "trigger": Host.Trigger(Obj(a[1]), Obj(a[2]), PhaseOf(a, 3)); return null;
@@ -125,9 +127,9 @@ a path with spaces goes in double quotes (""Main Camera"")";
 
 	private static object Invoke(Component c, string method, string[] args)
 	{
-		MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+		MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length)
-			?? throw new ArgumentException("no public " + method + " with " + args.Length + " arguments on " + c.GetType().Name);
+			?? throw new ArgumentException("no " + method + " with " + args.Length + " arguments on " + c.GetType().Name);
 		object[] values = m.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 		try { return m.Invoke(m.IsStatic ? null : c, values); }
 		catch (TargetInvocationException e) { throw e.InnerException; }

@@ -49,6 +49,7 @@ public static partial class Scenes
 		BuildBackground();
 		BuildWalls();
 		BuildPlacementGrid();
+		Label("Text", Ui("LogOutput", null, typeof(LogOutput)));
 
 		GameObject ragdoll = BuildRagdoll();
 		ragdoll.name = "ragdoll";

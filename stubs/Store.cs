@@ -1,8 +1,9 @@
 // Stands in for the app store that IAPManager buys the full version from. Nothing is sold here: a
 // purchase answers "not paid", unless a test's own call to PayNextPurchase says the next one is
-// paid. What was paid stays owned, its receipt kept in Application.persistentDataPath as a store
-// account keeps it across starts.
-using System.IO;
+// paid. What was paid stays owned in the stand-in's memory only, for the save folder
+// (Application.persistentDataPath) it was paid in, as a store account keeps it across starts; no
+// file makes it owned.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace StandIn
@@ -10,6 +11,7 @@ namespace StandIn
 	public static class Store
 	{
 		private static bool s_payNext;
+		private static readonly HashSet<string> s_owned = new HashSet<string>();
 
 		/// <summary>Test-only: the next purchase is paid.</summary>
 		public static void PayNextPurchase() { s_payNext = true; }
@@ -19,14 +21,14 @@ namespace StandIn
 		{
 			bool paid = s_payNext;
 			s_payNext = false;
-			if (paid) File.WriteAllText(ReceiptPath(productId), productId);
+			if (paid) s_owned.Add(Account(productId));
 			return paid;
 		}
 
 		internal static void Reset() { s_payNext = false; }
 
-		public static bool IsOwned(string productId) { return File.Exists(ReceiptPath(productId)); }
+		public static bool IsOwned(string productId) { return s_owned.Contains(Account(productId)); }
 
-		private static string ReceiptPath(string productId) { return Path.Combine(Application.persistentDataPath, "store_" + productId + ".receipt"); }
+		private static string Account(string productId) { return Application.persistentDataPath + "|" + productId; }
 	}
 }

@@ -26,20 +26,14 @@ public class StartTests : HostTest
 	}
 
 	[Fact]
-	public void LogOutputShowsWhatWasAppendedEveryFrame()
+	public void BaseScenesLogOutputShowsWhatWasAppendedEveryFrame()
 	{
-		LogOutput.log = string.Empty;
-		GameObject log = new GameObject("Log");
-		GameObject textObject = new GameObject("Text");
-		textObject.transform.SetParent(log.transform);
-		Text text = textObject.AddComponent<Text>();
-		log.AddComponent<LogOutput>();
-
+		StartGame();
 		LogOutput.LogAdd("first ");
 		Host.Step();
-		Assert.Equal("first ", text.text);
+		Assert.Equal("first ", Text("LogOutput/Text"));
 		LogOutput.LogAdd("second");
 		Host.Step();
-		Assert.Equal("first second", text.text);
+		Assert.Equal("first second", Text("LogOutput/Text"));
 	}
 }
