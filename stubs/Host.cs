@@ -1,6 +1,6 @@
 // Stand-in only (no Unity name): the host's part of the Unity engine. It runs the frame loop,
 // the script messages in Unity's order, coroutines, deferred destruction, scene loading from
-// registered builders, contacts between objects as the physics would report them, and key presses.
+// registered builders, contacts between objects as the physics would report them, key presses and the mouse.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -296,6 +296,8 @@ namespace StandIn
 
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 		public static void Type(string text) { Input.TypeText(text); }
+		/// <summary>Moves the mouse to a screen pixel and presses (true) or releases (false) its left button, or neither (null).</summary>
+		public static void Pointer(Vector3 screen, bool? pressed = null) { Input.SetMouse(screen, pressed); }
 		public static void Seed(int seed) { UnityEngine.Random.InitState(seed); }
 
 		/// <summary>What Unity does when the player quits: OnApplicationQuit on every script, then PlayerPrefs saved.</summary>
@@ -319,6 +321,7 @@ namespace StandIn
 			CurrentScene = "";
 			Time.Reset();
 			Input.EndFrame();
+			Input.SetMouse(Vector3.zero, null);
 			Physics2D.ResetLayerCollisions();
 			Store.Reset();
 			PlayerPrefs.Forget();

@@ -22,10 +22,16 @@ namespace UnityEngine
 		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f; frameCount = 0; }
 	}
 
-	/// <summary>Keys are pressed by the host; a press is down for the next frame only.</summary>
+	/// <summary>Keys and the mouse are worked by the host; a key press or a left button press or
+	/// release is seen for the next frame only; the mouse stays where the host put it.</summary>
 	public static class Input
 	{
 		private static readonly HashSet<KeyCode> s_next = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
+		private static bool s_nextPress, s_nextRelease, s_press, s_release;
+		public static Vector3 mousePosition { get; private set; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && s_press; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && s_release; }
+		internal static void SetMouse(Vector3 position, bool? pressed) { mousePosition = position; s_nextPress |= pressed == true; s_nextRelease |= pressed == false; }
 		private static string s_nextText = "";
 		public static string inputString { get; private set; } = "";
 		public static bool anyKey { get { return s_down.Count > 0 || inputString.Length > 0; } }
@@ -38,8 +44,9 @@ namespace UnityEngine
 		{
 			s_down.Clear(); s_down.UnionWith(s_next); s_next.Clear();
 			inputString = s_nextText; s_nextText = "";
+			s_press = s_nextPress; s_release = s_nextRelease; s_nextPress = s_nextRelease = false;
 		}
-		internal static void EndFrame() { s_down.Clear(); inputString = ""; }
+		internal static void EndFrame() { s_down.Clear(); inputString = ""; s_press = s_release = false; }
 	}
 
 	public static class Application
