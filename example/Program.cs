@@ -28,6 +28,7 @@ public static class Program
   trigger <pathA> <pathB> [enter|stay|exit]    deliver a trigger contact
   collide <pathA> <pathB> [enter|exit]         deliver a collision (relative velocity from the bodies)
   key <KeyCode>                          press a key for the next frame
+  pointer down|move|up <x> <y>           move the mouse to a point of the room (world), press/release its button, run one frame
   state                                  print Game.state
   quit                                   quit as the player would (OnApplicationQuit, PlayerPrefs saved)
   restart                                quit, then start again from the saved data
@@ -91,6 +92,7 @@ a path with spaces goes in double quotes (""Main Camera"")";
 			case "trigger": Host.Trigger(Obj(a[1]), Obj(a[2]), PhaseOf(a, 3)); return null;
 			case "collide": Host.Collide(Obj(a[1]), Obj(a[2]), PhaseOf(a, 3)); return null;
 			case "key": Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); return null;
+			case "pointer": Host.Pointer(Camera.main.WorldToScreenPoint(new Vector3(F(a[2]), F(a[3]), 0f)), a[1] == "move" ? (bool?)null : a[1] == "down"); Host.Step(); return null;
 			case "state": return Game.state;
 			case "quit": Host.Quit(); return null;
 			case "restart": Host.Quit(); Start(); return null;

@@ -65,6 +65,40 @@ public class PlacementGrid : MonoBehaviour
 	// ----- the player -----
 
 	/// <summary>
+	/// The pointer: a press on a placed object picks it up; the object in hand follows the pointer,
+	/// shown on the cell and surface under it with its price beside it, and is put there when the
+	/// button is released, or let go where it cannot be.
+	/// </summary>
+	void Update()
+	{
+		GUIManager gui = Game.instance.guiManager;
+		Vector3 p = (Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position) / CELL + new Vector3(WIDTH / 2f, HEIGHT / 2f, 0f);
+		int x = Mathf.FloorToInt(p.x);
+		int y = Mathf.FloorToInt(p.y);
+		if (m_held == null && Input.GetMouseButtonDown(0))
+		{
+			PickObjectAt(x, y);
+		}
+		if (m_held != null && Input.GetMouseButtonUp(0) && !Place(x, y, GetPlacementAt(x, y, p.x - x, p.y - y)))
+		{
+			Release();
+		}
+		if (m_held == null)
+		{
+			gui.HideWeaponPrice();
+			return;
+		}
+
+		// Shown on the cell under the pointer; the object's own cell stays until it is placed.
+		int cellX = m_held.cellX, cellY = m_held.cellY, cellPlacement = m_held.GetMyPlacement();
+		PutOnCell(m_held, x, y, GetPlacementAt(x, y, p.x - x, p.y - y));
+		m_held.SetCell(cellX, cellY, cellPlacement);
+		Transform t = m_held.transform;
+		gui.ShowWeaponPrice(GetPrice(m_held.GetWeaponType()));
+		gui.UpdateWeaponPricePos(t.position, new Vector3(m_held.sizeX / 20f, m_held.sizeY / 20f, 0f), t.localScale.x, Mathf.Round(t.eulerAngles.z));
+	}
+
+	/// <summary>
 	/// A weapon picked in the palette comes into the player's hand; refused while editing is off,
 	/// for a weapon not opened yet, one of the full version's, one at its count limit, a second
 	/// pair of portals, or one the player cannot pay for.
@@ -572,7 +606,7 @@ public class PlacementGrid : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lets go of the object in hand: a new one goes away, a placed one stays where it is.
+	/// Lets go of the object in hand: a new one goes away, a placed one goes back to its cell.
 	/// </summary>
 	private void Release()
 	{
@@ -589,6 +623,7 @@ public class PlacementGrid : MonoBehaviour
 			Destroy(held.gameObject);
 			return;
 		}
+		PutOnCell(held, held.cellX, held.cellY, held.GetMyPlacement());
 		BaseWeapon weapon = held.GetComponent<BaseWeapon>();
 		if (weapon != null)
 		{
@@ -682,6 +717,28 @@ public class PlacementGrid : MonoBehaviour
 		int sx, sy;
 		GetSupport(x, y, placement, out sx, out sy);
 		return !IsInRoom(sx, sy) || IsBlockAt(sx, sy);
+	}
+
+	/// <summary>
+	/// Of the placements cell (x, y) offers and the object in hand allows, the one nearest the point
+	/// (u, v) in the cell (0..1 from its bottom-left corner): a surface by the distance to it, the
+	/// centre by the distance to the cell's middle; the centre when none is allowed.
+	/// </summary>
+	private int GetPlacementAt(int x, int y, float u, float v)
+	{
+		// By placement: floor, left wall, right wall, ceiling, centre.
+		float[] distances = { 0f, v, u, 1f - u, 1f - v, new Vector2(u - 0.5f, v - 0.5f).magnitude };
+		int best = GridElement.CENTER;
+		float nearest = float.MaxValue;
+		for (int placement = GridElement.FLOOR; placement <= GridElement.CENTER; placement++)
+		{
+			if (OffersPlacement(x, y, placement) && m_held.IsPlacementAllowed(placement) && distances[placement] < nearest)
+			{
+				best = placement;
+				nearest = distances[placement];
+			}
+		}
+		return best;
 	}
 
 	private List<GridElement> GetMounted(GridElement block)
