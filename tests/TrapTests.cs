@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class TrapTests : HostTest
 {
-	const int MINE = 0, SPRING = 1, GRAVITY_GUN = 7, TELEPORT = 8, HOOK = 12, STAKE = 17, BARREL = 18, SPIKE = 26, ZERO_GRAVITY = 29, GRANATOMET = 30;
+	const int MINE = 0, SPRING = 1, GRAVITY_GUN = 7, TELEPORT = 8, HOOK = 12, STAKE = 17, BARREL = 18, SPIKE = 26, ZERO_GRAVITY = 29, GRANATOMET = 30, MONSTRO = 32;
 
 	// ----- traps -----
 
@@ -110,6 +110,29 @@ public class TrapTests : HostTest
 		Host.Trigger(hook.transform.Find("sensor").gameObject, arm.gameObject);   // resting after a catch
 		Assert.False(game.GetRagdoll().isOnHook);
 		Assert.Equal(total, game.GetRagdoll().GetTotalDamage());
+	}
+
+	[Fact]
+	public void MonsterBitesAgainAfterItsNextJumpInTheSameRound()
+	{
+		Game game = StartWithFullVersion(MONSTRO);
+		Monstro monster = Put(MONSTRO, 7, 0, GridElement.FLOOR).GetComponent<Monstro>();
+		game.StartRound();
+		GameObject bugs = monster.transform.Find("Bugs").gameObject;
+		BulletStat bite = bugs.GetComponent<BulletStat>();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		float damage = Get<float>(monster, "m_damage");
+		int ammo = Get<int>(monster, "m_ammo");
+
+		Host.Collide(bugs, leg.gameObject);
+		Host.Step();
+		Assert.Equal(ammo - 1, Get<int>(monster, "m_ammo"));
+		Assert.False(bite.m_isActive);
+		RunUntil(() => bite.m_isActive, monster.m_attackDelay + 0.1f);   // the next jump arms it
+		Host.Collide(bugs, leg.gameObject);
+		Host.Step();
+		Assert.Equal(2f * damage, game.GetRagdoll().GetTotalDamage(), 2);
+		Assert.Equal(ammo - 2, Get<int>(monster, "m_ammo"));
 	}
 
 	// ----- explosives -----
