@@ -236,14 +236,14 @@ public static partial class Weapons
 		});
 
 		// A pool on the floor, three cells wide and two deep, with three piranhas; the root
-		// collider is the water.
+		// collider is the water, below and right of the root (its top-left corner).
 		Template(grid, "water", 21, 4, 350, w =>
 		{
 			GridElement element = w.GetComponent<GridElement>();
 			element.sizeX = 60;
 			element.sizeY = 40;
 			BoxCollider2D water = w.GetComponent<BoxCollider2D>();
-			water.offset = new Vector2(1f, -1.5f);
+			water.offset = new Vector2(-1f, -1.5f);
 			water.size = new Vector2(2f, 3f);
 			for (int i = 0; i < 3; i++) AddFish(w, i);
 			WaterPool pool = w.AddComponent<WaterPool>();

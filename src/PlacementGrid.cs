@@ -711,6 +711,12 @@ public class PlacementGrid : MonoBehaviour
 			case GridElement.LEFT: pos.x -= CELL / 2f; break;
 			case GridElement.RIGHT: pos.x += CELL / 2f; scaleX = -1f; break;
 		}
+		// The pool's root is its water's top-left corner, as its fish read it: the water stands on
+		// the surface, centred on the cell.
+		if (element.GetComponent<WaterPool>() != null)
+		{
+			pos += new Vector3(-element.sizeX / 40f, element.sizeY / 20f, 0f);
+		}
 
 		// Mounted on the block it rests on, if that is already there (see PutAllOnCells).
 		int sx, sy;

@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class TrapTests : HostTest
 {
-	const int MINE = 0, SPRING = 1, GRAVITY_GUN = 7, TELEPORT = 8, HOOK = 12, STAKE = 17, BARREL = 18, SPIKE = 26, ZERO_GRAVITY = 29, GRANATOMET = 30, MONSTRO = 32;
+	const int MINE = 0, SPRING = 1, GRAVITY_GUN = 7, TELEPORT = 8, HOOK = 12, STAKE = 17, BARREL = 18, WATER = 21, SPIKE = 26, ZERO_GRAVITY = 29, GRANATOMET = 30, MONSTRO = 32;
 
 	// ----- traps -----
 
@@ -133,6 +133,25 @@ public class TrapTests : HostTest
 		Host.Step();
 		Assert.Equal(2f * damage, game.GetRagdoll().GetTotalDamage(), 2);
 		Assert.Equal(ammo - 2, Get<int>(monster, "m_ammo"));
+	}
+
+	[Fact]
+	public void PiranhaSwimsToALegHangingInThePoolHoldsOnAndBitesIt()
+	{
+		Game game = StartWithFullVersion(WATER);
+		WaterPool pool = Put(WATER, 7, 0, GridElement.FLOOR).GetComponent<WaterPool>();
+		Host.Step();
+		game.StartRound();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		leg.transform.position = new Vector3(0.5f, -3.8f, 0f);
+		Host.Trigger(pool.gameObject, leg.gameObject);
+		Fish fish = pool.transform.Find("fish_0").GetComponent<Fish>();
+
+		RunUntil(() => Vector2.Distance(fish.transform.position, leg.transform.position) < 0.3f, 3f);
+		Host.Trigger(fish.gameObject, leg.gameObject);
+		Host.Run(pool.fishAttackDelay + 0.1f);
+		Assert.Same(leg.transform, fish.transform.parent);
+		Assert.Equal(Get<float>(pool, "m_damage"), game.GetRagdoll().GetTotalDamage(), 2);
 	}
 
 	// ----- explosives -----
