@@ -718,12 +718,13 @@ public class PlacementGrid : MonoBehaviour
 			pos += new Vector3(-element.sizeX / 40f, element.sizeY / 20f, 0f);
 		}
 
-		// Mounted on the block it rests on, if that is already there (see PutAllOnCells).
+		// Mounted on the block it rests on, if that is already there (see PutAllOnCells). A mine
+		// stays free: it goes off only without a parent (with one it is stuck on a part).
 		int sx, sy;
 		GetSupport(x, y, placement, out sx, out sy);
 		GridElement support = IsInRoom(sx, sy) ? GetElementAt(sx, sy) : null;
 		Transform t = element.transform;
-		t.SetParent(support != null ? support.transform : null);
+		t.SetParent(support != null && element.GetComponent<Mine>() == null ? support.transform : null);
 		t.position = pos;
 		t.rotation = Quaternion.Euler(0f, 0f, angle);
 		t.localScale = new Vector3(scaleX * Mathf.Abs(t.localScale.x), t.localScale.y, t.localScale.z);

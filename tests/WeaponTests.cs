@@ -103,6 +103,22 @@ public class WeaponTests : HostTest
 	}
 
 	[Fact]
+	public void MineOnTheBlockBlastsThePartThatTouchesIt()
+	{
+		Game game = StartGame();
+		game.guiManager.GetBuildingGUI().OpenWeapon(BLOCK, false);
+		Put(BLOCK, 7, 2, GridElement.CENTER);
+		Mine mine = Put(MINE, 7, 3, GridElement.FLOOR).GetComponent<Mine>();
+		game.StartRound();
+		RagdollPart body = Part(game, RagdollPart.T_BODY_2);
+		body.transform.position = mine.transform.position;
+
+		Host.Trigger(mine.gameObject, body.gameObject);
+		Assert.Equal(0, Get<int>(mine, "m_ammo"));
+		Assert.True(game.GetRagdoll().GetTotalDamage() > Get<float>(mine, "m_damage"));   // the hit and the blast
+	}
+
+	[Fact]
 	public void ChargedCannonFiresAfterItsChargeWaitsForItsClipAndHidesWhenEmpty()
 	{
 		Game game = StartWithFullVersion(GUN);
