@@ -96,7 +96,7 @@ public static partial class Weapons
 				s.AddComponent<CircleCollider2D>().radius = 0.2f;
 				Obj("trail", s, typeof(TrailRenderer));
 				s.AddComponent<Suriken>();
-			}, typeof(SpriteRenderer), typeof(Rigidbody2D)));
+			}, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(ZeroGAffected)));
 			sawgun.m_baseDamage = 150f;
 			sawgun.m_baseAttackRadius = 7f;
 			sawgun.m_baseAmmo = 6;
@@ -163,7 +163,7 @@ public static partial class Weapons
 				b.layer = LayerMask.NameToLayer("bullet");
 				b.AddComponent<CircleCollider2D>().radius = 0.1f;
 				b.AddComponent<IceCollision>();
-			}, typeof(SpriteRenderer), typeof(Rigidbody2D)));
+			}, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(ZeroGAffected)));
 			gun.m_baseDamage = 25f;
 			gun.m_baseAttackRadius = 1.5f;
 			gun.m_baseAmmo = 30;
@@ -207,10 +207,10 @@ public static partial class Weapons
 		}
 	}
 
-	/// <summary>A sleeve a gun throws: it falls for a while, then its gun removes it.</summary>
+	/// <summary>A sleeve a gun throws: it falls (or floats in zero gravity) for a while, then its gun removes it.</summary>
 	static GameObject Sleeve(string name)
 	{
-		return Kit.Prefab(name, s => s.AddComponent<Sleeve>().m_lifeTime = 1f, typeof(SpriteRenderer), typeof(Rigidbody2D));
+		return Kit.Prefab(name, s => s.AddComponent<Sleeve>().m_lifeTime = 1f, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(ZeroGAffected));
 	}
 
 	/// <summary>The "ray" trigger of a pair weapon, which its main half sizes to the stretch between the two.</summary>

@@ -433,11 +433,12 @@ public static partial class Weapons
 		return g;
 	}
 
-	/// <summary>A projectile: tagged and layered "bullet", with a box of the given size unless it has a collider.</summary>
+	/// <summary>A projectile: tagged and layered "bullet", floating in zero gravity, with a box of the given size unless it has a collider.</summary>
 	static void Bullet(GameObject g, Vector2 size)
 	{
 		g.tag = "bullet";
 		g.layer = LayerMask.NameToLayer("bullet");
+		g.AddComponent<ZeroGAffected>();
 		if (g.GetComponent<Collider2D>() == null) g.AddComponent<BoxCollider2D>().size = size;
 	}
 

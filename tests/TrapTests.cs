@@ -337,6 +337,30 @@ public class TrapTests : HostTest
 		Assert.False(field.transform.Find("gravity_move").GetComponent<Animator>().GetBool("activated"));
 	}
 
+	[Fact]
+	public void ZeroGravityFloatsAFlyingGrenadeAndGivesItsWeightBackAfter()
+	{
+		Game game = StartWithFullVersion(GRANATOMET, ZERO_GRAVITY);
+		Granatomet launcher = Put(GRANATOMET, 0, 4, GridElement.LEFT).GetComponent<Granatomet>();
+		ZeroGravity field = Put(ZERO_GRAVITY, 7, 0, GridElement.FLOOR).GetComponent<ZeroGravity>();
+		game.StartRound();
+		Ragdoll ragdoll = game.GetRagdoll();
+		Part(game, RagdollPart.T_HEAD).transform.position = new Vector3(-3f, 0.5f, 0f);
+		RunUntil(() => Named("grenade") != null, launcher.m_attackDelay + 0.2f);
+		Rigidbody2D grenade = Named("grenade").GetComponent<Rigidbody2D>();
+		Host.Step();
+		Assert.Equal(1f, grenade.gravityScale);
+
+		Host.Trigger(Part(game, RagdollPart.T_LEG_L_1).gameObject, field.transform.Find("sensor").gameObject);
+		Assert.Equal(0f, grenade.gravityScale);
+		Host.Run(field.m_maxActiveTime / 2f);
+		ragdoll.mainBody.transform.position += new Vector3(0f, 0.5f, 0f);   // floating, so the round goes on
+		Host.Run(field.m_maxActiveTime / 2f + 0.1f);
+		Assert.Equal("play", Game.state);
+		Assert.False(ragdoll.GetInZeroG());
+		Assert.Equal(1f, grenade.gravityScale);
+	}
+
 	// ----- helpers -----
 
 	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
