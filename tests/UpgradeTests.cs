@@ -1,5 +1,6 @@
 using StandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class UpgradeTests : HostTest
@@ -27,6 +28,15 @@ public class UpgradeTests : HostTest
 	}
 
 	static BaseWeapon PlacedMine() { return GameObject.Find("mine(Clone)").GetComponent<BaseWeapon>(); }
+
+	/// <summary>The lit dots of the mine's cell.</summary>
+	static int MineDots()
+	{
+		int lit = 0;
+		foreach (Transform dot in Program.Obj(Upgrades + "/explosives/mine/progresor").transform)
+			if (dot.Find("quad").GetComponent<Image>().color == new Color(0f, 1f, 1f)) lit++;
+		return lit;
+	}
 
 	[Fact]
 	public void BoughtUpgradeShowsOnThePlacedWeaponAndComesBackAtTheNextStart()
@@ -88,6 +98,21 @@ public class UpgradeTests : HostTest
 		game = Restart();
 		Assert.Equal(1, Screen(game).GetWeaponLevel(Mine));
 		Assert.Null(GameObject.Find("mine(Clone)"));
+	}
+
+	[Fact]
+	public void MineCellLightsADotPerUpgradeBoughtAndNoneAfterTheReset()
+	{
+		Game game = StartGame();
+		PlayerMoney.IncEuros(1);
+		BuyMineUpgrade(game);
+		Host.Step();
+		Assert.Equal(1, MineDots());
+
+		Screen(game).SetResetExplosives();
+		Screen(game).DoReset();
+		Host.Step();
+		Assert.Equal(0, MineDots());
 	}
 
 	[Fact]
