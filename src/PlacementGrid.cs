@@ -28,7 +28,9 @@ public class PlacementGrid : MonoBehaviour
 	const int BLOCK_ID = 11;
 	const int TESLA_ID = 13;
 	const int MINI_LASER_ID = 34;
-	const string SAVE_KEY = "placedObjects";
+	// Sandbox placements are kept apart, as its upgrades are: free there, they must neither stay in
+	// the normal game nor refund the dollars of its objects.
+	static string SAVE_KEY { get { return GameMode.GetInSandbox() ? "sandboxPlacedObjects" : "placedObjects"; } }
 	// The progressor layer of a weapon in the player's hand.
 	const string IN_HAND_LAYER = "Weapons1Front";
 

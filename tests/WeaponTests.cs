@@ -418,4 +418,25 @@ public class WeaponTests : HostTest
 	/// <summary>Segments of the arc a circle progressor draws, and those of cur out of max (32 for all).</summary>
 	static int Arc(Transform progressor) { return progressor.GetComponent<MeshFilter>().mesh.vertices.Length / 2 - 1; }
 	static int Segments(int cur, int max) { return Mathf.CeilToInt(32f * cur / max); }
+
+	[Fact]
+	public void PlacementsInSandboxAreKeptApartFromTheNormalGame()
+	{
+		Game game = StartGame();
+		Put(MINE, 7, 0, GridElement.FLOOR);
+		int money = PlayerMoney.GetDollars(), cost = Grid().GetCurrentRoomSetupCost();
+		GameSave.OpenSandbox();
+		game.ChooseSandbox(true);
+		game = Restart();
+		Assert.Equal(0, Grid().GetCurrentRoomSetupCost());          // no bought mine here to refund
+		Put(MINE, 3, 0, GridElement.FLOOR);
+		Assert.Equal(money, PlayerMoney.GetDollars());
+
+		game.ChooseSandbox(false);
+		Restart();
+		Assert.Equal(cost, Grid().GetCurrentRoomSetupCost());
+		Assert.NotNull(At(7, 0).GetComponent<Mine>());
+		Assert.DoesNotContain(Host.Objects, g => g.GetComponent<GridElement>() is GridElement e && e.cellX == 3 && e.GetMyPlacement() != 0);
+		Assert.Equal(money, PlayerMoney.GetDollars());
+	}
 }
