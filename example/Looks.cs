@@ -9,6 +9,8 @@ public static partial class Scenes
 	// Helmet 0 is worn from the start; each other one opens with the finishing scene listed here.
 	static readonly int[] HelmetFatality = { -1, (int)FatalityType.FATALITY_FIRE, (int)FatalityType.FATALITY_SAWALITY, (int)FatalityType.FATALITY_FISHALITY, (int)FatalityType.FATALITY_PORTALITY, (int)FatalityType.FATALITY_ROCKETALITY };
 	const int SkinLevels = 6;
+	// Each skin's blood, as its Inspector sets it: Dummy red, Zombi green, Robot black.
+	static readonly Color[] SkinBlood = { new Color(0.6f, 0f, 0f), new Color(0f, 1f, 0f), Color.black };
 
 	static void BuildHelmets(GameObject g)
 	{
@@ -37,6 +39,7 @@ public static partial class Scenes
 			Fields.Set(skin, "m_skin", s);
 			Fields.Set(skin, "m_spikes", Blank("spikes_" + type));
 			Fields.Set(skin, "m_wordSprite", Blank("word_" + type));
+			Fields.Set(skin, "m_bloodColor", SkinBlood[(int)type]);
 			foreach (FieldInfo f in typeof(Skin).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
 			{
 				if (f.FieldType != typeof(List<Sprite>)) continue;

@@ -11,9 +11,6 @@ public class LookTests : HostTest
 	public void ChosenSkinDressesRagdollAndColoursItsBloodAndOpenSkinsAreKeptAfterRestart()
 	{
 		Game game = StartGame();
-		// The skins' blood colours, as the Inspector sets them (the scene's art is blank).
-		Fields.Set(SkinOf(SkinEnum.Robot), "m_bloodColor", Color.black);
-		Fields.Set(SkinOf(SkinEnum.Zombi), "m_bloodColor", new Color(0f, 1f, 0f));
 		SkinManager skins = SkinManager.instance;
 		Assert.False(skins.IsSkinOpen(SkinEnum.Zombi));
 
