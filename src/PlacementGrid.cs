@@ -28,7 +28,9 @@ public class PlacementGrid : MonoBehaviour
 	const int BLOCK_ID = 11;
 	const int TESLA_ID = 13;
 	const int MINI_LASER_ID = 34;
-	const string SAVE_KEY = "placedObjects";
+	// Sandbox placements are kept apart, as its upgrades are: free there, they must neither stay in
+	// the normal game nor refund the dollars of its objects.
+	static string SAVE_KEY { get { return GameMode.GetInSandbox() ? "sandboxPlacedObjects" : "placedObjects"; } }
 	// The progressor layer of a weapon in the player's hand.
 	const string IN_HAND_LAYER = "Weapons1Front";
 
@@ -768,13 +770,20 @@ public class PlacementGrid : MonoBehaviour
 			case GridElement.LEFT: pos.x -= CELL / 2f; break;
 			case GridElement.RIGHT: pos.x += CELL / 2f; scaleX = -1f; break;
 		}
+		// The pool's root is its water's top-left corner, as its fish read it: the water stands on
+		// the surface, centred on the cell.
+		if (element.GetComponent<WaterPool>() != null)
+		{
+			pos += new Vector3(-element.sizeX / 40f, element.sizeY / 20f, 0f);
+		}
 
-		// Mounted on the block it rests on, if that is already there (see PutAllOnCells).
+		// Mounted on the block it rests on, if that is already there (see PutAllOnCells). A mine
+		// stays free: it goes off only without a parent (with one it is stuck on a part).
 		int sx, sy;
 		GetSupport(x, y, placement, out sx, out sy);
 		GridElement support = IsInRoom(sx, sy) ? GetElementAt(sx, sy) : null;
 		Transform t = element.transform;
-		t.SetParent(support != null ? support.transform : null);
+		t.SetParent(support != null && element.GetComponent<Mine>() == null ? support.transform : null);
 		t.position = pos;
 		t.rotation = Quaternion.Euler(0f, 0f, angle);
 		t.localScale = new Vector3(scaleX * Mathf.Abs(t.localScale.x), t.localScale.y, t.localScale.z);

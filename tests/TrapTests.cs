@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public class TrapTests : HostTest
 {
-	const int MINE = 0, SPRING = 1, GRAVITY_GUN = 7, TELEPORT = 8, HOOK = 12, STAKE = 17, BARREL = 18, SPIKE = 26, ZERO_GRAVITY = 29, GRANATOMET = 30;
+	const int MINE = 0, SPRING = 1, GRAVITY_GUN = 7, TELEPORT = 8, HOOK = 12, STAKE = 17, BARREL = 18, WATER = 21, SPIKE = 26, ZERO_GRAVITY = 29, GRANATOMET = 30, MONSTRO = 32;
 
 	// ----- traps -----
 
@@ -110,6 +110,48 @@ public class TrapTests : HostTest
 		Host.Trigger(hook.transform.Find("sensor").gameObject, arm.gameObject);   // resting after a catch
 		Assert.False(game.GetRagdoll().isOnHook);
 		Assert.Equal(total, game.GetRagdoll().GetTotalDamage());
+	}
+
+	[Fact]
+	public void MonsterBitesAgainAfterItsNextJumpInTheSameRound()
+	{
+		Game game = StartWithFullVersion(MONSTRO);
+		Monstro monster = Put(MONSTRO, 7, 0, GridElement.FLOOR).GetComponent<Monstro>();
+		game.StartRound();
+		GameObject bugs = monster.transform.Find("Bugs").gameObject;
+		BulletStat bite = bugs.GetComponent<BulletStat>();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		float damage = Get<float>(monster, "m_damage");
+		int ammo = Get<int>(monster, "m_ammo");
+
+		Host.Collide(bugs, leg.gameObject);
+		Host.Step();
+		Assert.Equal(ammo - 1, Get<int>(monster, "m_ammo"));
+		Assert.False(bite.m_isActive);
+		RunUntil(() => bite.m_isActive, monster.m_attackDelay + 0.1f);   // the next jump arms it
+		Host.Collide(bugs, leg.gameObject);
+		Host.Step();
+		Assert.Equal(2f * damage, game.GetRagdoll().GetTotalDamage(), 2);
+		Assert.Equal(ammo - 2, Get<int>(monster, "m_ammo"));
+	}
+
+	[Fact]
+	public void PiranhaSwimsToALegHangingInThePoolHoldsOnAndBitesIt()
+	{
+		Game game = StartWithFullVersion(WATER);
+		WaterPool pool = Put(WATER, 7, 0, GridElement.FLOOR).GetComponent<WaterPool>();
+		Host.Step();
+		game.StartRound();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		leg.transform.position = new Vector3(0.5f, -3.8f, 0f);
+		Host.Trigger(pool.gameObject, leg.gameObject);
+		Fish fish = pool.transform.Find("fish_0").GetComponent<Fish>();
+
+		RunUntil(() => Vector2.Distance(fish.transform.position, leg.transform.position) < 0.3f, 3f);
+		Host.Trigger(fish.gameObject, leg.gameObject);
+		Host.Run(pool.fishAttackDelay + 0.1f);
+		Assert.Same(leg.transform, fish.transform.parent);
+		Assert.Equal(Get<float>(pool, "m_damage"), game.GetRagdoll().GetTotalDamage(), 2);
 	}
 
 	// ----- explosives -----
@@ -293,6 +335,30 @@ public class TrapTests : HostTest
 		Assert.False(ragdoll.GetInZeroG());
 		Assert.All(ragdoll.GetPartsOfRagdoll(), p => Assert.Equal(1f, p.rigidbody.gravityScale));
 		Assert.False(field.transform.Find("gravity_move").GetComponent<Animator>().GetBool("activated"));
+	}
+
+	[Fact]
+	public void ZeroGravityFloatsAFlyingGrenadeAndGivesItsWeightBackAfter()
+	{
+		Game game = StartWithFullVersion(GRANATOMET, ZERO_GRAVITY);
+		Granatomet launcher = Put(GRANATOMET, 0, 4, GridElement.LEFT).GetComponent<Granatomet>();
+		ZeroGravity field = Put(ZERO_GRAVITY, 7, 0, GridElement.FLOOR).GetComponent<ZeroGravity>();
+		game.StartRound();
+		Ragdoll ragdoll = game.GetRagdoll();
+		Part(game, RagdollPart.T_HEAD).transform.position = new Vector3(-3f, 0.5f, 0f);
+		RunUntil(() => Named("grenade") != null, launcher.m_attackDelay + 0.2f);
+		Rigidbody2D grenade = Named("grenade").GetComponent<Rigidbody2D>();
+		Host.Step();
+		Assert.Equal(1f, grenade.gravityScale);
+
+		Host.Trigger(Part(game, RagdollPart.T_LEG_L_1).gameObject, field.transform.Find("sensor").gameObject);
+		Assert.Equal(0f, grenade.gravityScale);
+		Host.Run(field.m_maxActiveTime / 2f);
+		ragdoll.mainBody.transform.position += new Vector3(0f, 0.5f, 0f);   // floating, so the round goes on
+		Host.Run(field.m_maxActiveTime / 2f + 0.1f);
+		Assert.Equal("play", Game.state);
+		Assert.False(ragdoll.GetInZeroG());
+		Assert.Equal(1f, grenade.gravityScale);
 	}
 
 	// ----- helpers -----
