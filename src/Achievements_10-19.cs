@@ -2,13 +2,57 @@ using UnityEngine;
 
 public class Achievement10 : BaseAchievement{
 	
+	private static bool m_done;
+	
 	public Achievement10(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1;
+		m_done = false;
+	}
+	
+	public override void Update(){
+		if(m_done){
+			m_completed = true;
+			m_curProgress = m_maxProgress;
+		}
+	}
+	
+	/// <summary>
+	/// A crossbow bolt that had gone through a teleport stuck in a living part.
+	/// </summary>
+	public static void Progress(){
+		m_done = true;
 	}
 }
 
 public class Achievement11 : BaseAchievement{
 	
+	private static float m_damage;
+	
 	public Achievement11(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 500;
+		m_damage = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_damage;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Damage dealt by crossbow bolts.
+	/// </summary>
+	public static void Progress(float dmg){
+		m_damage += dmg;
 	}
 }
 
@@ -258,6 +302,28 @@ public class Achievement18 : BaseAchievement{
 
 public class Achievement19 : BaseAchievement{
 	
+	private static int m_shots = 0;
+	
 	public Achievement19(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 10;
+		m_shots = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_shots;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// A cannon shot hit the ragdoll.
+	/// </summary>
+	public static void Progress(){
+		m_shots ++;
 	}
 }

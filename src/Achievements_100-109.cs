@@ -33,7 +33,29 @@ public class Achievement100 : BaseAchievement{
 
 public class Achievement101 : BaseAchievement{
 	
+	private static int m_burns = 0;
+	
 	public Achievement101(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 10;
+		m_burns = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_burns;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// A mini laser beam burned the ragdoll.
+	/// </summary>
+	public static void Progress(){
+		m_burns ++;
 	}
 }
 
@@ -102,25 +124,121 @@ public class Achievement103 : BaseAchievement{
 
 public class Achievement104 : BaseAchievement{
 	
+	private static int m_pairs = 0;
+	
 	public Achievement104(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 3;
+		m_pairs = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_pairs;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Only the first panel gets GameStart instead of Init at a round start, so only the pairs of
+	/// this round count.
+	/// </summary>
+	public override void GameStart(){
+		m_pairs = 0;
+	}
+	
+	/// <summary>
+	/// A mini laser pair went into play at the round start.
+	/// </summary>
+	public static void AddPair(){
+		m_pairs ++;
 	}
 }
 
 public class Achievement105 : BaseAchievement{
 	
+	private static bool m_done;
+	
 	public Achievement105(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1;
+		m_done = false;
+	}
+	
+	public override void Update(){
+		if(m_done){
+			m_completed = true;
+			m_curProgress = m_maxProgress;
+		}
+	}
+	
+	/// <summary>
+	/// An icegun froze the monster.
+	/// </summary>
+	public static void Progress(){
+		m_done = true;
 	}
 }
 
 public class Achievement106 : BaseAchievement{
 	
+	private static int m_bites = 0;
+	
 	public Achievement106(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 5;
+		m_bites = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_bites;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// The monster bit the ragdoll.
+	/// </summary>
+	public static void Progress(){
+		m_bites ++;
 	}
 }
 
 public class Achievement107 : BaseAchievement{
 	
+	private static bool m_done;
+	
 	public Achievement107(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1;
+		m_done = false;
+	}
+	
+	public override void Update(){
+		if(m_done){
+			m_completed = true;
+			m_curProgress = m_maxProgress;
+		}
+	}
+	
+	/// <summary>
+	/// The monster jumped through a teleport.
+	/// </summary>
+	public static void Progress(){
+		m_done = true;
 	}
 }
 

@@ -2,7 +2,34 @@ using UnityEngine;
 
 public class Achievement110 : BaseAchievement{
 	
+	private static float m_damage;
+	
 	public Achievement110(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1000;
+		m_damage = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_damage;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Damage counts only while the ragdoll floats in zero gravity. Calls with no ragdoll are
+	/// ignored.
+	/// </summary>
+	public static void Progress(float dmg){
+		Ragdoll ragdoll = Game.instance.GetRagdoll();
+		
+		if(ragdoll && ragdoll.GetInZeroG()){
+			m_damage += dmg;
+		}
 	}
 }
 

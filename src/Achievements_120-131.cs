@@ -211,7 +211,32 @@ public class Achievement127 : BaseAchievement{
 
 public class Achievement128 : BaseAchievement{
 	
+	private static int m_weapons = 0;
+	
 	public Achievement128(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 3;
+		m_weapons = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_weapons;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// count is the number of weapons in the room after one was put on a cell; the highest number
+	/// reached is kept.
+	/// </summary>
+	public static void Progress(int count){
+		if(count > m_weapons){
+			m_weapons = count;
+		}
 	}
 }
 
@@ -276,6 +301,30 @@ public class Achievement130 : BaseAchievement{
 
 public class Achievement131 : BaseAchievement{
 	
+	private static float m_damage = 0;
+	
 	public Achievement131(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1000;
+		m_damage = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_damage;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// damage is the total the ragdoll took in the round that just ended; the best round is kept.
+	/// </summary>
+	public static void Progress(float damage){
+		if(damage > m_damage){
+			m_damage = damage;
+		}
 	}
 }

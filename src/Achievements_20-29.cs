@@ -35,7 +35,29 @@ public class Achievement20 : BaseAchievement{
 
 public class Achievement21 : BaseAchievement{
 	
+	private static int m_hits = 0;
+	
 	public Achievement21(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 10;
+		m_hits = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_hits;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// An axe hit the ragdoll.
+	/// </summary>
+	public static void Progress(){
+		m_hits ++;
 	}
 }
 
@@ -69,7 +91,29 @@ public class Achievement22 : BaseAchievement{
 
 public class Achievement23 : BaseAchievement{
 	
+	private static float m_damage;
+	
 	public Achievement23(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1000;
+		m_damage = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_damage;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Damage dealt by axes.
+	/// </summary>
+	public static void Progress(float dmg){
+		m_damage += dmg;
 	}
 }
 
@@ -187,7 +231,29 @@ public class Achievement26 : BaseAchievement{
 
 public class Achievement27 : BaseAchievement{
 	
+	private static float m_damage;
+	
 	public Achievement27(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1000;
+		m_damage = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_damage;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Damage dealt by saws.
+	/// </summary>
+	public static void Progress(float dmg){
+		m_damage += dmg;
 	}
 }
 

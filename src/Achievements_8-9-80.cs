@@ -63,6 +63,28 @@ public class Achievement80 : BaseAchievement{
 
 public class Achievement9 : BaseAchievement{
 	
+	private static int m_bolts = 0;
+	
 	public Achievement9(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 5;
+		m_bolts = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_bolts;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// A crossbow bolt stuck in a living part.
+	/// </summary>
+	public static void Progress(){
+		m_bolts ++;
 	}
 }

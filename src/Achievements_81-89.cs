@@ -108,7 +108,29 @@ public class Achievement82 : BaseAchievement{
 
 public class Achievement83 : BaseAchievement{
 	
+	private static float m_damage;
+	
 	public Achievement83(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 1000;
+		m_damage = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_damage;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Damage dealt by laser beams.
+	/// </summary>
+	public static void Progress(float dmg){
+		m_damage += dmg;
 	}
 }
 
@@ -173,7 +195,54 @@ public class Achievement85 : BaseAchievement{
 
 public class Achievement86 : BaseAchievement{
 	
+	private static float m_time = 0;
+	private static bool m_active = false;
+	
 	public Achievement86(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 5;
+		m_active = false;
+		m_time = 0;
+	}
+	
+	/// <summary>
+	/// Time counts during a round while a death ray holds the ragdoll, and must run past five seconds
+	/// in one go.
+	/// </summary>
+	public override void Update(){
+		if(m_active && Game.state == "play"){
+			m_time += Time.deltaTime;
+		}
+		
+		m_curProgress = m_time;
+		
+		if(m_curProgress > m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// Only the first panel gets GameStart instead of Init at a round start, so a run left from the
+	/// last round is dropped here.
+	/// </summary>
+	public override void GameStart(){
+		m_active = false;
+		m_time = 0;
+	}
+	
+	/// <summary>
+	/// A death ray caught the ragdoll.
+	/// </summary>
+	public static void Start(){
+		m_active = true;
+	}
+	
+	public static void Stop(){
+		m_active = false;
+		m_time = 0;
 	}
 }
 

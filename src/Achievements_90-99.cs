@@ -33,7 +33,35 @@ public class Achievement90 : BaseAchievement{
 
 public class Achievement91 : BaseAchievement{
 	
+	private float m_time = 0;
+	
 	public Achievement91(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 5;
+		m_time = 0;
+	}
+	
+	/// <summary>
+	/// Round time while the ragdoll is pinned on a stake; it must run past five seconds in one go,
+	/// so a release or a new ragdoll starts it over.
+	/// </summary>
+	public override void Update(){
+		Ragdoll ragdoll = Game.instance.GetRagdoll();
+		if(ragdoll && ragdoll.isOnStake && Game.state == "play"){
+			m_time += Time.deltaTime;
+		}
+		else{
+			m_time = 0;
+		}
+		
+		m_curProgress = m_time;
+		
+		if(m_curProgress > m_maxProgress){
+			m_completed = true;
+		}
 	}
 }
 
@@ -104,7 +132,29 @@ public class Achievement93 : BaseAchievement{
 
 public class Achievement94 : BaseAchievement{
 	
+	private static int m_drops = 0;
+	
 	public Achievement94(){
+	}
+	
+	public override void Init(){
+		m_curProgress = 0;
+		m_maxProgress = 10;
+		m_drops = 0;
+	}
+	
+	public override void Update(){
+		m_curProgress = m_drops;
+		if(m_curProgress >= m_maxProgress){
+			m_completed = true;
+		}
+	}
+	
+	/// <summary>
+	/// An acid drop splashed on the ragdoll.
+	/// </summary>
+	public static void Progress(){
+		m_drops ++;
 	}
 }
 

@@ -37,6 +37,7 @@ public class AcidBullet : MonoBehaviour
 		if (_collision.gameObject.tag == Const.PLAYER_TAG)
 		{
 			_collision.gameObject.GetComponent<RagdollPart>().PlayAcidSound();
+			Achievement94.Progress();
 		}
 		else
 		{

@@ -48,6 +48,11 @@ public class BoltCollision : MonoBehaviour
 			if (m_crossbow != null)
 			{
 				m_crossbow.DealDamage(part);
+				Achievement9.Progress();
+				if (ignogeTeleport)
+				{
+					Achievement10.Progress();
+				}
 			}
 			SoundManager.PlaySoundWeapon(null, WeaponSoundType.CROSSBOW_HIT_RAGDOLL, 1f, true);
 			// Stuck in the part, the bolt moves with it.

@@ -34,6 +34,6 @@ public class Crossbow : ProjectileWeapon
 	/// </summary>
 	public void DealDamage(RagdollPart _part)
 	{
-		m_ragdoll.DealDamage(_part.GetPartType(), m_damage, m_gridElement.GetWeaponType(), ((Vector2)m_lastAim).normalized, false, gameObject);
+		Achievement11.Progress(m_ragdoll.DealDamage(_part.GetPartType(), m_damage, m_gridElement.GetWeaponType(), ((Vector2)m_lastAim).normalized, false, gameObject));
 	}
 }

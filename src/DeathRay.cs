@@ -61,6 +61,7 @@ public class DeathRay : BaseWeapon
 			parts[i].FreezPos();
 		}
 		m_ray.SetActive(true);
+		Achievement86.Start();
 		if (_audioSource != null)
 		{
 			SoundManager.SetIdleSound(_audioSource, WeaponSoundType.DEATHRAY_IDLE, 0.7f);
@@ -78,6 +79,7 @@ public class DeathRay : BaseWeapon
 			return;
 		}
 		m_holding = false;
+		Achievement86.Stop();
 		if (m_ragdoll.deathRay == gameObject)
 		{
 			m_ragdoll.isInDeathRay = false;

@@ -221,6 +221,7 @@ public class Game : MonoBehaviour
 		}
 
 		state = Const.GAME_STATE_BUILDING;
+		Achievement131.Progress(m_ragdoll.GetTotalDamage());
 
 		HealthGUI healthGUI = guiManager.GetHealthGUI();
 		healthGUI.UpdateRecordPos();

@@ -121,6 +121,7 @@ public class Gun : BaseWeapon {
     m_shotHit.transform.localPosition = new Vector3(distance + 0.85f, 0, 0);
     // The distance is scaled by 100/128 before being passed to Shot; for example, 2.56 becomes 2.
     Shot(_part, distance * 100 / 128, true);
+    Achievement19.Progress();
     m_progressor.SetVals(m_ammo, m_maxAmmo);
     Vector3 aim = m_lastAim;
     float target_angle = LightingSegment.GetAngle(aim);

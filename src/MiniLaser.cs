@@ -186,6 +186,7 @@ public class MiniLaser : BaseWeapon {
 
         
         if (m_main) {
+            Achievement104.AddPair();
             m_img.SetActive(true);
             // The image's y scale is set from the sensor length minus 1, matching the 0.5 inset at
             // each end.
@@ -246,6 +247,7 @@ public class MiniLaser : BaseWeapon {
     protected override void Attack(RagdollPart _part, float distance) {
         base.Attack(_part, distance);
         connectedLaser.GetComponent<MiniLaser>().m_ammo--;
+        Achievement101.Progress();
     }
 
     public override void SetProgressorLayer(string _layerName) {

@@ -77,6 +77,7 @@ public class Monstro : BaseWeapon
 		{
 			m_biting = false;
 			m_ammo--;
+			Achievement106.Progress();
 			SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.MONSTER_ATTACK, 1f, true);
 			if (m_ammo <= 0)
 			{
@@ -131,6 +132,7 @@ public class Monstro : BaseWeapon
 		{
 			m_frozenTime = m_freezTime;
 			m_body.velocity = Vector2.zero;
+			Achievement105.Progress();
 		}
 	}
 
@@ -141,6 +143,7 @@ public class Monstro : BaseWeapon
 	public void Teleportation(GameObject _portal)
 	{
 		m_jumpTime = 0;
+		Achievement107.Progress();
 	}
 
 	private void Die()

@@ -163,6 +163,7 @@ public class PlacementGrid : MonoBehaviour
 			weapon.ResetProgressorLayer();
 			weapon.Place();
 		}
+		Achievement128.Progress(m_elements.Count);
 		_SaveObjects();
 
 		// Tutorial page 6 asks for another weapon before the next start; buying one shows the start

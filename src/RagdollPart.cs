@@ -808,6 +808,7 @@ public class RagdollPart : CachedTransform
         Achievement125.Progress(_damage);
         Achievement126.Progress(_damage);
         Achievement127.Progress(_damage);
+        Achievement110.Progress(_damage);
 
         if( m_ragdoll.isOnHook ) {
             Achievement54.Progress(_damage);
@@ -900,6 +901,10 @@ public class RagdollPart : CachedTransform
                 break;
             case WEAPON.FREEZ_RAY:
             case WEAPON.LASER:
+                if (weaponType == (int) WEAPON.LASER)
+                {
+                    Achievement83.Progress(_damage);
+                }
                 StartBurn(2.7f);
                 break;
 
