@@ -175,4 +175,99 @@ public class AchievementTests : HostTest
 		Play(game, 2.5f);
 		Assert.True(Completed(1));
 	}
+
+	[Fact]
+	public void NewPlayersSecondSlotCountsTheWeaponsInTheRoomAndTheNextTakesTheBestRound()
+	{
+		// Position 1: achievement 128, three weapons in the room at once; position 4: achievement
+		// 131, 1000 damage in one round, counted when the round ends.
+		Game game = StartGame();
+		Assert.Equal("2", Number(2));
+		Mine left = PlaceMine(4);
+		Host.Step();
+		Assert.Equal(1f / 3f, Progress(2), 3);
+		Mine right = PlaceMine(10);
+		Host.Step();
+		Assert.False(Completed(2));
+		int dollars = PlayerMoney.GetDollars();
+		PlaceMine(7);
+		dollars -= game.placementGrid.GetCost(0);
+		Host.Step();
+		Assert.True(Completed(2));
+		Assert.Equal(dollars + 170, PlayerMoney.GetDollars());
+
+		Host.Send(Program.Obj(Slot + "2").GetComponent<GUIAchievement>(), "NextAchievement");
+		Host.Send(Program.Obj(Slot + "1").GetComponent<GUIAchievement>(), "NextAchievement");
+		Assert.Equal("5", Number(1));
+		Host.Step();
+		Assert.Equal(0f, Progress(1));
+
+		game.StartRound();
+		Explode(game, left);
+		Explode(game, right);
+		float damage = game.GetRagdoll().GetTotalDamage();
+		Assert.Equal(0f, Progress(1));                                // nothing until the round ends
+		RunUntil(() => Game.state == "build", 5f);
+		Host.Step();
+		Assert.True(damage >= 1000f);                                 // two mines' hits and blasts
+		Assert.Equal(1f, Progress(1));
+		Assert.True(Completed(1));
+	}
+
+	[Fact]
+	public void WithTheFirstTenDoneTheCrossbowsSlotsCountItsBoltsAndABoltThroughATeleportPays()
+	{
+		// Positions 10-12: achievements 9 (5 bolts stuck), 122 (2000 damage) and 10 (a bolt that went
+		// through a teleport, €1).
+		DoneBefore(10);
+		Game game = StartGame();
+		Assert.Equal(new[] { "11", "12", "13" }, new[] { Number(1), Number(2), Number(3) });
+		game.guiManager.GetBuildingGUI().OpenWeapon(4, false);
+		game.guiManager.GetBuildingGUI().OpenWeapon(8, false);
+		PlayerMoney.IncDollars(500);                                  // earned in the rounds before
+		Crossbow crossbow = Put(4, 0, 4, GridElement.LEFT).GetComponent<Crossbow>();
+		Teleport portal = Put(8, 3, 0, GridElement.FLOOR).GetComponent<Teleport>();
+		Host.Step();
+		Assert.True(Grid().Place(11, 0, GridElement.FLOOR));
+		int euros = PlayerMoney.GetEuros();
+
+		game.StartRound();
+		RagdollPart head = Part(game, RagdollPart.T_HEAD);
+		head.transform.position = new Vector3(-4f, 0f, 0f);
+		RunUntil(() => Bolt() != null, crossbow.m_attackDelay + 0.2f);
+		Host.Collide(Bolt(), head.gameObject);
+		Host.Step();
+		Assert.Equal(1f / 5f, Progress(1), 3);
+		Assert.Equal(game.GetRagdoll().GetTotalDamage() / 2000f, Progress(2), 3);
+		Assert.False(Completed(3));                                   // straight from the crossbow
+
+		RunUntil(() => Bolt() != null, crossbow.m_attackDelay + 0.2f);
+		GameObject bolt = Bolt();
+		Host.Trigger(portal.transform.Find("teleportWalls/bulletSensor").gameObject, bolt);
+		Host.Collide(bolt, head.gameObject);
+		Host.Step();
+		Assert.Equal(2f / 5f, Progress(1), 3);
+		Assert.True(Completed(3));
+		Assert.Equal(euros + 1, PlayerMoney.GetEuros());
+	}
+
+	[Fact]
+	public void DeathRayHoldMustLastPastFiveSecondsInOneGo()
+	{
+		// Position 66: achievement 86; the death ray needs the full version.
+		DoneBefore(66);
+		Game game = StartWithFullVersion(25);
+		Assert.Equal("67", Number(1));
+		DeathRay ray = Put(25, 0, 4, GridElement.LEFT).GetComponent<DeathRay>();
+		game.StartRound();
+		Part(game, RagdollPart.T_HEAD).transform.position = new Vector3(-4f, 0f, 0f);
+		RunUntil(() => game.GetRagdoll().isInDeathRay, 1f);
+		Host.Run(3f);
+		Assert.Equal(0.6f, Progress(1), 1);
+		Assert.False(Completed(1));
+		RunUntil(() => Completed(1), 3f);
+		Assert.True(game.GetRagdoll().isInDeathRay);
+	}
+
+	static GameObject Bolt() { return Host.Objects.FirstOrDefault(g => g.name == "bolt" && g.GetComponent<Collider2D>().enabled); }
 }
