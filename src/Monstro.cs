@@ -67,13 +67,13 @@ public class Monstro : BaseWeapon
 	protected override void Update()
 	{
 		base.Update();
-		if (Game.state == Const.GAME_STATE_BUILDING || m_dead || !m_biting)
+		if (Game.state == Const.GAME_STATE_BUILDING || m_dead)
 		{
 			return;
 		}
 
 		// RagdollPart switches the bite off when it lands.
-		if (!m_bite.m_isActive)
+		if (m_biting && !m_bite.m_isActive)
 		{
 			m_biting = false;
 			m_ammo--;

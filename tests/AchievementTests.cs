@@ -269,5 +269,36 @@ public class AchievementTests : HostTest
 		Assert.True(game.GetRagdoll().isInDeathRay);
 	}
 
+	[Fact]
+	public void MonsterBitesEveryJumpAndItsJumpThroughATeleportCompletes()
+	{
+		// Positions 27 and 28: achievements 107 (the monster through a teleport) and 106 (5 bites).
+		DoneBefore(27);
+		Game game = StartGame();
+		Assert.Equal(new[] { "28", "29" }, new[] { Number(1), Number(2) });
+		game.guiManager.GetBuildingGUI().OpenWeapon(32, false);
+		game.guiManager.GetBuildingGUI().OpenWeapon(8, false);
+		PlayerMoney.IncDollars(600);                                  // earned in the rounds before
+		Monstro monster = Put(32, 7, 0, GridElement.FLOOR).GetComponent<Monstro>();
+		Teleport portal = Put(8, 3, 0, GridElement.FLOOR).GetComponent<Teleport>();
+		Host.Step();
+		Assert.True(Grid().Place(11, 0, GridElement.FLOOR));
+		GameObject bugs = monster.transform.Find("Bugs").gameObject;
+
+		game.StartRound();
+		for (int bite = 1; bite <= 2; bite++)
+		{
+			Host.Run(monster.m_attackDelay + 0.1f);                   // the next jump arms the bite
+			Host.Collide(bugs, Part(game, RagdollPart.T_HEAD).gameObject);
+			Host.Step();
+			Host.Step();
+			Assert.Equal(bite / 5f, Progress(2), 3);
+		}
+		Assert.False(Completed(1));
+		Host.Trigger(portal.transform.Find("teleportWalls/bulletSensor").gameObject, bugs);
+		Host.Step();
+		Assert.True(Completed(1));
+	}
+
 	static GameObject Bolt() { return Host.Objects.FirstOrDefault(g => g.name == "bolt" && g.GetComponent<Collider2D>().enabled); }
 }
