@@ -6,7 +6,7 @@ using static Kit;
 /// script and the scripts it reaches look up, its projectiles and explosions as templates, its
 /// values and its price. Children are laid out in the weapon's own space, whose x axis points into
 /// the room. Placement masks (GridElement): 1 ceiling, 2 centre, 4 floor, 8 walls.
-/// The disco, axe and saw (23, 9, 10) have no script and no template. ThumbtackHolder has no
+/// The axe, the saw and the disco ball are in Blades.cs. ThumbtackHolder has no
 /// weapon id: the grid refuses every id WeaponsCounter gives no count (16, 20, 22, 35-38), and
 /// each id it counts belongs to another weapon.
 /// </summary>

@@ -4,7 +4,7 @@ using static Kit;
 
 /// <summary>
 /// The weapon prefabs the placement grid instantiates, with their prices. Each family's
-/// templates are built in its own file (Guns.cs, Traps.cs) through Template.
+/// templates are built in its own file (Guns.cs, Traps.cs, Blades.cs) through Template.
 /// </summary>
 public static partial class Weapons
 {
@@ -12,10 +12,12 @@ public static partial class Weapons
 	{
 		Guns(grid);
 		Traps(grid);
+		Blades(grid);
 	}
 
 	static partial void Guns(PlacementGrid grid);
 	static partial void Traps(PlacementGrid grid);
+	static partial void Blades(PlacementGrid grid);
 
 	/// <summary>
 	/// A weapon template named after its key: [GridElement] with its id and placement mask, a

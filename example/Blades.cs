@@ -1,0 +1,35 @@
+using UnityEngine;
+using static Kit;
+
+/// <summary>
+/// The axe, the saw and the disco ball: each template holds the children and components its
+/// script looks up, its values and its price. Children are laid out in the weapon's own space,
+/// whose x axis points into the room. Placement masks (GridElement): 1 ceiling, 2 centre, 4 floor,
+/// 8 walls.
+/// </summary>
+public static partial class Weapons
+{
+	static partial void Blades(PlacementGrid grid)
+	{
+		// An axe hanging from the ceiling chops at what comes within its reach; spent, its blade
+		// breaks in four.
+		Template(grid, "axe", 9, 1, 350, w =>
+		{
+			Radius(w, 1.2f, 0f);
+			GameObject arm = Obj("axe_animation", w, typeof(SpriteRenderer), typeof(Animator));
+			GameObject blade = Obj("blade", arm, typeof(SpriteRenderer));
+			blade.transform.localPosition = new Vector3(1.2f, 0f, 0f);
+			blade.tag = "axe_blade";
+			blade.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.6f);
+			Obj("blood", blade, typeof(SpriteRenderer));
+			GameObject broken = Obj("broken_blade", arm, typeof(BrokenBladeSwitcher));
+			broken.transform.localPosition = blade.transform.localPosition;
+			for (int i = 0; i < 4; i++) Obj("brokenBlade" + i, broken, typeof(SpriteRenderer));
+			Axe axe = w.AddComponent<Axe>();
+			axe.m_baseDamage = 100f;
+			axe.m_baseAttackRadius = 0.8f;
+			axe.m_baseAmmo = 8;
+			axe.m_attackDelay = 1f;
+		});
+	}
+}

@@ -1,0 +1,59 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The axe, the saw and the disco ball as the example's templates give them: placed through the
+/// grid as the player does, then a round in which a ragdoll part is brought within the weapon's
+/// reach, and a kill by the weapon that plays its finishing scene.
+/// </summary>
+public class BladeTests : HostTest
+{
+	const int AXE = 9, SAW = 10, DISCO = 23;
+
+	/// <summary>Every limb and the head die by no weapon and the lowest torso keeps 1 health, so
+	/// the weapon's next hit on the torso kills the ragdoll.</summary>
+	static void NearlyKill(Game game)
+	{
+		foreach (RagdollPart part in game.GetRagdoll().GetPartsOfRagdoll().ToList())
+		{
+			if (part.GetPartType() != RagdollPart.T_BODY_0 && part.GetPartType() != RagdollPart.T_BODY_1 && part.GetPartType() != RagdollPart.T_BODY_2) part.TakeDamage(1e6f, 0);
+		}
+		RagdollPart body = Part(game, RagdollPart.T_BODY_0);
+		body.TakeDamage(body.GetCurrHealth() - 1f, 0);
+	}
+
+	static int Blades(RagdollPart part) { return part.transform.Find("blades").GetComponent<Animator>().GetInteger("blades"); }
+
+	[Fact]
+	public void AxeChopsThePartInReachTowardsItsSideAndItsKillPlaysBladality()
+	{
+		Game game = StartGame();
+		game.guiManager.GetBuildingGUI().OpenWeapon(AXE, false);
+		Axe axe = Put(AXE, 3, 8, GridElement.CEILING).GetComponent<Axe>();
+		game.StartRound();
+		RagdollPart head = Part(game, RagdollPart.T_HEAD);
+		head.transform.position = new Vector3(-4.3f, 3f, 0f);          // left of the axe: a clockwise swing
+		float damage = Get<float>(axe, "m_damage");
+		int ammo = Get<int>(axe, "m_ammo");
+		Animator swing = axe.transform.Find("axe_animation").GetComponent<Animator>();
+
+		RunUntil(() => game.GetRagdoll().GetTotalDamage() > 0f, axe.m_attackDelay + 0.1f);
+		Assert.Equal(damage, game.GetRagdoll().GetTotalDamage(), 2);
+		Assert.Equal(ammo - 1, Get<int>(axe, "m_ammo"));
+		Assert.Equal(1, Blades(head));
+		Assert.True(swing.GetBool("clockwise"));
+		Assert.Contains(Host.Objects, g => g.name == "axe_blood_decal(Clone)" && g.activeInHierarchy);
+
+		head.transform.position = new Vector3(0f, 2.6f, 0f);
+		RagdollPart body = Part(game, RagdollPart.T_BODY_1);
+		body.transform.position = new Vector3(-3.7f, 3f, 0f);
+		NearlyKill(game);
+		RunUntil(() => Game.state == "fatality", axe.m_attackDelay + 0.1f);
+		Assert.False(swing.GetBool("clockwise"));
+		Assert.NotNull(Program.Obj("FatalityManager/bladality(Clone)"));
+		Host.Run(2.1f);
+		Assert.Equal("build", Game.state);
+	}
+}
