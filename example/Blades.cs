@@ -31,5 +31,21 @@ public static partial class Weapons
 			axe.m_baseAmmo = 8;
 			axe.m_attackDelay = 1f;
 		});
+
+		// A spinning saw blade on the floor, a wall or the ceiling cuts the parts that touch it.
+		Template(grid, "saw", 10, 13, 300, w =>
+		{
+			Radius(w, 0.5f, 0f);
+			GameObject saw = Obj("saw", w, typeof(SpriteRenderer), typeof(Animator));
+			saw.transform.localPosition = new Vector3(0.5f, 0f, 0f);
+			saw.tag = "saw";
+			saw.AddComponent<CircleCollider2D>().radius = 0.4f;
+			Obj("blood", saw, typeof(SpriteRenderer));
+			Saw blade = w.AddComponent<Saw>();
+			blade.m_baseDamage = 80f;
+			blade.m_baseAttackRadius = 0.6f;
+			blade.m_baseAmmo = 12;
+			blade.m_attackDelay = 0.5f;
+		});
 	}
 }

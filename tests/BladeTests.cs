@@ -56,4 +56,34 @@ public class BladeTests : HostTest
 		Host.Run(2.1f);
 		Assert.Equal("build", Game.state);
 	}
+
+	[Fact]
+	public void SawSpinsThroughTheRoundCutsThePartTouchingItAndItsKillPlaysSawality()
+	{
+		Game game = StartGame();
+		game.guiManager.GetBuildingGUI().OpenWeapon(SAW, false);
+		Saw saw = Put(SAW, 3, 0, GridElement.FLOOR).GetComponent<Saw>();
+		Animator spin = saw.transform.Find("saw").GetComponent<Animator>();
+		Assert.False(spin.GetBool("spin"));
+		game.StartRound();
+		Assert.True(spin.GetBool("spin"));
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		leg.transform.position = new Vector3(-4f, -3.6f, 0f);
+		float damage = Get<float>(saw, "m_damage");
+		int ammo = Get<int>(saw, "m_ammo");
+
+		RunUntil(() => game.GetRagdoll().GetTotalDamage() > 0f, saw.m_attackDelay + 0.1f);
+		Assert.Equal(damage, game.GetRagdoll().GetTotalDamage(), 2);
+		Assert.Equal(ammo - 1, Get<int>(saw, "m_ammo"));
+		Assert.Equal(1, Blades(leg));
+
+		leg.transform.position = new Vector3(0f, -0.2f, 0f);
+		Part(game, RagdollPart.T_BODY_2).transform.position = new Vector3(-4f, -3.6f, 0f);
+		NearlyKill(game);
+		RunUntil(() => Game.state == "fatality", saw.m_attackDelay + 0.1f);
+		Assert.NotNull(Program.Obj("FatalityManager/sawality(Clone)"));
+		Assert.False(spin.GetBool("spin"));
+		Host.Run(2.1f);
+		Assert.Equal("build", Game.state);
+	}
 }
