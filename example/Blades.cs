@@ -47,5 +47,20 @@ public static partial class Weapons
 			blade.m_baseAmmo = 12;
 			blade.m_attackDelay = 0.5f;
 		});
+
+		// A disco ball hanging from the ceiling sears the parts in its reach with its beam; walls and
+		// portals block the beam. Only in the full version.
+		Template(grid, "disco", 23, 1, 800, w =>
+		{
+			Radius(w, 0.5f, 0f);
+			GameObject ball = Obj("disco_animation", w, typeof(SpriteRenderer), typeof(Animator));
+			ball.transform.localPosition = new Vector3(0.5f, 0f, 0f);
+			Obj("ray", ball, typeof(SpriteRenderer));
+			Disco disco = w.AddComponent<Disco>();
+			disco.m_baseDamage = 20f;
+			disco.m_baseAttackRadius = 4f;
+			disco.m_baseAmmo = 20;
+			disco.m_attackDelay = 0.5f;
+		});
 	}
 }

@@ -158,6 +158,7 @@ public static partial class Weapons
 			Sensor(walls, "sensorGravity", new Vector2(1.5f, -1f), new Vector2(3f, 2f), typeof(TeleportGravitySensor), typeof(TeleportRagdollSensor));
 			GameObject disco = Obj("wallForDisco", walls, typeof(BoxCollider2D));
 			disco.tag = "wallsForDisco";
+			disco.layer = LayerMask.NameToLayer("walls");
 			disco.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -1f);
 			disco.GetComponent<BoxCollider2D>().size = new Vector2(0.1f, 2f);
 			Teleport teleport = w.AddComponent<Teleport>();

@@ -86,4 +86,38 @@ public class BladeTests : HostTest
 		Host.Run(2.1f);
 		Assert.Equal("build", Game.state);
 	}
+
+	[Fact]
+	public void DiscoSearsThePartItSeesButNotOneBehindAWallAndItsKillPlaysDiskality()
+	{
+		Game game = StartWithFullVersion(DISCO);
+		Disco disco = Put(DISCO, 1, 8, GridElement.CEILING).GetComponent<Disco>();
+		game.StartRound();
+		Animator lights = disco.transform.Find("disco_animation").GetComponent<Animator>();
+		RagdollPart head = Part(game, RagdollPart.T_HEAD);
+		head.transform.position = new Vector3(-9.7f, 3f, 0f);          // in reach, behind the left wall
+		float damage = Get<float>(disco, "m_damage");
+		int ammo = Get<int>(disco, "m_ammo");
+
+		Host.Run(disco.m_attackDelay + 0.1f);
+		Assert.Equal(0f, game.GetRagdoll().GetTotalDamage());
+		Assert.False(lights.GetBool("disco"));
+
+		head.transform.position = new Vector3(-5f, 2.5f, 0f);
+		RunUntil(() => game.GetRagdoll().GetTotalDamage() > 0f, disco.m_attackDelay + 0.1f);
+		Assert.Equal(damage, game.GetRagdoll().GetTotalDamage(), 2);
+		Assert.Equal(ammo - 1, Get<int>(disco, "m_ammo"));
+		Assert.True(head.IsInBurn());
+		Assert.True(lights.GetBool("disco"));
+
+		head.transform.position = new Vector3(0f, 2.6f, 0f);
+		Part(game, RagdollPart.T_BODY_1).transform.position = new Vector3(-5f, 2.5f, 0f);
+		foreach (RagdollPart part in game.GetRagdoll().GetPartsOfRagdoll()) part.StopBurn();  // the kill is the beam's, not the fire's
+		NearlyKill(game);
+		RunUntil(() => Game.state == "fatality", disco.m_attackDelay + 0.1f);
+		Assert.NotNull(Program.Obj("FatalityManager/diskality(Clone)"));
+		Assert.False(lights.GetBool("disco"));
+		Host.Run(2.1f);
+		Assert.Equal("build", Game.state);
+	}
 }
