@@ -120,4 +120,46 @@ public class BladeTests : HostTest
 		Host.Run(2.1f);
 		Assert.Equal("build", Game.state);
 	}
+
+	[Fact]
+	public void AxeBladeBreaksWhenItsAmmoIsSpentAndIsWholeAgainForTheNextRound()
+	{
+		Game game = StartGame();
+		game.guiManager.GetBuildingGUI().OpenWeapon(AXE, false);
+		Axe axe = Put(AXE, 3, 8, GridElement.CEILING).GetComponent<Axe>();
+		game.StartRound();
+		Part(game, RagdollPart.T_HEAD).transform.position = new Vector3(-4.3f, 3f, 0f);
+		GameObject blade = axe.transform.Find("axe_animation/blade").gameObject;
+		GameObject broken = axe.transform.Find("axe_animation/broken_blade").gameObject;
+		Assert.False(broken.activeSelf);
+
+		RunUntil(() => !axe.HaveAmmo(), axe.m_baseAmmo * axe.m_attackDelay + 0.5f);
+		RunUntil(() => broken.activeSelf, axe.m_attackDelay + 0.1f);  // once it would have charged again
+		Assert.False(blade.activeSelf);
+
+		RunUntil(() => Game.state == "build", 3f);
+		Assert.True(blade.activeSelf);
+		Assert.False(broken.activeSelf);
+		Assert.True(axe.HaveAmmo());
+	}
+
+	[Fact]
+	public void AxeUpgradesSharpenThenWeightItsBlade()
+	{
+		Game game = StartGame();
+		game.guiManager.GetBuildingGUI().OpenWeapon(AXE, false);
+		Axe axe = Put(AXE, 3, 8, GridElement.CEILING).GetComponent<Axe>();
+		PlayerMoney.IncEuros(10);
+		game.guiManager.ShowUpgradesGUI();
+		Host.Step();
+		WeaponInfoForUpgrade cell = Program.Obj("Canvas/UpgradesGUI_holder/UpgradesGUI_mobile/melee/axe").GetComponent<WeaponInfoForUpgrade>();
+
+		cell.ShowInfo();
+		game.guiManager.GetUpgradesGUI().UpgradeSelectedWeapon();
+		Assert.Equal(axe.m_baseDamage * 1.5f, Get<float>(axe, "m_damage"));
+		cell.ShowInfo();
+		game.guiManager.GetUpgradesGUI().UpgradeSelectedWeapon();
+		Assert.Equal(3, axe.GetLevel());
+		Assert.Equal(axe.m_baseDamage * 2f, Get<float>(axe, "m_damage"));
+	}
 }
