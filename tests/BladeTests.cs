@@ -10,7 +10,7 @@ using Xunit;
 /// </summary>
 public class BladeTests : HostTest
 {
-	const int AXE = 9, SAW = 10, DISCO = 23;
+	const int AXE = 9, SAW = 10, DISCO = 23, TELEPORT = 8;
 
 	/// <summary>Every limb and the head die by no weapon and the lowest torso keeps 1 health, so
 	/// the weapon's next hit on the torso kills the ragdoll.</summary>
@@ -161,5 +161,22 @@ public class BladeTests : HostTest
 		game.guiManager.GetUpgradesGUI().UpgradeSelectedWeapon();
 		Assert.Equal(3, axe.GetLevel());
 		Assert.Equal(axe.m_baseDamage * 2f, Get<float>(axe, "m_damage"));
+	}
+
+	[Fact]
+	public void DiscoBeamStopsAtAPortalsWallForDisco()
+	{
+		Game game = StartWithFullVersion(DISCO, TELEPORT);
+		PlayerMoney.IncDollars(1000);
+		Disco disco = Put(DISCO, 1, 8, GridElement.CEILING).GetComponent<Disco>();
+		Put(TELEPORT, 0, 6, GridElement.LEFT);
+		Host.Step();                                                   // the partner comes into hand
+		Assert.True(Grid().Place(14, 4, GridElement.RIGHT));
+		game.StartRound();
+		RagdollPart head = Part(game, RagdollPart.T_HEAD);
+		head.transform.position = new Vector3(-8f, 1f, 0f);            // in reach, behind the portal
+
+		Host.Run(disco.m_attackDelay + 0.1f);
+		Assert.Equal(0f, game.GetRagdoll().GetTotalDamage());
 	}
 }
