@@ -6,7 +6,7 @@ using static Kit;
 /// script and the scripts it reaches look up, its projectiles and explosions as templates, its
 /// values and its price. Children are laid out in the weapon's own space, whose x axis points into
 /// the room. Placement masks (GridElement): 1 ceiling, 2 centre, 4 floor, 8 walls.
-/// The disco, axe and saw (23, 9, 10) have no script and no template. ThumbtackHolder has no
+/// The axe, the saw and the disco ball are in Blades.cs. ThumbtackHolder has no
 /// weapon id: the grid refuses every id WeaponsCounter gives no count (16, 20, 22, 35-38), and
 /// each id it counts belongs to another weapon.
 /// </summary>
@@ -158,6 +158,7 @@ public static partial class Weapons
 			Sensor(walls, "sensorGravity", new Vector2(1.5f, -1f), new Vector2(3f, 2f), typeof(TeleportGravitySensor), typeof(TeleportRagdollSensor));
 			GameObject disco = Obj("wallForDisco", walls, typeof(BoxCollider2D));
 			disco.tag = "wallsForDisco";
+			disco.layer = LayerMask.NameToLayer("walls");
 			disco.GetComponent<BoxCollider2D>().offset = new Vector2(0f, -1f);
 			disco.GetComponent<BoxCollider2D>().size = new Vector2(0.1f, 2f);
 			Teleport teleport = w.AddComponent<Teleport>();
