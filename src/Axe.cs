@@ -59,7 +59,8 @@ public class Axe : BaseWeapon
 
 		m_animator.SetBool("clockwise", clockwise);
 		m_animator.SetTrigger("attack");
-		base.Attack(_part, distance);
+		Achievement21.Progress();
+		Achievement23.Progress(Shot(_part, distance, true));
 
 		SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.AXE_HIT, 1f, true);
 		m_decalManager.SpawnAxeBlood(_part.transform.position, swing, clockwise);

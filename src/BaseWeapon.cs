@@ -234,9 +234,10 @@ public class BaseWeapon : CachedTransform
 
 	/// <summary>
 	/// Deals m_damage to the part through the ragdoll (pushed away from the weapon when
-	/// _withImpulse), spends one ammo and goes to the shot state before OnShot.
+	/// _withImpulse), spends one ammo and goes to the shot state before OnShot; returns the damage
+	/// the ragdoll took.
 	/// </summary>
-	protected void Shot(RagdollPart _part, float distance, bool _withImpulse)
+	protected float Shot(RagdollPart _part, float distance, bool _withImpulse)
 	{
 		Vector2 impulse = Vector2.zero;
 		if (_withImpulse)
@@ -245,10 +246,11 @@ public class BaseWeapon : CachedTransform
 			impulse.Normalize();
 		}
 
-		m_ragdoll.DealDamage(_part.GetPartType(), m_damage, m_gridElement.GetWeaponType(), impulse, false, gameObject);
+		float dealt = m_ragdoll.DealDamage(_part.GetPartType(), m_damage, m_gridElement.GetWeaponType(), impulse, false, gameObject);
 		m_ammo--;
 		ChangeState(State.SHOT);
 		OnShot(_part, distance);
+		return dealt;
 	}
 
 	/// <summary>

@@ -44,7 +44,7 @@ public class Saw : BaseWeapon
 
 	protected override void Attack(RagdollPart _part, float distance)
 	{
-		base.Attack(_part, distance);
+		Achievement27.Progress(Shot(_part, distance, true));
 		SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.SAW_HIT, 1f, true);
 		m_decalManager.SpawnAllBlood(_part.transform.position, _part.transform.position - m_weaponObj.transform.position, 1f, true, true);
 		SetBlood();

@@ -300,5 +300,22 @@ public class AchievementTests : HostTest
 		Assert.True(Completed(1));
 	}
 
+	[Fact]
+	public void AxeChopsCountTheirHitsAndTheDamageTheyDealt()
+	{
+		// Positions 24 and 26: achievements 21 (10 axe hits) and 23 (1000 axe damage).
+		DoneBefore(24);
+		Game game = StartGame();
+		Assert.Equal(new[] { "25", "27" }, new[] { Number(1), Number(3) });
+		game.guiManager.GetBuildingGUI().OpenWeapon(9, false);
+		Axe axe = Put(9, 3, 8, GridElement.CEILING).GetComponent<Axe>();
+		game.StartRound();
+		Part(game, RagdollPart.T_HEAD).transform.position = new Vector3(-4.3f, 3f, 0f);
+		RunUntil(() => game.GetRagdoll().GetTotalDamage() > 0f, axe.m_attackDelay + 0.1f);
+		Host.Step();
+		Assert.Equal(1f / 10f, Progress(1), 3);
+		Assert.Equal(game.GetRagdoll().GetTotalDamage() / 1000f, Progress(3), 3);
+	}
+
 	static GameObject Bolt() { return Host.Objects.FirstOrDefault(g => g.name == "bolt" && g.GetComponent<Collider2D>().enabled); }
 }
