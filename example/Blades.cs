@@ -59,7 +59,8 @@ public static partial class Weapons
 			Disco disco = w.AddComponent<Disco>();
 			disco.m_baseDamage = 20f;
 			disco.m_baseAttackRadius = 4f;
-			disco.m_baseAmmo = 20;
+			// Beams for 50 s: enough to keep the disco going for Achievement77's 30 s in one go.
+			disco.m_baseAmmo = 100;
 			disco.m_attackDelay = 0.5f;
 		});
 	}

@@ -75,6 +75,7 @@ public class Barrel : BaseWeapon
 		m_homeAngles = transform.eulerAngles;
 		_ragdoll.isOnRocket = true;
 		_ragdoll.rocket = gameObject;
+		Achievement49.Progress();
 		SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.BARREL_ROCKET_ATTACH, 1f, true);
 		if (_audioSource != null)
 		{

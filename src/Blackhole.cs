@@ -31,6 +31,7 @@ public class Blackhole : BaseWeapon
 		{
 			m_inAttack = true;
 			m_ragdoll.SetInBlackhole(true);
+			Achievement47.Progress();
 			SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.BLACKHOLE_START, 1f, true);
 			if (_audioSource != null)
 			{

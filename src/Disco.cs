@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Disco ball: hangs from the ceiling and, once a part comes within its reach, gets the disco
-/// going (its lights, its music and Achievement78's disco) and turns its beam ("disco_animation/ray")
-/// on the nearest part every m_attackDelay: a SAWN hit, which sears and burns the part. A wall, or
+/// going (its lights, its music, Achievement78's disco and Achievement77's clock) and turns its
+/// beam ("disco_animation/ray") on the nearest part every m_attackDelay: a SAWN hit, which sears
+/// and burns the part. A wall, or
 /// a portal's "wallsForDisco", between the ball and the part blocks the beam. The level 2 ball
 /// shines brighter: more damage and its own music. The disco stops when the ragdoll gets away, the
 /// ammo is spent or the round ends.
@@ -72,6 +73,7 @@ public class Disco : BaseWeapon
 		m_ray.SetActive(true);
 		SoundManager.SetIdleSound(_audioSource, m_lvl == 2 ? WeaponSoundType.DISCO_UPGRADE_IDLE : WeaponSoundType.DISCO_IDLE, 0.7f);
 		Achievement78.TrigerDisco();
+		Achievement77.Start();
 	}
 
 	private void StopDisco()
@@ -84,6 +86,7 @@ public class Disco : BaseWeapon
 		m_animator.SetBool("disco", false);
 		m_ray.SetActive(false);
 		_audioSource.Stop();
+		Achievement77.Stop();
 	}
 
 	protected override void StopAttaking()

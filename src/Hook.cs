@@ -357,6 +357,7 @@ public class Hook : BaseWeapon
 				{
 					SetSpikesFree(true);
 					m_isDestroy = true;
+					Achievement63.Progress();
 				}
             }
         }

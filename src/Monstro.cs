@@ -122,6 +122,7 @@ public class Monstro : BaseWeapon
 	{
 		if (!m_dead && Game.state != Const.GAME_STATE_BUILDING)
 		{
+			Achievement39.Progress();
 			Die();
 		}
 	}

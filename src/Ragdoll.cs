@@ -1109,6 +1109,7 @@ public class Ragdoll : MonoBehaviour
 		m_inGravityGun = true;
 
 		m_inGravityGuns++;
+		if(m_inGravityGuns == 2) Achievement59.Progress();
 		
 		Achievement57.Start();
 	}

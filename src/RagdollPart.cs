@@ -625,6 +625,8 @@ public class RagdollPart : CachedTransform
                     Achievement25.Stop();
                     Achievement42.Reset();
                     Achievement81.Stop();
+                    if (_collision.gameObject == Game.instance.placementGrid.GetBlock())
+                        Achievement33.Progress();
                     
                     var v = m_rigidbody.velocity;
                     var vel = v.magnitude;
@@ -813,6 +815,10 @@ public class RagdollPart : CachedTransform
         if( m_ragdoll.isOnHook ) {
             Achievement54.Progress(_damage);
         }
+
+        GameObject block = Game.instance.placementGrid.GetBlock();
+        if (weap != null && block != null && weap.transform.parent == block.transform)
+            Achievement36.Progress();
 
         m_baseGUI.OnWeaponAttack(weaponType);
 

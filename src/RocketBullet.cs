@@ -138,6 +138,7 @@ public class RocketBullet : MonoBehaviour
 			if (_onRagdoll && !isInFatality)
 			{
 				Achievement42.Progress(WEAPON_ROCKET);
+				Achievement43.Progress();
 			}
 		}
 

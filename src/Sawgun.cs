@@ -136,6 +136,7 @@ public class Sawgun : BaseWeapon
         if (_onWall)
         {
             m_ragdoll.DealDamage(_part.GetPartType(), m_damage / 3, m_gridElement.GetWeaponType(), Ragdoll.UP_DAMAGE_AIM, false, this.gameObject);
+            Achievement67.Progress();
             
         }
         else
@@ -143,6 +144,7 @@ public class Sawgun : BaseWeapon
             base.Attack(_part, 0f);
             ChangeState(State.ATTACK);
             m_ammo++;
+            Achievement66.Progress();
         }
     }
 }

@@ -105,6 +105,7 @@ public class Shotgun : BaseWeapon
         base.OnShot(_part, distance);
 		// The empty animation plays once ammo reaches zero or less.
 		if(m_ammo <= 0)m_animator.SetTrigger("empty");
+		if(m_ammo <= 0)Achievement75.Progress();
         WeaponSound.PlayShootgun(_audioSource, 0.9f);
     }
 
@@ -166,6 +167,7 @@ public class Shotgun : BaseWeapon
         // list never grows past 50.
         if (m_arrSleeves.Count == m_maxCountOfSleeves)
         {
+            Achievement74.Progress();
             Destroy(m_arrSleeves[0]);
             m_arrSleeves.RemoveAt(0);
         }

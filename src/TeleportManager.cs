@@ -321,6 +321,7 @@ public class TeleportManager : MonoBehaviour
         }
 
         Achievement29.Progress();
+        Achievement30.AddActivation(Time.time);
         Achievement78.Progress(8);
     }
     
@@ -408,6 +409,7 @@ public class TeleportManager : MonoBehaviour
             }
             _object.GetComponent<Suriken>().CopyTrail();
             _object.GetComponent<Suriken>().ignogeTeleport = true;
+            Achievement65.Progress();
         }
         else if (_object.name == "bolt")
         {
@@ -578,6 +580,7 @@ public class TeleportManager : MonoBehaviour
             Rigidbody2D body = m_cube.GetComponent<Rigidbody2D>();
 
             m_cube.name = "cube";
+            Achievement31.Reset();
 
             float impulse = 40;
             switch (place)

@@ -118,6 +118,15 @@ public class WaterPool : BaseWeapon
 					ExitWater(part);
 				}
 			}
+			// A part burning or frozen in this water.
+			else if (part.IsInBurn())
+			{
+				Achievement70.TrigerFire(gameObject);
+			}
+			else if (part.IsFrozen())
+			{
+				Achievement70.TrigerCold(gameObject);
+			}
 		}
 	}
 
@@ -131,6 +140,8 @@ public class WaterPool : BaseWeapon
 			return;
 		}
 		m_ragdoll.DealDamage(_part.GetPartType(), m_damage, m_gridElement.GetWeaponType(), Ragdoll.UP_DAMAGE_AIM, false, gameObject);
+		// The share of this pool's fish on the ragdoll.
+		Achievement69.Progress((float)fishOnRagdoll / m_fish.Count);
 		if (_pull > 0)
 		{
 			_part.SetImpuls(Vector2.down * _pull);

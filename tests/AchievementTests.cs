@@ -317,5 +317,77 @@ public class AchievementTests : HostTest
 		Assert.Equal(game.GetRagdoll().GetTotalDamage() / 1000f, Progress(3), 3);
 	}
 
+	[Fact]
+	public void BlockCrashAllThePiranhasAndFireAndIceInTwoPoolsMoveTheSlotsOn()
+	{
+		// Positions 20, 50 and 51: achievements 33 (the ragdoll crashes into the block), 69 (all the
+		// fish of a pool on the ragdoll) and 70 (burning in one water, frozen in another).
+		DoneBefore(52, 20, 50, 51);
+		Game game = StartWithFullVersion(11, 21, 33);
+		Assert.Equal(new[] { "21", "51", "52" }, new[] { Number(1), Number(2), Number(3) });
+		PlayerMoney.IncDollars(500);                                  // earned in the rounds before
+		GameObject block = Put(11, 7, 4, GridElement.CENTER).gameObject;
+		WaterPool fire = Put(21, 3, 0, GridElement.FLOOR).GetComponent<WaterPool>();
+		WaterPool ice = Put(21, 11, 0, GridElement.FLOOR).GetComponent<WaterPool>();
+		GameObject gun = Put(33, 0, 4, GridElement.LEFT).gameObject;
+		Host.Step();
+		game.StartRound();
+
+		Host.Collide(Part(game, RagdollPart.T_HEAD).gameObject, block);
+		Host.Step();
+		Assert.True(Completed(1));
+
+		// The legs hang in the first pool and its three fish take hold, one by one.
+		int[] legs = { RagdollPart.T_LEG_L_1, RagdollPart.T_LEG_R_1, RagdollPart.T_LEG_L_0 };
+		for (int i = 0; i < 3; i++)
+		{
+			RagdollPart leg = Part(game, legs[i]);
+			leg.transform.position = new Vector3(-3.5f, -3.8f, 0f);
+			Host.Trigger(fire.gameObject, leg.gameObject);
+			Host.Trigger(fire.transform.Find("fish_" + i).gameObject, leg.gameObject);
+			Host.Run(fire.fishAttackDelay + 0.1f);
+			Assert.Equal(i == 2, Completed(2));
+			if (i == 1) Assert.Equal(2f / 3f, Progress(2), 3);
+		}
+
+		// Fire in the first water; the frost that freezes the legs there too does not count there.
+		game.GetRagdoll().DealDamage(RagdollPart.T_LEG_L_1, 1f, (int)WEAPON.GASSING, Vector2.zero);
+		Host.Step();
+		game.GetRagdoll().DealDamage(RagdollPart.T_HEAD, 1f, (int)WEAPON.ICEGUN, Vector2.zero, false, gun);
+		Host.Step();
+		Assert.Equal(0.5f, Progress(3));
+		RagdollPart arm = Part(game, RagdollPart.T_ARM_L_1);
+		arm.transform.position = new Vector3(4.5f, -3.8f, 0f);
+		Host.Trigger(ice.gameObject, arm.gameObject);
+		Host.Step();
+		Assert.True(arm.IsFrozen());
+		Host.Step();
+		Assert.True(Completed(3));
+	}
+
+	[Fact]
+	public void DiscoMustKeepGoingForThirtySecondsInOneGo()
+	{
+		// Position 59: achievement 77; the disco needs the full version.
+		DoneBefore(59);
+		Game game = StartWithFullVersion(23);
+		Assert.Equal("60", Number(1));
+		Disco disco = Put(23, 1, 8, GridElement.CEILING).GetComponent<Disco>();
+		game.StartRound();
+		Ragdoll ragdoll = game.GetRagdoll();
+		ragdoll.SetPosition(new Vector2(-5f, 1.5f));                  // the whole ragdoll in its reach
+		Host.Run(10f);
+		Assert.Equal(10f / 30f, Progress(1), 1);
+
+		// Out of its reach the disco stops; back in, the 30 s start over.
+		ragdoll.SetPosition(new Vector2(5f, 1.5f));
+		Host.Run(disco.m_attackDelay);
+		ragdoll.SetPosition(new Vector2(-5f, 1.5f));
+		Host.Run(25f);
+		Assert.Equal(25f / 30f, Progress(1), 1);
+		Assert.False(Completed(1));
+		RunUntil(() => Completed(1), 6f);
+	}
+
 	static GameObject Bolt() { return Host.Objects.FirstOrDefault(g => g.name == "bolt" && g.GetComponent<Collider2D>().enabled); }
 }
