@@ -96,6 +96,7 @@ public class Shotgun : BaseWeapon
 
         //Add Achievment+
         Achievement73.Progress();
+        Achievement74.Progress();
 
         m_animator.SetBool("attack", false);        
     }
@@ -167,7 +168,6 @@ public class Shotgun : BaseWeapon
         // list never grows past 50.
         if (m_arrSleeves.Count == m_maxCountOfSleeves)
         {
-            Achievement74.Progress();
             Destroy(m_arrSleeves[0]);
             m_arrSleeves.RemoveAt(0);
         }
