@@ -76,6 +76,7 @@ public class Teleport : BaseWeapon
 
 		// Clears the manager so the next play run starts fresh.
 		m_teleportManager.Reset();
+		m_teleportManager.DestroyCube();
 	}
 
 	override public void PlayMode()

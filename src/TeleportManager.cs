@@ -580,7 +580,6 @@ public class TeleportManager : MonoBehaviour
             Rigidbody2D body = m_cube.GetComponent<Rigidbody2D>();
 
             m_cube.name = "cube";
-            Achievement31.Reset();
 
             float impulse = 40;
             switch (place)
@@ -619,6 +618,7 @@ public class TeleportManager : MonoBehaviour
     /// </summary>
     public void Reset()
     {
+        Achievement31.Reset();
         m_needUpdateSensor = false;
         m_needJointsUpdate = false;
 
