@@ -816,8 +816,8 @@ public class RagdollPart : CachedTransform
             Achievement54.Progress(_damage);
         }
 
-        GameObject block = Game.instance.placementGrid.GetBlock();
-        if (weap != null && block != null && weap.transform.parent == block.transform)
+        // The grid is searched for the block only for a weapon mounted on something.
+        if (weap != null && weap.transform.parent != null && weap.transform.parent.gameObject == Game.instance.placementGrid.GetBlock())
             Achievement36.Progress();
 
         m_baseGUI.OnWeaponAttack(weaponType);

@@ -105,8 +105,7 @@ public class Shotgun : BaseWeapon
     {
         base.OnShot(_part, distance);
 		// The empty animation plays once ammo reaches zero or less.
-		if(m_ammo <= 0)m_animator.SetTrigger("empty");
-		if(m_ammo <= 0)Achievement75.Progress();
+		if(m_ammo <= 0){m_animator.SetTrigger("empty"); Achievement75.Progress();}
         WeaponSound.PlayShootgun(_audioSource, 0.9f);
     }
 
