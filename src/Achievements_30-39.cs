@@ -285,8 +285,9 @@ public class Achievement38 : BaseAchievement{
 		m_curProgress = 0;
 		m_maxProgress = 2000;
 		m_damage = 0;
-		// Two zero buckets seed the window so RemoveAt(0) always has an element to drop. Each Init
-		// call adds two more buckets.
+		// Two zero buckets seed the window so RemoveAt(0) always has an element to drop. A later
+		// Init call starts the window over.
+		m_damages.Clear();
 		m_damages.Add(0);
 		m_damages.Add(0);
 	}
@@ -342,9 +343,7 @@ public class Achievement39 : BaseAchievement{
 	
 	public override void Update(){
 		m_curProgress = m_counter;
-		// Equality means a third call before the next Update skips past 2 and the achievement
-		// never completes.
-		if(m_curProgress == m_maxProgress){
+		if(m_curProgress >= m_maxProgress){
 			m_completed = true;
 		}
 	}

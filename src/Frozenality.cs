@@ -42,8 +42,8 @@ public class Frozenality : MonoBehaviour {
         m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_LEFT_HAND_DOWN).rigidbody.drag = 5;
         m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_RIGHT_HAND_DOWN).rigidbody.drag = 5;
 
-        StartCoroutine(FreezRagdoll());
         _audioSource = GetComponent<AudioSource>();
+        StartCoroutine(FreezRagdoll());
     }
 
     IEnumerator MoveToRagdoll()

@@ -41,6 +41,7 @@ public class LoadRoomGUI : MonoBehaviour {
 	private GameObject m_deleteRoom;
 
 	private Image m_roomPreview;
+	private Sprite m_previewSprite;
 	private Button m_localRooms;
 	private Button m_cloudRooms;
 	private WeaponsChecker m_weaponsCheck;
@@ -186,6 +187,11 @@ public class LoadRoomGUI : MonoBehaviour {
 		}
 		m_selectedRoomImgPath = Application.persistentDataPath + "/" + name + str + ".png";
 
+		// The last preview's texture and sprite are freed before the next one is shown.
+		if(m_previewSprite != null){
+			Destroy(m_previewSprite.texture);
+			Destroy(m_previewSprite);
+		}
 		if (File.Exists(m_selectedRoomImgPath)){
 			Texture2D texture = null;
 			byte[] fileData;
@@ -199,6 +205,7 @@ public class LoadRoomGUI : MonoBehaviour {
 			// A default Vector2 puts the pivot at the bottom-left corner.
 			Sprite sprite = Sprite.Create(texture, new Rect(0.0f, 0.0f, texture.width, texture.height), new Vector2());
 			m_roomPreview.sprite = sprite;
+			m_previewSprite = sprite;
 		}
 		else{
 			// Clears the preview so the previous room's image isn't left showing.

@@ -1051,14 +1051,14 @@ public class Ragdoll : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Enter and exit calls are counted. The value is capped at part count - 1 (11) and floored at
+	/// Enter and exit calls are counted. The value is capped at the part count (12) and floored at
 	/// 0, so unmatched calls cannot push it out of range.
 	/// </summary>
 	public void PartEnterWater()
 	{
 		m_partsInWater++;
 
-		int maxParts = m_arrPartOfRagdoll.Count - 1;
+		int maxParts = m_arrPartOfRagdoll.Count;
 
 		if(m_partsInWater > maxParts)
 		{

@@ -38,6 +38,12 @@ public class combiner : MonoBehaviour {
         {
             Destroy(transform.GetChild(i).gameObject);
         }
+        // The last bake's texture and sprite go with its screen.
+        if (screen != null)
+        {
+            Destroy(screen.GetComponent<SpriteRenderer>().sprite.texture);
+            Destroy(screen.GetComponent<SpriteRenderer>().sprite);
+        }
 
         screen = new GameObject();
         screen.name = "screen";

@@ -65,6 +65,7 @@ public class combiner2 : MonoBehaviour
         yield return new WaitForSeconds(0f);
         for (int i = 0; i < transform.childCount; i++)
         {
+            transform.GetChild(i).gameObject.SetActive(false);
             Destroy(transform.GetChild(i).gameObject);
         }
     }
