@@ -346,7 +346,7 @@ public class Fish : CachedTransform
                 m_waterPool.GetComponent<WaterPool>().fishOnRagdoll--;
             }
 
-            if (transform.position.y < m_poolTopLeftPoint.y - m_poolSize.y || transform.position.y > m_poolTopLeftPoint.y) 
+            else if (transform.position.y < m_poolTopLeftPoint.y - m_poolSize.y || transform.position.y > m_poolTopLeftPoint.y) 
             {
                 m_localPos.x = transform.position.x - m_poolTopLeftPoint.x;
                 m_localPos.y = transform.position.y - m_poolTopLeftPoint.y;

@@ -248,6 +248,7 @@ public class GravityGun : BaseWeapon {
     m_progressor.SetVals(1, 1);
     ShowWave(false);
     SetActiveIdleSound(false);
+    m_inAttack = false;
     if(m_corStopAttack != null) {
       StopCoroutine(m_corStopAttack);
     }

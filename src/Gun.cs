@@ -174,9 +174,8 @@ public class Gun : BaseWeapon {
 
   public override void SetProgressorLayer(string _layerName) {
     base.SetProgressorLayer(_layerName);
-    // m_progressorLayer is only set to "Weapons1Front", so the +100 sorting order always applies
-    // here.
-    if(m_progressorLayer == "Weapons1Front") {
+    // On the "Weapons1Front" layer the +100 sorting order draws it above the weapons there.
+    if(_layerName == "Weapons1Front") {
       gameObject.transform.Find("cannon_weapon").transform.Find("circle_progressor").GetComponent<CircleProgressor>().SetLayer(_layerName, m_progressorOrderInLayer + 100);
     } else {
       gameObject.transform.Find("cannon_weapon").transform.Find("circle_progressor").GetComponent<CircleProgressor>().SetLayer(_layerName, m_progressorOrderInLayer);

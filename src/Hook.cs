@@ -44,7 +44,7 @@ public class Hook : BaseWeapon
 
     private bool m_ach62Inc;
 
-	private static float _soundHookTimeout = 0.1f;
+	private static float _nextSoundHookTime = 0.1f;
 
 	private string m_progressorLayer = "Weapons1Back";
 	private int m_progressorOrderInLayer = 116;
@@ -112,8 +112,6 @@ public class Hook : BaseWeapon
     private void Update()
     {
         base.Update();
-
-		_soundHookTimeout -= Time.deltaTime;
 
 		if (m_isHooking)
 		{
@@ -317,11 +315,11 @@ public class Hook : BaseWeapon
         // Only the last part hooked takes the damage ticks.
         m_bodyToAttack = _body.GetComponent<RagdollPart>();
 
-		// The static timeout is shared by all hooks, so at most one attach sound plays per 0.4 s
+		// The static time is shared by all hooks, so at most one attach sound plays per 0.4 s
 		// across every hook.
-		if (_soundHookTimeout <= 0)
+		if (Time.time >= _nextSoundHookTime)
 		{
-			_soundHookTimeout = 0.4f;
+			_nextSoundHookTime = Time.time + 0.4f;
 			SoundManager.PlayHookAttach(0.8f);
 		}	
     }

@@ -16,10 +16,10 @@ public class Mine : BaseWeapon {
     public float m_impul = 0f;
     public float m_impulseRadius = 3f;
     /// <summary>
-    /// Shared by every mine and advanced in FixedUpdate, so it rate-limits the center explosion
-    /// effect across all mines, not per mine.
+    /// Shared by every mine: the time after which the next center explosion effect may come, so it
+    /// rate-limits that effect across all mines, not per mine.
     /// </summary>
-    private static float _timeoutLastExplosion = 1f;
+    private static float _nextExplosionTime;
 
     
     private float m_timeToHide = 2f;
@@ -129,15 +129,6 @@ public class Mine : BaseWeapon {
         
     }
 
-    /// <summary>
-    /// Uses Time.deltaTime inside FixedUpdate, which Unity reports as the fixed step here, so the
-    /// timeout counts physics time.
-    /// </summary>
-    protected override void FixedUpdate() {
-        _timeoutLastExplosion += Time.deltaTime;
-        base.FixedUpdate();
-    }
-
     protected void OnShot() {
         Functions.ExplotionDamageAndImpulse(m_ragdoll, m_radiusRenderer.transform.position, m_impulseRadius, m_impul, m_damage, m_gridElement.GetWeaponType());
 
@@ -174,11 +165,11 @@ public class Mine : BaseWeapon {
         // A stuck mine may get no new effect when another mine exploded within TIMEOUT_EXPLOSION;
         // m_boom then still holds the previous effect, which is rescaled and adjusted below.
         if (m_stuck) {
-            if (_timeoutLastExplosion > TIMEOUT_EXPLOSION) {
+            if (Time.time > _nextExplosionTime) {
                 m_boom = PoolManager.instance.mineCenterExplosionPool.GetObject();
                 StartCoroutine(ReturnExplosionToPool(m_boom.GetComponent<ParticleSystem>().main.duration, PoolManager.instance.mineCenterExplosionPool));
                 m_boom.transform.position = cachedTransform.TransformPoint(new Vector3(0.22f, -0.23f, -1f));
-                _timeoutLastExplosion = 0f;
+                _nextExplosionTime = Time.time + TIMEOUT_EXPLOSION;
             }
             if (m_boom != null) {
                 m_boom.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);

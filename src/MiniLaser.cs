@@ -252,7 +252,7 @@ public class MiniLaser : BaseWeapon {
 
     public override void SetProgressorLayer(string _layerName) {
         base.SetProgressorLayer(_layerName);
-        if (m_progressorLayer == "Weapons1Front") {
+        if (_layerName == "Weapons1Front") {
             transform.Find("minilaser_base").Find("circle_progressor").GetComponent<CircleProgressor>()
             .SetLayer(_layerName, m_progressorOrderInLayer + 100);
         }

@@ -116,7 +116,7 @@ public class Shotgun : BaseWeapon
 		m_progressor.SetVals (m_maxAmmo, m_maxAmmo);
 		for(int i = 0; i < m_arrSleeves.Count; i++) Destroy(m_arrSleeves[i].gameObject);
 		m_arrSleeves.Clear();
-		// Particle objects are only dropped from the list here, not destroyed.
+		for(int i = 0; i < m_arrShootAnim.Count; i++) Destroy(m_arrShootAnim[i].gameObject);
 		m_arrShootAnim.Clear ();
 		m_attackEnded.Reset ();
 		m_animator.SetBool ("attack", false);

@@ -121,12 +121,13 @@ public class Spikes : BaseWeapon
 	protected override void Attack (RagdollPart _part, float distance)
 	{
 		Shot (_part, distance, true);
-		// During a fatality, all pinned bodies are released without removing them from the list,
-		// and no blood sprite changes.
+		// During a fatality, all pinned bodies are released once, the list cleared afterwards, and no
+		// blood sprite changes.
 		if (m_ragdoll.inFatality) {
 			for (int i = 0; i < m_arrBodyOnSpikes.Count; i++) {
 				EndAttack (m_arrBodyOnSpikes [i].gameObject, false);
 			}
+			m_arrBodyOnSpikes.Clear ();
 			return;
 		}
 

@@ -268,6 +268,7 @@ public class Spring : BaseWeapon
 		if (m_bloodList != null)
 		{
 			m_bloodProgress = 0;
+			if (m_type != SpringType.FIST)
 			m_bloodSprite.sprite = null;
 			m_bloodList.Clear();
 			m_bloodList = null;
@@ -391,6 +392,11 @@ public class Spring : BaseWeapon
 				m_boom.transform.Find("ringH").gameObject.SetActive(false);
 				m_boom.transform.Find("ringV").gameObject.SetActive(true);
 			}
+			else
+			{
+				m_boom.transform.Find("ringH").gameObject.SetActive(true);
+				m_boom.transform.Find("ringV").gameObject.SetActive(false);
+			}
 			SoundManager.PlaySpringExplosion(1.0f);
 		}
 		// While the "spring_action" state is playing, touches are ignored so one launch can't fire
@@ -411,6 +417,7 @@ public class Spring : BaseWeapon
 		{
 			bloodIndex = m_bloodList.Count - 1;
 		}
+		if (m_type != SpringType.FIST)
 		m_bloodSprite.sprite = m_bloodList[bloodIndex];
 		// Same as in OnShot: ammo reads 0 only after the final shot, and this arms the one-time
 		// blast.

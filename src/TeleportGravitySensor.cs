@@ -122,9 +122,12 @@ public class TeleportGravitySensor : MonoBehaviour
     {
         m_bodyInGravitation = 0;
 
-        // Stopping here while joints are loose leaves the limits off and the impulse strong until
-        // the next run.
+        // A suck-in stopped here gives the impulse back, and the next body in starts it again; the
+        // used ragdoll, with its loose joints, is replaced for the next run.
         StopAllCoroutines();
+        SuckInFunc = null;
+        m_inCoroutine = false;
+        m_gravityImpuls.y = -0.002f;
     }
 
     public void PlayMode()

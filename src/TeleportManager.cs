@@ -266,7 +266,7 @@ public class TeleportManager : MonoBehaviour
         
         // Only a level 2 exit with ammo launches a cube, and only while no cube exists; both
         // portals lose one ammo.
-        if (targetT.HaveAmmo() && m_cube == null && targetT.GetLevel() == 2)
+        if (targetT.HaveAmmo() && m_cube == null && !m_needCube && targetT.GetLevel() == 2)
         {
             SpawnCube(m_targetTeleport.transform.Find("anchor").transform.position, indTarget);
             targetT.DecAmmo();
