@@ -151,6 +151,51 @@ public class AchievementTests : HostTest
 	}
 
 	[Fact]
+	public void FireWindowHoldsTwoClosedSecondsAndTheOpenOneAfterEveryRoundStart()
+	{
+		// Position 78 in the second slot: achievement 38, 2000 fire damage in the last two closed
+		// seconds and the open one; each round start calls its Init again.
+		DoneBefore(77);
+		Game game = StartGame();
+		Assert.Equal("79", Number(2));
+		game.StartRound();
+		game.RoundEnd();
+		Host.Run(0.5f);
+		game.StartRound();
+
+		for (int i = 0; i < 5; i++)
+		{
+			Achievement38.Progress(500f);
+			Play(game, 1f);
+		}
+		Assert.False(Completed(2));
+		for (int i = 0; i < 3; i++)
+		{
+			Achievement38.Progress(700f);
+			Play(game, 1f);
+		}
+		Assert.True(Completed(2));
+	}
+
+	[Fact]
+	public void MountedStrikeIsHandedOutAfterTheRestAndASawOnTheBlockCompletesIt()
+	{
+		// Position 109: achievement 36, a hit from a weapon mounted on the block (16 is at 91).
+		DoneBefore(109);
+		Game game = StartGame();
+		Assert.Equal("110", Number(1));
+		Assert.Equal("Mounted Strike", Text(Slot + "1/caption"));
+		game.guiManager.GetBuildingGUI().OpenWeapon(11, false);
+		game.guiManager.GetBuildingGUI().OpenWeapon(10, false);
+		PlayerMoney.IncDollars(500);                                  // earned in the rounds before
+		Put(11, 7, 2, GridElement.CENTER);
+		Saw saw = Put(10, 7, 3, GridElement.FLOOR).GetComponent<Saw>();
+		game.StartRound();
+		Part(game, RagdollPart.T_LEG_L_1).transform.position = saw.transform.position + new Vector3(0f, 0.7f, 0f);
+		RunUntil(() => Completed(1), saw.m_attackDelay + 0.2f);
+	}
+
+	[Fact]
 	public void StreakRunsFromStartToStopAndMustLastInOneGo()
 	{
 		// Position 43: achievement 112, more than 5 s in zero gravity (Ragdoll.ZeroG starts it,

@@ -152,6 +152,11 @@ public class TrapTests : HostTest
 		Host.Run(pool.fishAttackDelay + 0.1f);
 		Assert.Same(leg.transform, fish.transform.parent);
 		Assert.Equal(Get<float>(pool, "m_damage"), game.GetRagdoll().GetTotalDamage(), 2);
+
+		leg.transform.position = new Vector3(-6f, 2f, 0f);                 // out of the water sideways and above
+		Host.Step();
+		Assert.Same(pool.transform, fish.transform.parent);
+		Assert.Equal(0, pool.fishOnRagdoll);                               // let go once
 	}
 
 	// ----- explosives -----
@@ -276,6 +281,35 @@ public class TrapTests : HostTest
 		Host.Run(0.05f);
 		Assert.Equal(new Vector2(0f, 10f), leg.rigidbody.velocity);    // out of the floor portal, up, at 10 at least
 		Assert.Equal(0f, ragdoll.GetTotalDamage());
+	}
+
+	[Fact]
+	public void PortalSucksInAfterThreeSecondsInsideEvenWhenTheLastRoundEndedDuringTheWait()
+	{
+		Game game = StartWithFullVersion(TELEPORT);
+		Teleport first = Put(TELEPORT, 3, 0, GridElement.FLOOR).GetComponent<Teleport>();
+		Host.Step();
+		Assert.True(Grid().Place(11, 0, GridElement.FLOOR));
+		GameObject sensor = first.transform.Find("teleportWalls/sensorGravity").gameObject;
+		game.StartRound();
+		Host.Trigger(sensor, Part(game, RagdollPart.T_LEG_L_1).gameObject);
+		Host.Run(1f);
+		game.RoundEnd();                                               // the stop button, during the wait
+		Host.Run(0.5f);
+
+		game.StartRound();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		HingeJoint2D joint = leg.GetComponent<HingeJoint2D>();
+		Assert.True(joint.useLimits);
+		Host.Trigger(sensor, leg.gameObject);
+		for (int i = 0; i < 3; i++)
+		{
+			game.GetRagdoll().DealDamage(RagdollPart.T_HEAD, 1f, (int)WEAPON.WALL, Vector2.zero);   // keeps the round going
+			Host.Run(1f);
+		}
+		RunUntil(() => !joint.useLimits, 0.3f);                         // loosened and pulled in
+		Host.Run(0.4f);
+		Assert.True(joint.useLimits);
 	}
 
 	// ----- fields -----
