@@ -43,6 +43,8 @@ public class Firegun : BaseWeapon
 	{
 		base.OnShot(_part, distance);
 		Flame(true);
+		if (m_ammo == 0 && m_grid.GetBlock() != null && transform.parent == m_grid.GetBlock().transform)
+			Achievement34.Progress(m_gridElement.GetWeaponType());
 	}
 
 	protected override void StopAttaking()

@@ -322,6 +322,7 @@ public class Fish : CachedTransform
                         Reset();
                         StopAttack();
                         m_waterPool.GetComponent<WaterPool>().fishOnRagdoll--;
+                        return;
                     }
                 }
                 
@@ -461,6 +462,7 @@ public class Fish : CachedTransform
     {
         // Ammo is refilled from the serialized maximum at the start of each play.
         m_ammo = m_ammoMax;
+        StopAttack();
     }
 
     public int ammo

@@ -236,6 +236,8 @@ public class Hook : BaseWeapon
 
         SetSpikesFree(false);
         DestroyHook();
+        m_currentTimeToDestroy = 0;
+        m_hookCurrentAttackTime = 0;
 
         m_progressor.SetVals(1, 1);
 

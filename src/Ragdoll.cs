@@ -351,8 +351,8 @@ public class Ragdoll : MonoBehaviour
 	
 	public void ResetConstraints()
 	{
-		for(int i = 0; i<m_arrNotDeadPartOfRagdoll.Count; i++)
-			m_arrNotDeadPartOfRagdoll[i].rigidbody.constraints = 0;
+		for(int i = 0; i<m_arrPartOfRagdoll.Count; i++)
+			m_arrPartOfRagdoll[i].rigidbody.constraints = 0;
 	}
 	/// <summary>
 	/// Index 1 is body0 because of the Add order in Init.
@@ -878,17 +878,17 @@ public class Ragdoll : MonoBehaviour
 		}
 	}
 	/// <summary>
-	/// High linear drag is left on to hold the parts in place. Unfreez sets drag back to 0 on all
-	/// parts.
+	/// The three parts kept at the kill are stopped, with high linear drag left on to hold them in
+	/// place. Unfreez sets drag back to 0 on all parts.
 	/// </summary>
 	public void Stop()
 	{
-		for(int i = 0; i<m_arrNotDeadPartOfRagdoll.Count; i++)
+		for(int i = 0; i<m_fireFatalityBurnList.Count; i++)
 		{
-			m_arrNotDeadPartOfRagdoll[i].rigidbody.velocity = new Vector2 (0, 0);
-			m_arrNotDeadPartOfRagdoll[i].rigidbody.angularVelocity = 0;
-			m_arrNotDeadPartOfRagdoll[i].rigidbody.angularDrag = 0;
-			m_arrNotDeadPartOfRagdoll[i].rigidbody.drag = 20;
+			m_fireFatalityBurnList[i].rigidbody.velocity = new Vector2 (0, 0);
+			m_fireFatalityBurnList[i].rigidbody.angularVelocity = 0;
+			m_fireFatalityBurnList[i].rigidbody.angularDrag = 0;
+			m_fireFatalityBurnList[i].rigidbody.drag = 20;
 		}
 	}
 	
@@ -1134,6 +1134,7 @@ public class Ragdoll : MonoBehaviour
 
 	public void ReduceZeroG()
 	{
+		bool wasOn = m_zeroG > 0;
 		m_zeroG--;
 
 		if(m_zeroG <= 0)
@@ -1167,7 +1168,7 @@ public class Ragdoll : MonoBehaviour
 
 			m_zeroGEffect.Stop ();
 
-			Achievement111.Stop();
+			if(wasOn) Achievement111.Stop();
 		}
 	}
 

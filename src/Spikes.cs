@@ -341,7 +341,7 @@ public class Spikes : BaseWeapon
 	{
 		// Each hit is followed by m_ammo++. This appears to balance ammo spent inside Attack, so
 		// that only one unit is taken per tick, below.
-		if(m_attacking && m_ammo >= 0)
+		if(m_attacking && m_ammo > 0)
 		{
 			for(int i = 0; i < m_arrBodyOnSpikes.Count; i++)
 			{

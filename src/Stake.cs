@@ -238,6 +238,7 @@ public class Stake : BaseWeapon
 
 
 
+		m_attackEnded.Reset();
 		m_isStakeMoving = true;
 		m_isStakeHiden = false;
 
@@ -254,8 +255,8 @@ public class Stake : BaseWeapon
 				StartCoroutine(PlayHideSound());
 			}
 		}
-		// Hidden again only once AttackEnded stops reporting an ended state, which stops a new
-		// Pierce from starting mid-retract.
+		// Hidden again only once AttackEnded stops reporting an ended state (PlayHideSound clears it
+		// when the retract is done), which stops a new Pierce from starting mid-retract.
 		if(!m_isStakeHiden && !m_isStakeMoving && !m_attackEnded.IsEnded())
 		{
 			m_isStakeHiden = true;
@@ -267,6 +268,7 @@ public class Stake : BaseWeapon
 	{
 		yield return new WaitForSeconds(1.05f);
 		SoundManager.PlaySoundWeapon(_audioSource, WeaponSoundType.STAKE_HIDE);
+		m_attackEnded.Reset();
 	}
 	//---------------------------------------
 	private void UpdateAttackDelay()
