@@ -222,6 +222,42 @@ public class AchievementTests : HostTest
 	}
 
 	[Fact]
+	public void ZeroGravityWearingOffCountsAndAKillWithoutItDoesNot()
+	{
+		// Position 45, the third slot: achievement 111, zero gravity worn off 3 times (every kill
+		// calls ReduceZeroG too).
+		DoneBefore(43);
+		Game game = StartGame();
+		Assert.Equal("46", Number(3));
+		game.StartRound();
+
+		game.ZeroG();
+		game.ReduceZeroG();
+		Host.Step();
+		Assert.Equal(1f / 3f, Progress(3), 3);
+		Kill(game);
+		Assert.Equal("fatality", Game.state);
+		Assert.Equal(1f / 3f, Progress(3), 3);
+	}
+
+	[Fact]
+	public void FlamethrowerEmptiedOnTheBlockCountsForTheFourGuns()
+	{
+		// Position 77: achievement 34, a minigun, flamethrower, cannon and laser each emptied on the block.
+		DoneBefore(77);
+		Game game = StartWithFullVersion(11, 14);
+		Assert.Equal("78", Number(1));
+		PlayerMoney.IncDollars(600);                                  // earned in the rounds before
+		Put(11, 7, 2, GridElement.CENTER);
+		Firegun gun = Put(14, 8, 2, GridElement.LEFT).GetComponent<Firegun>();
+		game.StartRound();
+		Part(game, RagdollPart.T_BODY_1).transform.position = gun.transform.position + new Vector3(1.5f, 0f, 0f);
+		RunUntil(() => Get<int>(gun, "m_ammo") == 0, 31 * gun.m_attackDelay);
+		Host.Step();
+		Assert.Equal(1f / 4f, Progress(1));
+	}
+
+	[Fact]
 	public void NewPlayersSecondSlotCountsTheWeaponsInTheRoomAndTheNextTakesTheBestRound()
 	{
 		// Position 1: achievement 128, three weapons in the room at once; position 4: achievement
@@ -432,6 +468,14 @@ public class AchievementTests : HostTest
 		Assert.Equal(25f / 30f, Progress(1), 1);
 		Assert.False(Completed(1));
 		RunUntil(() => Completed(1), 6f);
+	}
+
+	/// <summary>A kill as a weapon deals it: the head and limbs (types 1-5, 9-12) die, then the torso.</summary>
+	static void Kill(Game game)
+	{
+		foreach (int t in new[] { 1, 2, 3, 4, 5, 9, 10, 11, 12, RagdollPart.T_BODY_0 }) Part(game, t).TakeDamage(1e6f, 0);
+		Host.Step();
+		Host.Step();
 	}
 
 	static GameObject Bolt() { return Host.Objects.FirstOrDefault(g => g.name == "bolt" && g.GetComponent<Collider2D>().enabled); }

@@ -109,6 +109,8 @@ public class FatalityTests : HostTest
 	public void FireRisesUnderRagdollHooksTorsoKeepsItBurningAndBrakesToAStop()
 	{
 		StartGame().StartRound();
+		// The torso is falling as the fire kills it.
+		for (int t = RagdollPart.T_BODY_0; t <= RagdollPart.T_BODY_2; t++) Game.instance.GetRagdoll().GetPartByType(t).rigidbody.velocity = new Vector2(0f, -2f);
 		Ragdoll ragdoll = Kill((int)FatalityType.FATALITY_FIRE);
 		GameObject fire = Scene("fireality");
 		Scene("fireality_word");
@@ -116,7 +118,12 @@ public class FatalityTests : HostTest
 		Assert.Equal(RigidbodyConstraints2D.FreezePosition, ragdoll.mainBody.rigidbody.constraints);
 		Rigidbody2D collider = fire.transform.Find("collider").GetComponent<Rigidbody2D>();
 		Assert.True(collider.velocity.y > 0f);
-		for (int t = RagdollPart.T_BODY_0; t <= RagdollPart.T_BODY_2; t++) Assert.True(ragdoll.GetPartByType(t).IsInBurn());
+		for (int t = RagdollPart.T_BODY_0; t <= RagdollPart.T_BODY_2; t++)
+		{
+			Assert.True(ragdoll.GetPartByType(t).IsInBurn());
+			Assert.Equal(20f, ragdoll.GetPartByType(t).rigidbody.drag);
+			Assert.Equal(Vector2.zero, ragdoll.GetPartByType(t).rigidbody.velocity);
+		}
 
 		RagdollPart body1 = ragdoll.GetPartByType(RagdollPart.T_BODY_1);
 		Host.Collide(collider.gameObject, body1.gameObject);
@@ -130,6 +137,24 @@ public class FatalityTests : HostTest
 		Assert.False(collider.isKinematic);
 		Moving(4.1f);
 		Assert.True(collider.isKinematic);
+	}
+
+	[Fact]
+	public void KillInTheDeathRayLeavesNoPartPinnedThroughTheScene()
+	{
+		Game game = StartGame();
+		GameObject ray = Place(25, 0, 4, GridElement.LEFT);
+		game.StartRound();
+		Ragdoll ragdoll = game.GetRagdoll();
+		ragdoll.GetPartByType(RagdollPart.T_HEAD).transform.position = new Vector3(-4f, 0f, 0f);
+		RunUntil(() => ragdoll.isInDeathRay, 1f);
+		Assert.Equal(RigidbodyConstraints2D.FreezePosition, ragdoll.mainBody.rigidbody.constraints);
+
+		// The ray's id (25) plays the minigun's scene, which pins no part.
+		Kill((int)WEAPON.FREEZ_RAY, ray);
+		Scene("minigunality");
+		foreach (int t in Limbs.Concat(new[] { RagdollPart.T_BODY_0, RagdollPart.T_BODY_1, RagdollPart.T_BODY_2 }))
+			Assert.Equal(RigidbodyConstraints2D.None, ragdoll.GetPartByType(t).rigidbody.constraints);
 	}
 
 	[Fact]

@@ -46,6 +46,27 @@ public class TrapTests : HostTest
 	}
 
 	[Fact]
+	public void SpikesThatRunDryOnAPinnedPartHitItNoMoreThanTheirAmmo()
+	{
+		Game game = StartWithFullVersion(SPIKE);
+		Spikes spikes = Put(SPIKE, 7, 0, GridElement.FLOOR).GetComponent<Spikes>();
+		game.StartRound();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		leg.transform.position = new Vector3(0f, -4.2f, 0f);
+		GameObject sensor = spikes.transform.Find("sensor").gameObject;
+		int ammo = Get<int>(spikes, "m_ammo");
+
+		for (int cycle = 0; cycle < 2; cycle++)                       // pinned till each retract; the second runs dry
+		{
+			RunUntil(() => sensor.activeSelf, 1.1f);
+			Host.Trigger(sensor, leg.gameObject);
+			Host.Run(3.1f);
+		}
+		Assert.Equal(0, Get<int>(spikes, "m_ammo"));
+		Assert.Equal(ammo * Get<float>(spikes, "m_damage"), game.GetRagdoll().GetTotalDamage(), 2);
+	}
+
+	[Fact]
 	public void StakePiercesTheBodyHoldsItOnItsJointAndLetsGoAtItsBase()
 	{
 		Game game = StartWithFullVersion(STAKE);
@@ -72,6 +93,7 @@ public class TrapTests : HostTest
 		Assert.True(joint.enabled);
 		Assert.Same(body.rigidbody, joint.connectedBody);
 		Assert.True(ragdoll.isOnStake);
+		anim.GetComponent<AttackEnded>().AttackEnd();                  // the thrust clip's last frame
 
 		GameObject release = stake.transform.Find("sensorDeleteJoints").gameObject;
 		Host.Trigger(Program.Obj("ragdoll/legR/legR1"), release);
@@ -81,6 +103,17 @@ public class TrapTests : HostTest
 		Assert.False(joint.enabled);
 		Assert.False(ragdoll.isOnStake);
 		Assert.Equal(10f, body.rigidbody.velocity.y, 2);               // thrown off
+
+		Host.Run(stake.m_attackDelay + 0.1f);                          // retracted and rested
+		Thrust(stake, body);
+		Assert.True(ragdoll.isOnStake);                                // again in the same round
+		Assert.Equal(ammo - 2, Get<int>(stake, "m_ammo"));
+		game.RoundEnd();
+		Host.Run(0.5f);
+		game.StartRound();
+		Thrust(stake, game.GetRagdoll().mainBody);
+		Assert.True(game.GetRagdoll().isOnStake);                      // and in the next
+		Assert.Equal(ammo - 1, Get<int>(stake, "m_ammo"));
 	}
 
 	[Fact]
@@ -110,6 +143,28 @@ public class TrapTests : HostTest
 		Host.Trigger(hook.transform.Find("sensor").gameObject, arm.gameObject);   // resting after a catch
 		Assert.False(game.GetRagdoll().isOnHook);
 		Assert.Equal(total, game.GetRagdoll().GetTotalDamage());
+	}
+
+	[Fact]
+	public void HookHoldsItsFullTimeInTheRoundAfterOneStoppedDuringACatch()
+	{
+		Game game = StartWithFullVersion(HOOK);
+		Hook hook = Put(HOOK, 3, 8, GridElement.CEILING).GetComponent<Hook>();
+		GameObject sensor = hook.transform.Find("sensor").gameObject;
+		float damage = Get<float>(hook, "m_damage");
+		game.StartRound();
+		Host.Trigger(sensor, Part(game, RagdollPart.T_ARM_R_1).gameObject);
+		Host.Run(1.3f);
+		game.RoundEnd();                                               // the stop button, the arm still on the hook
+		Host.Run(0.5f);
+
+		game.StartRound();
+		Host.Trigger(sensor, Part(game, RagdollPart.T_ARM_R_1).gameObject);
+		Host.Run(1.9f);
+		Assert.True(game.GetRagdoll().isOnHook);
+		Assert.Equal(3f * damage, game.GetRagdoll().GetTotalDamage(), 2);   // a tear each full delay
+		Host.Run(0.2f);
+		Assert.False(game.GetRagdoll().isOnHook);
 	}
 
 	[Fact]
@@ -143,12 +198,7 @@ public class TrapTests : HostTest
 		Host.Step();
 		game.StartRound();
 		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
-		leg.transform.position = new Vector3(0.5f, -3.8f, 0f);
-		Host.Trigger(pool.gameObject, leg.gameObject);
-		Fish fish = pool.transform.Find("fish_0").GetComponent<Fish>();
-
-		RunUntil(() => Vector2.Distance(fish.transform.position, leg.transform.position) < 0.3f, 3f);
-		Host.Trigger(fish.gameObject, leg.gameObject);
+		Fish fish = Latch(pool, leg);
 		Host.Run(pool.fishAttackDelay + 0.1f);
 		Assert.Same(leg.transform, fish.transform.parent);
 		Assert.Equal(Get<float>(pool, "m_damage"), game.GetRagdoll().GetTotalDamage(), 2);
@@ -157,6 +207,32 @@ public class TrapTests : HostTest
 		Host.Step();
 		Assert.Same(pool.transform, fish.transform.parent);
 		Assert.Equal(0, pool.fishOnRagdoll);                               // let go once
+
+		Fish other = pool.transform.Find("fish_1").GetComponent<Fish>();   // was chasing the leg
+		game.RoundEnd();
+		Host.Run(2f);
+		game.StartRound();
+		Vector3 start = other.transform.position;
+		Host.Run(1.5f);
+		Assert.True(Vector2.Distance(start, other.transform.position) > 0.2f);   // swims about, not held after the old leg
+	}
+
+	[Fact]
+	public void PiranhaOnALegThatDiesLetsGoOnce()
+	{
+		Game game = StartWithFullVersion(WATER);
+		WaterPool pool = Put(WATER, 7, 0, GridElement.FLOOR).GetComponent<WaterPool>();
+		Host.Step();
+		game.StartRound();
+		RagdollPart leg = Part(game, RagdollPart.T_LEG_L_1);
+		Fish fish = Latch(pool, leg);
+		Assert.Equal(1, pool.fishOnRagdoll);
+
+		game.GetRagdoll().DealDamage(RagdollPart.T_LEG_L_1, 10000f, (int)WEAPON.WALL, Vector2.zero);   // a hard fall kills it
+		Assert.True(leg.isDead);
+		Host.Run(pool.fishAttackDelay + 0.1f);
+		Assert.Same(pool.transform, fish.transform.parent);
+		Assert.Equal(0, pool.fishOnRagdoll);
 	}
 
 	// ----- explosives -----
@@ -396,6 +472,30 @@ public class TrapTests : HostTest
 	}
 
 	// ----- helpers -----
+
+	/// <summary>The body over the stake starts a thrust that reaches it a frame later and pins it; the clip ends.</summary>
+	static void Thrust(Stake stake, RagdollPart body)
+	{
+		body.transform.position = new Vector3(0.3f, -3f, 0f);
+		Host.Step();
+		Transform anim = stake.transform.Find("stake 1/animation");
+		Host.Trigger(body.gameObject, stake.transform.Find("sensor").gameObject);
+		Host.Step();
+		Host.Trigger(body.gameObject, anim.Find("fix_sensor").gameObject);
+		Host.Run(0.1f);
+		anim.GetComponent<AttackEnded>().AttackEnd();
+	}
+
+	/// <summary>A leg hangs in the pool's water; its first fish swims to it and holds on.</summary>
+	static Fish Latch(WaterPool pool, RagdollPart leg)
+	{
+		leg.transform.position = new Vector3(0.5f, -3.8f, 0f);
+		Host.Trigger(pool.gameObject, leg.gameObject);
+		Fish fish = pool.transform.Find("fish_0").GetComponent<Fish>();
+		RunUntil(() => Vector2.Distance(fish.transform.position, leg.transform.position) < 0.3f, 3f);
+		Host.Trigger(fish.gameObject, leg.gameObject);
+		return fish;
+	}
 
 	static GameObject Named(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
 
