@@ -235,7 +235,7 @@ public class AchievementTests : HostTest
 		game.ReduceZeroG();
 		Host.Step();
 		Assert.Equal(1f / 3f, Progress(3), 3);
-		Kill(game);
+		Kill(0);
 		Assert.Equal("fatality", Game.state);
 		Assert.Equal(1f / 3f, Progress(3), 3);
 	}
@@ -468,14 +468,6 @@ public class AchievementTests : HostTest
 		Assert.Equal(25f / 30f, Progress(1), 1);
 		Assert.False(Completed(1));
 		RunUntil(() => Completed(1), 6f);
-	}
-
-	/// <summary>A kill as a weapon deals it: the head and limbs (types 1-5, 9-12) die, then the torso.</summary>
-	static void Kill(Game game)
-	{
-		foreach (int t in new[] { 1, 2, 3, 4, 5, 9, 10, 11, 12, RagdollPart.T_BODY_0 }) Part(game, t).TakeDamage(1e6f, 0);
-		Host.Step();
-		Host.Step();
 	}
 
 	static GameObject Bolt() { return Host.Objects.FirstOrDefault(g => g.name == "bolt" && g.GetComponent<Collider2D>().enabled); }

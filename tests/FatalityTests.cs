@@ -12,20 +12,6 @@ using Xunit;
 /// </summary>
 public class FatalityTests : HostTest
 {
-	static readonly int[] Limbs = { RagdollPart.T_HEAD, RagdollPart.T_ARM_L_0, RagdollPart.T_ARM_L_1, RagdollPart.T_ARM_R_0, RagdollPart.T_ARM_R_1, RagdollPart.T_LEG_L_0, RagdollPart.T_LEG_L_1, RagdollPart.T_LEG_R_0, RagdollPart.T_LEG_R_1 };
-
-	/// <summary>Kills the ragdoll as a weapon does: the head and limbs lose their health to it, then
-	/// the torso; the scene starts two frames later.</summary>
-	static Ragdoll Kill(int weaponType, GameObject weap = null)
-	{
-		Ragdoll ragdoll = Game.instance.GetRagdoll();
-		foreach (int t in Limbs) ragdoll.GetPartByType(t).TakeDamage(1e6f, weaponType, Vector2.zero, weap);
-		ragdoll.GetPartByType(RagdollPart.T_BODY_0).TakeDamage(1e6f, weaponType, Vector2.zero, weap);
-		Host.Step();
-		Host.Step();
-		return ragdoll;
-	}
-
 	/// <summary>Runs the loop while the body keeps moving a little, as the physics moves it through a
 	/// scene (the round ends once it has lain still for 2 s).</summary>
 	static void Moving(float seconds)
