@@ -32,7 +32,7 @@ public class Gun : BaseWeapon {
     m_heartAnimator = m_weaponObj.transform.Find("cannon_heart_holder").Find("cannon_heart").GetComponent<Animator>();
     m_stingAnimator = m_weaponObj.transform.Find("cannon_sting_holder").GetComponent<Animator>();
 
-    m_shotEffect = m_weaponObj.transform.Find("laser_effect").transform.Find("big light").GetComponent<ParticleSystem>();
+    m_shotEffect = m_weaponObj.transform.Find("laser_effect").Find("big light").GetComponent<ParticleSystem>();
 
     m_shotHit = m_weaponObj.transform.Find("big light").GetComponent<ParticleSystem>();
     m_shotEffect.Stop();
@@ -54,7 +54,7 @@ public class Gun : BaseWeapon {
     case 2:
       // Level 2 sets damage to 1.5 times the base damage, for example 10 becomes 15.
       m_damage = m_baseDamage * 1.5f;
-      m_gridElement.SetMyPlacementMode(253);
+      m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
       break;
     }
     m_grid.SetZonesVisible(true, false);
@@ -69,14 +69,14 @@ public class Gun : BaseWeapon {
 
     // When the attack animation ends in state 4, the heart resumes rotating and the cannon returns
     // to state 2.
-    if(m_attackEnded.IsEnded() && m_state == 4) {
+    if(m_attackEnded.IsEnded() && m_state == State.SHOT) {
       m_attackEnded.Reset();
       m_heartHolderAnimator.SetBool("rotate", true);
-      ChangeState(2);
+      ChangeState(State.ATTACK);
     }
 
     // Outside state 7, all the part animators follow the charge percentage.
-    if(m_state != 7) {
+    if(m_state != State.END) {
       float prc_val = GetChardgePrc();
       m_animator.SetFloat("anim_progress", prc_val);
       m_coolerAnimator.SetFloat("anim_progress", prc_val);
@@ -127,7 +127,7 @@ public class Gun : BaseWeapon {
     float target_angle = LightingSegment.GetAngle(aim);
     aim = LightingSegment.SetAngle(aim, target_angle);
 
-    if(m_gridElement.GetMyPlacement() == 2 || m_gridElement.GetMyPlacement() == 3) {
+    if(m_gridElement.GetMyPlacement() == GridElement.LEFT || m_gridElement.GetMyPlacement() == GridElement.RIGHT) {
       Achievement17.Progress(m_gridElement.GetMyPlacement());
     }
     m_bloodManager.SpawnAllBlood(_part.transform.position, aim, 1.5f, true, true);
@@ -176,9 +176,9 @@ public class Gun : BaseWeapon {
     base.SetProgressorLayer(_layerName);
     // On the "Weapons1Front" layer the +100 sorting order draws it above the weapons there.
     if(_layerName == "Weapons1Front") {
-      gameObject.transform.Find("cannon_weapon").transform.Find("circle_progressor").GetComponent<CircleProgressor>().SetLayer(_layerName, m_progressorOrderInLayer + 100);
+      gameObject.transform.Find("cannon_weapon").Find("circle_progressor").GetComponent<CircleProgressor>().SetLayer(_layerName, m_progressorOrderInLayer + 100);
     } else {
-      gameObject.transform.Find("cannon_weapon").transform.Find("circle_progressor").GetComponent<CircleProgressor>().SetLayer(_layerName, m_progressorOrderInLayer);
+      gameObject.transform.Find("cannon_weapon").Find("circle_progressor").GetComponent<CircleProgressor>().SetLayer(_layerName, m_progressorOrderInLayer);
     }
   }
 
