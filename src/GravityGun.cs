@@ -40,7 +40,7 @@ public class GravityGun : BaseWeapon {
     m_progressor.SetVals(1, 1);
     CreateTriangles();
 
-    m_targetId = 6;
+    m_targetId = RagdollPart.T_BODY_0;
     m_wave = transform.Find("gravity_gun_animation").Find("gravity_wave_new").Find("gravity_wav_animation").gameObject.GetComponent<Animator>();
     m_arrWaves.Add(m_wave.transform.Find("gravity_wav").gameObject);
     m_arrWaves.Add(m_wave.transform.Find("gravity_wav (1)").gameObject);
@@ -56,7 +56,7 @@ public class GravityGun : BaseWeapon {
       break;
     case 2:
       m_maxAmmoMultipler = 1.5f;
-      m_gridElement.SetMyPlacementMode(253);
+      m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
       break;
     }
     // Runs for every level, after any level-2 changes.
@@ -99,8 +99,7 @@ public class GravityGun : BaseWeapon {
     // The ray runs along local +X from the gun to the ragdoll body; it is 0.2 units wide and as
     // long as that distance. m_ragdollBody is assigned in PlayMode.
     m_direction = m_ragdollBody.transform.position - m_weaponObj.transform.position;
-    float _distance = 0;
-    _distance = m_direction.magnitude;
+    float _distance = m_direction.magnitude;
     m_vertices[0] = new Vector3(0, -0.1f, 0);
     m_vertices[1] = new Vector3(0, 0.1f, 0);
     m_vertices[2] = new Vector3(_distance, 0.1f, 0);
@@ -119,7 +118,7 @@ public class GravityGun : BaseWeapon {
 
   protected override void OnShot(RagdollPart _part, float distance) {
     base.OnShot(_part, distance);
-    ChangeState(2);
+    ChangeState(State.ATTACK);
     m_progressor.SetVals(m_ammo, m_maxAmmo);
     StartAttack();
     ShowWave(true);    
