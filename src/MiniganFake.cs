@@ -52,7 +52,7 @@ public class MiniganFake : BaseWeapon {
             case 2:
                 m_damage = m_baseDamage * 1.3f;
                 m_laser.SetActive(true);
-                m_gridElement.SetMyPlacementMode(253);
+                m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
                 break;
             default:
                 break;
@@ -64,7 +64,7 @@ public class MiniganFake : BaseWeapon {
         base.UpdateShotAnim();
         if (m_attackEnded.IsEnded()) {
             m_attackEnded.Reset();
-            ChangeState(2);
+            ChangeState(State.ATTACK);
         }
     }
     
