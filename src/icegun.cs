@@ -117,7 +117,7 @@ public class icegun : BaseWeapon
         base.OnShot(_part,distance);
         Work(true);
         m_progressor.SetVals(m_ammo, m_maxAmmo);
-        ChangeState(2);
+        ChangeState(State.ATTACK);
         // m_inAttack makes the idle loop start once per attack run, not on every shot.
         if (!m_inAttack) {
             SetActiveIdleSound(true);
@@ -157,15 +157,15 @@ public class icegun : BaseWeapon
                 m_arrGun[j].GetComponent<Animator>().SetTrigger("attack");
 
                 GameObject newBullet = Instantiate(m_iceBulletPref);
-                newBullet.transform.position = m_arrGun[j].transform.parent.transform.TransformPoint(new Vector3());
-                Vector3 tempV = m_arrGun[j].transform.parent.transform.localEulerAngles;
+                newBullet.transform.position = m_arrGun[j].transform.parent.TransformPoint(new Vector3());
+                Vector3 angles = m_arrGun[j].transform.parent.localEulerAngles;
                 // Turns the parent's local angle into a firing direction. A parent z of 0 gives 90
                 // degrees, i.e. (0, 1).
-                tempV.z += 90.0f;
-                if (tempV.z < 0.0f)
-                    tempV.z += 360.0f;
-                newBullet.transform.eulerAngles = tempV;
-                Vector3 unitVec = Quaternion.AngleAxis(tempV.z, Vector3.forward) * Vector3.right;
+                angles.z += 90.0f;
+                if (angles.z < 0.0f)
+                    angles.z += 360.0f;
+                newBullet.transform.eulerAngles = angles;
+                Vector3 unitVec = Quaternion.AngleAxis(angles.z, Vector3.forward) * Vector3.right;
                 // Impulse of magnitude 10 along that unit direction.
                 newBullet.GetComponent<Rigidbody2D>().AddForce(new Vector2(unitVec.normalized.x * 10, unitVec.normalized.y * 10), ForceMode2D.Impulse);
                 newBullet.GetComponent<IceCollision>().SetGun(this);
@@ -179,7 +179,7 @@ public class icegun : BaseWeapon
     protected override void HideWeapon()
     {
         // Does not call base.HideWeapon; only switches state.
-        ChangeState(6);
+        ChangeState(State.HIDE);
     }
 
     public override void SetProgressorLayer(string _layerName) {
