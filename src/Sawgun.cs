@@ -52,7 +52,7 @@ public class Sawgun : BaseWeapon
                     m_damage = m_baseDamage * 1.3f;
                     // Only level 2 changes the placement mode; level 1 keeps the base damage and
                     // placement.
-                    m_gridElement.SetMyPlacementMode(253);
+                    m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
                     break;
                 }
         }

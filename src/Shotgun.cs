@@ -43,7 +43,7 @@ public class Shotgun : BaseWeapon
             case (2):
                 {
                     m_damage = m_baseDamage * 1.3f;
-                    m_gridElement.SetMyPlacementMode(253);
+                    m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
                     break;
                 }
         }
