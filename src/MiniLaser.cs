@@ -54,7 +54,7 @@ public class MiniLaser : BaseWeapon {
                 break;
             case 2:
                 m_damage = m_baseDamage * 2f;
-                m_gridElement.SetMyPlacementMode(253);
+                m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
                 break;
             default:
                 break;
@@ -113,7 +113,7 @@ public class MiniLaser : BaseWeapon {
         m_mesh.Clear();
         if (m_main && m_drawRay) {
 
-            Vector3 end = connectedLaser.transform.Find("radius_renderer").transform.position;
+            Vector3 end = connectedLaser.transform.Find("radius_renderer").position;
             m_end = transform.InverseTransformPoint(end);
             m_direction = m_end - m_start;
 
@@ -210,8 +210,7 @@ public class MiniLaser : BaseWeapon {
 
     public void CreateRay() {
         m_rayCreated = true;
-        Vector3 s = transform.Find("radius_renderer").localPosition;
-        m_start = s;
+        m_start = transform.Find("radius_renderer").localPosition;
         SetupTriangles();
         UpdateRay();
     }
