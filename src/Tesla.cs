@@ -45,11 +45,11 @@ public class Tesla : BaseWeapon
         m_mesh.Clear();
         if (m_main && m_drawRay)
         {
-            Vector3 connectedLocalPos = connectedLightning.transform.Find("radius_renderer").transform.position;
+            Vector3 connectedWorldPos = connectedLightning.transform.Find("radius_renderer").position;
 
             // A local-space quad from the local origin along +x with length equal to the distance
             // to the partner, then rotated toward it. Its start is the origin, not m_start.
-            m_end = transform.InverseTransformPoint(connectedLocalPos);
+            m_end = transform.InverseTransformPoint(connectedWorldPos);
 
             m_direction = m_end - m_start;
             m_vertices[0] = new Vector3(0, - m_rayWidth / 2, 0);
@@ -118,11 +118,11 @@ public class Tesla : BaseWeapon
         m_lighting.transform.localPosition = lightingA_localPos;
 
         GameObject lightingB = m_lighting.transform.Find("B").gameObject;
-        Vector3 connectedLocalPos = connectedLightning.transform.Find("radius_renderer").transform.position;
-        lightingB.transform.position = connectedLocalPos;
+        Vector3 connectedWorldPos = connectedLightning.transform.Find("radius_renderer").position;
+        lightingB.transform.position = connectedWorldPos;
 
         m_start = lightingA_localPos;
-        m_end = transform.InverseTransformPoint(connectedLocalPos);
+        m_end = transform.InverseTransformPoint(connectedWorldPos);
 
         CreateRay();
         UpdateRay();
@@ -166,7 +166,7 @@ public class Tesla : BaseWeapon
             case 2:
                 m_maxAmmoMultipler = 1.5f;
                 // Level 2 raises max ammo by half and sets placement mode 253.
-                m_gridElement.SetMyPlacementMode(253);
+                m_gridElement.SetMyPlacementMode(Const.PLACEMENT_SECONDARY);
                 break;
             default:
                 break;
@@ -219,7 +219,7 @@ public class Tesla : BaseWeapon
         if (m_lighting)
         {
             GameObject lightingB = m_lighting.transform.Find("B").gameObject;
-            lightingB.transform.position = connectedLightning.transform.Find("radius_renderer").transform.position;
+            lightingB.transform.position = connectedLightning.transform.Find("radius_renderer").position;
 
             m_lighting.GetComponent<Lighting>().Regenerate();
         }
