@@ -218,7 +218,7 @@ public class Fish : CachedTransform
 
             m_attack = true;
 
-            cachedTransform.parent = _collider.gameObject.transform;
+            cachedTransform.parent = _collider.transform;
 
             // The side of the part the fish lands on picks its facing: a negative local x flips it
             // to scale 1 and places it on the left, otherwise it is mirrored and placed on the
@@ -367,9 +367,8 @@ public class Fish : CachedTransform
             GameObject child = _parent.transform.GetChild(i).gameObject;
             if (child.GetComponent<SpriteRenderer>() != null)
             {
-                SpriteRenderer temp = child.GetComponent<SpriteRenderer>();
                 // Applied to every descendant sprite, so repeated calls keep adding 100.
-                temp.sortingOrder += 100;
+                child.GetComponent<SpriteRenderer>().sortingOrder += 100;
             }
 
             ChangeOrderInLayer(child);
@@ -385,8 +384,7 @@ public class Fish : CachedTransform
         {
             for (int i = 0; i < m_arrSprites.Count; i++)
             {
-                SpriteRenderer temp = m_arrSprites[i];
-                temp.sortingOrder += m_offsetStepInOrder;
+                m_arrSprites[i].sortingOrder += m_offsetStepInOrder;
                 // The start orders are recorded only on the additive path and in m_arrSprites
                 // order; ResetSortingOrder indexes this list by the same position and fails if it
                 // was never filled.
