@@ -167,7 +167,7 @@ public class Hook : BaseWeapon
     {
         GameObject link = new GameObject();
         link.AddComponent<SpriteRenderer>().sprite = Instantiate(m_chainSprite);
-        link.transform.parent = base.gameObject.transform; 
+        link.transform.parent = transform; 
     }
 
     public override void PlayMode()
@@ -176,7 +176,7 @@ public class Hook : BaseWeapon
 
         m_ach62Inc = false;
 
-        m_hookPos = (Vector2)m_hook.transform.position;
+        m_hookPos = m_hook.transform.position;
 
         m_hook.GetComponent<Rigidbody2D>().isKinematic = false;
         m_hook.GetComponent<HingeJoint2D>().enabled = true;
@@ -185,7 +185,7 @@ public class Hook : BaseWeapon
 
         int idx = -1;
         float prevDist = 100000f;
-        float iter, dist;
+        float linkY, dist;
 
         m_startPos.Clear();
 
@@ -201,8 +201,8 @@ public class Hook : BaseWeapon
 
             // The link whose y is nearest 4 becomes the fixed anchor. Example: links at y 3.2, 4.1
             // and 5.0 give distances 0.8, 0.1 and 1.0, so the link at 4.1 is chosen.
-            iter = m_arrChain[i].GetComponent<Rigidbody2D>().position.y;
-            dist = Mathf.Abs(4 - iter);
+            linkY = m_arrChain[i].GetComponent<Rigidbody2D>().position.y;
+            dist = Mathf.Abs(4 - linkY);
 
             if (dist < prevDist)
             {
