@@ -57,17 +57,8 @@ public class Lighting : MonoBehaviour
     {
         m_oldOffset = m_offset;
 
-        m_A = transform.Find("A").gameObject.transform.localPosition;
-        m_B = transform.Find("B").gameObject.transform.localPosition;
-
-        float dist = Vector3.Distance(m_A, m_B);
-        // The distance is kept at no less than 1; sqrtdist is computed but not used.
-        if (dist < 1.0f)
-        {
-            dist = 1.0f;
-        }
-
-        float sqrtdist = Mathf.Sqrt(dist);
+        m_A = transform.Find("A").localPosition;
+        m_B = transform.Find("B").localPosition;
 
         m_mainLighting1 = AddNewSegment(m_A, m_B, 1, m_baseSize, m_offset, m_waitTime, m_color, m_maxBranches, m_branchChance);
         m_mainLighting2 = AddNewSegment(m_A, m_B, 1, m_baseSize, m_offset, m_waitTime, m_color, m_maxBranches, m_branchChance);
@@ -76,15 +67,15 @@ public class Lighting : MonoBehaviour
     }
 
     public GameObject AddNewSegment(Vector3 A, Vector3 B, int depth, float size, float offset, float waitTime,
-                            Color color, int m_maxBranches, int branchChance)
+                            Color color, int maxBranches, int branchChance)
     { 
-        GameObject obj = Instantiate(m_lightingSegmentPrefab, transform.position, new Quaternion());
-        obj.GetComponent<LightingSegment>().Init(A, B, gameObject.GetComponent<Lighting>(), depth,
-            size, offset, waitTime, color, m_maxBranches, m_branchChance);
-        obj.transform.parent = transform;
-        obj.transform.rotation = new Quaternion();
-        obj.transform.localScale = new Vector3(1f, 1f, 1f);
-        return obj;
+        GameObject segment = Instantiate(m_lightingSegmentPrefab, transform.position, new Quaternion());
+        segment.GetComponent<LightingSegment>().Init(A, B, gameObject.GetComponent<Lighting>(), depth,
+            size, offset, waitTime, color, maxBranches, m_branchChance);
+        segment.transform.parent = transform;
+        segment.transform.rotation = new Quaternion();
+        segment.transform.localScale = new Vector3(1f, 1f, 1f);
+        return segment;
     }
 
     public GameObject AddBranch(Vector3 C, float size, float offset)
@@ -120,16 +111,8 @@ public class Lighting : MonoBehaviour
         // Changing m_offset in the inspector is passed on to both segments on the next frame.
         if (m_oldOffset != m_offset)
         {
-            m_A = transform.Find("A").gameObject.transform.localPosition;
-            m_B = transform.Find("B").gameObject.transform.localPosition;
-
-            float dist = Vector3.Distance(m_A, m_B);
-            if (dist < 1.0f)
-            {
-                dist = 1.0f;
-            }
-
-            float sqrtdist = Mathf.Sqrt(dist);
+            m_A = transform.Find("A").localPosition;
+            m_B = transform.Find("B").localPosition;
 
             m_mainLighting1.GetComponent<LightingSegment>().SetOffset(m_offset);
             m_mainLighting2.GetComponent<LightingSegment>().SetOffset(m_offset);
@@ -182,8 +165,8 @@ public class Lighting : MonoBehaviour
 
     public void Regenerate()
     {
-        m_A = transform.Find("A").gameObject.transform.localPosition;
-        m_B = transform.Find("B").gameObject.transform.localPosition;
+        m_A = transform.Find("A").localPosition;
+        m_B = transform.Find("B").localPosition;
 
         m_mainLighting1.GetComponent<LightingSegment>().RegenerateDots(m_A, m_B);
         m_mainLighting2.GetComponent<LightingSegment>().RegenerateDots(m_A, m_B);
