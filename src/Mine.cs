@@ -188,8 +188,8 @@ public class Mine : BaseWeapon {
         if (m_boom != null) {
             // Placements 2 and 3 use the vertical ring; a stuck mine that is in neither keeps
             // whatever rings the pooled effect already had.
-            if (m_gridElement.GetMyPlacement() == 2 ||
-                m_gridElement.GetMyPlacement() == 3) {
+            if (m_gridElement.GetMyPlacement() == GridElement.LEFT ||
+                m_gridElement.GetMyPlacement() == GridElement.RIGHT) {
                 m_boom.transform.Find("ringH").gameObject.SetActive(false);
                 m_boom.transform.Find("ringV").gameObject.SetActive(true);
             }
@@ -203,9 +203,9 @@ public class Mine : BaseWeapon {
         // On a killing blast, parts 6, 7 and 8 get an upward kick and the effect is moved to the
         // fatality layer.
         if (m_ragdoll.isDead()) {
-            m_ragdoll.GetPartByType(6).SetImpuls(new Vector2(0f, 4f));
-            m_ragdoll.GetPartByType(7).SetImpuls(new Vector2(0f, 4f));
-            m_ragdoll.GetPartByType(8).SetImpuls(new Vector2(0f, 4f));
+            m_ragdoll.GetPartByType(RagdollPart.T_BODY_0).SetImpuls(new Vector2(0f, 4f));
+            m_ragdoll.GetPartByType(RagdollPart.T_BODY_1).SetImpuls(new Vector2(0f, 4f));
+            m_ragdoll.GetPartByType(RagdollPart.T_BODY_2).SetImpuls(new Vector2(0f, 4f));
             Functions.ChangeLayer(m_boom, "fatality");
         }
     }
@@ -239,7 +239,7 @@ public class Mine : BaseWeapon {
             && !_collider.gameObject.GetComponent<RagdollPart>().isDead) {
             // Center mines stick instead of exploding: the stick is applied after m_timeToStick
             // and the explosion after m_timeToSBoom.
-            if (m_gridElement.GetMyPlacement() == 5) {
+            if (m_gridElement.GetMyPlacement() == GridElement.CENTER) {
                 m_needStick = true;
                 m_stuck = true;
                 m_bodyToStick = _collider.gameObject;
@@ -369,7 +369,7 @@ public class Mine : BaseWeapon {
         m_stuck = false;
 
         // The glow animator lives under a different child for center and wall mines.
-        if (m_gridElement.GetMyPlacement() == 5) {
+        if (m_gridElement.GetMyPlacement() == GridElement.CENTER) {
             m_buttonAnim = cachedTransform.Find("mineCenter").Find("mine_glow_holder").Find("mine_glow_animation").gameObject.GetComponent<Animator>();
         }
         else {
@@ -399,7 +399,7 @@ public class Mine : BaseWeapon {
 
         // Placement 5 is the center slot and uses the mineCenter model; every other placement uses
         // mine_holder.
-        if (m_gridElement.GetMyPlacement() == 5)
+        if (m_gridElement.GetMyPlacement() == GridElement.CENTER)
         {
             SetInCenter(true);
         }
@@ -423,7 +423,7 @@ public class Mine : BaseWeapon {
             m_collider.size = new Vector2(0.47f, 0.47f);
             m_collider.offset = new Vector2(0.25f, -0.25f);
             m_radiusRenderer.transform.localPosition = new Vector3(0.1f, -0.1f, 0f);
-            cachedTransform.Find("mineCenter").gameObject.transform.localPosition = new Vector3(0.25f, -0.25f, 0f);
+            cachedTransform.Find("mineCenter").localPosition = new Vector3(0.25f, -0.25f, 0f);
         }
         else {
             cachedTransform.Find("mineCenter").gameObject.SetActive(false);
