@@ -148,7 +148,7 @@ public class Spikes : BaseWeapon
 
 	void StartAttackOffset (float _time, GameObject _body)
 	{
-		Rigidbody2D body = _body.gameObject.GetComponent<Rigidbody2D> ();
+		Rigidbody2D body = _body.GetComponent<Rigidbody2D> ();
 		body.constraints = RigidbodyConstraints2D.FreezeRotation;
 		// Pins the body with high drag and no gravity. Wall placements also freeze Y and use even
 		// higher drag.
@@ -171,7 +171,7 @@ public class Spikes : BaseWeapon
 			m_coroutineStopAttack = StopAttack (3f);
 			StartCoroutine (m_coroutineStopAttack);
 
-			Ragdoll ragdoll = _body.gameObject.GetComponent<RagdollPart> ().GetRagdoll ();
+			Ragdoll ragdoll = _body.GetComponent<RagdollPart> ().GetRagdoll ();
 			ragdoll.SetOnSpikes (true);
 			m_animator.SetBool ("stopAttack", false);
 
@@ -241,12 +241,12 @@ public class Spikes : BaseWeapon
 
 		Ragdoll ragdoll = GameObject.Find ("Game").GetComponent<Game>().GetRagdoll();
 		m_countBodyInSpikes--;
-		_body.gameObject.GetComponent<Rigidbody2D> ().drag = 0;
-		_body.gameObject.GetComponent<Rigidbody2D> ().gravityScale= 1.0f;
-		_body.gameObject.GetComponent<Rigidbody2D> ().constraints = RigidbodyConstraints2D.None;
+		_body.GetComponent<Rigidbody2D> ().drag = 0;
+		_body.GetComponent<Rigidbody2D> ().gravityScale= 1.0f;
+		_body.GetComponent<Rigidbody2D> ().constraints = RigidbodyConstraints2D.None;
 
 		if (_isDeleteFromArr) {
-			m_arrBodyOnSpikes.Remove (_body.gameObject.GetComponent<Rigidbody2D> ());
+			m_arrBodyOnSpikes.Remove (_body.GetComponent<Rigidbody2D> ());
 		}
 
 		// The last body leaving retracts the spikes right away. The 3-second timer is replaced by
@@ -408,11 +408,11 @@ public class Spikes : BaseWeapon
 
 	void BloodOff ()
 	{
-		Transform blood = null;
+		Transform spike = null;
 		for (int i = 0; i < m_spikes.transform.childCount; i++) {
-			blood = m_spikes.transform.GetChild(i);
-			for (int j = 0; j < blood.childCount; j++){
-				blood.GetChild(j).gameObject.SetActive(false);
+			spike = m_spikes.transform.GetChild(i);
+			for (int j = 0; j < spike.childCount; j++){
+				spike.GetChild(j).gameObject.SetActive(false);
 			}
 		}
         m_bloodState = string.Empty;
