@@ -291,7 +291,7 @@ public class Spring : BaseWeapon
 		// -X, with X movement frozen. Other values leave the impulse unchanged.
 		switch(gameObject.GetComponent<GridElement>().GetMyPlacement())
 		{
-			case 1: 
+			case GridElement.FLOOR: 
 				phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
 				m_springImpulse.y = SPRING_IMPULSE;
 				if (m_type == SpringType.LEFT)
@@ -301,7 +301,7 @@ public class Spring : BaseWeapon
 				if (m_type == SpringType.UP)
 				m_addImpulseDirection.Set(0,1);
 				break;
-			case 4:   
+			case GridElement.CEILING:   
 				phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
 				m_springImpulse.y = -SPRING_IMPULSE; 
 				if (m_type == SpringType.LEFT)
@@ -317,7 +317,7 @@ public class Spring : BaseWeapon
 				if (m_type == SpringType.UP)
 				m_addImpulseDirection.Set(0,-1);
 				break;
-			case 2:   phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
+			case GridElement.LEFT:   phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
 					m_springImpulse.x = SPRING_IMPULSE;
 					if (m_type == SpringType.LEFT)
 				{
@@ -332,7 +332,7 @@ public class Spring : BaseWeapon
 				if (m_type == SpringType.UP)
 				m_addImpulseDirection.Set(1,0);
 				break;
-			case 3:   phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
+			case GridElement.RIGHT:   phBody.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionX;
 					m_springImpulse.x = -SPRING_IMPULSE; 
 					if (m_type == SpringType.LEFT)
 				{
@@ -370,9 +370,8 @@ public class Spring : BaseWeapon
 	{
 		Vector3 axis = new Vector3(1, 0, 0);
 		axis = gameObject.transform.TransformVector(axis);
-		float angle = LightingSegment.GetAngle(axis);
 		// Blood spawns on every touch, even one the cooldown or running animation then rejects.
-		m_bloodManager.SpawnSpringBlood(_part.gameObject.transform.position,axis);
+		m_bloodManager.SpawnSpringBlood(_part.transform.position,axis);
 		
 		// The explosion is checked before the shot gate and clears m_canShot, so the shot logic
 		// below returns on that same touch.
@@ -387,7 +386,7 @@ public class Spring : BaseWeapon
 			Functions.ExplotionDamageAndImpulse(_part.GetRagdoll(), center, 2, 3, 10, m_gridElement.GetWeaponType(), gameObject);
 			// For horizontal placements (2 and 3) the vertical ring is shown in place of the
 			// horizontal one.
-			if (m_gridElement.GetMyPlacement() == 2 || m_gridElement.GetMyPlacement() == 3)
+			if (m_gridElement.GetMyPlacement() == GridElement.LEFT || m_gridElement.GetMyPlacement() == GridElement.RIGHT)
 			{
 				m_boom.transform.Find("ringH").gameObject.SetActive(false);
 				m_boom.transform.Find("ringV").gameObject.SetActive(true);
