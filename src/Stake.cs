@@ -110,7 +110,7 @@ public class Stake : BaseWeapon
 	IEnumerator Fix(float _time)
 	{
 		yield return new WaitForSeconds(_time);
-		if (m_gridElement.GetMyPlacement() == 1 || m_gridElement.GetMyPlacement() == 4)
+		if (m_gridElement.GetMyPlacement() == GridElement.FLOOR || m_gridElement.GetMyPlacement() == GridElement.CEILING)
 		{
 			m_ragdoll.mainBody.rigidbody.position = new Vector2(m_stakeImg.transform.position.x, m_ragdoll.mainBody.rigidbody.position.y);
 		}
@@ -214,11 +214,10 @@ public class Stake : BaseWeapon
 		{
 			return;
 		}
-		Rigidbody2D rigidbody = _body.GetComponent<Rigidbody2D>();
 
 		// Placements 1 and 4 thrust vertically, so the body is centred on X; the others centre it
 		// on Y.
-		if (m_gridElement.GetMyPlacement() == 1 || m_gridElement.GetMyPlacement() == 4)
+		if (m_gridElement.GetMyPlacement() == GridElement.FLOOR || m_gridElement.GetMyPlacement() == GridElement.CEILING)
 		{
 			m_ragdoll.mainBody.rigidbody.position = new Vector2(m_stakeImg.transform.position.x, m_ragdoll.mainBody.rigidbody.position.y);
 		}
