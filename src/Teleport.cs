@@ -87,45 +87,45 @@ public class Teleport : BaseWeapon
 		m_cameraFonFront.SetActive(true);
 		m_frontPart.SetActive(true);
 		RaycastHit2D rayHitted = new RaycastHit2D();
-		int placeg = gameObject.GetComponent<GridElement>().GetMyPlacement();
+		int placement = gameObject.GetComponent<GridElement>().GetMyPlacement();
 
 		// The placement maps to the direction from the portal toward its wall. Any other value
 		// keeps the last direction, which starts as zero.
-		switch(placeg)
+		switch(placement)
 		{
-		case 1:
+		case GridElement.FLOOR:
 			m_direction = Vector2.down;
 			break;
-		case 4:
+		case GridElement.CEILING:
 			m_direction = Vector2.up;
 			break;
-		case 2:
+		case GridElement.LEFT:
 			m_direction = Vector2.left;
 			break;
-		case 3:
+		case GridElement.RIGHT:
 			m_direction = Vector2.right;
 			break;
 		}
 
 		Transform wall = transform.Find("teleportWalls").Find("wallForDisco");
 		// Left and right placements move the disco wall across to the mounted side.
-		if(placeg == 2 || placeg == 3)
+		if(placement == GridElement.LEFT || placement == GridElement.RIGHT)
 		{
 			wall.localPosition = new Vector3(-0.17f, wall.localPosition.y, wall.localPosition.z);
 		}
 		// Runs after m_direction is set, because Init copies the direction.
 		gameObject.transform.Find("teleportWalls").Find("sensorGravity").gameObject.GetComponent<TeleportGravitySensor>().Init();
-		RaycastHit2D[] ccc = Physics2D.RaycastAll(gameObject.transform.position, m_direction);
-		for(int ki = 0; ki <= ccc.Length-1; ki++)
+		RaycastHit2D[] hits = Physics2D.RaycastAll(gameObject.transform.position, m_direction);
+		for(int i = 0; i <= hits.Length-1; i++)
 		{
 			// The last hit that matches wins. If nothing matches, rayHitted.collider is null and
 			// Divide gets null.
-			if(ccc[ki].collider.gameObject.tag == "walls" && ccc[ki].collider.gameObject.name == "walls")
+			if(hits[i].collider.gameObject.tag == "walls" && hits[i].collider.gameObject.name == "walls")
 			{
-				rayHitted = ccc[ki];
+				rayHitted = hits[i];
 			}
 		}
-		GameObject.Find("walls").gameObject.GetComponent<WallManager>().Divide(placeg, gameObject.transform.position, 2, (BoxCollider2D)rayHitted.collider);
+		GameObject.Find("walls").GetComponent<WallManager>().Divide(placement, gameObject.transform.position, 2, (BoxCollider2D)rayHitted.collider);
 
 
 
@@ -137,8 +137,7 @@ public class Teleport : BaseWeapon
 
 	void GravityIN()
 	{
-		bool f = false;
-		Vector3 v = new Vector3();
+		bool found = false;
 		for(int i = 0; i < m_ragdollParts.Count; i++)
 		{
 			m_partPos = m_ragdollParts[i].rigidbody.position;
@@ -146,9 +145,9 @@ public class Teleport : BaseWeapon
 			// The box reaches from the portal 2 units right and 3 units up, so for a portal at
 			// (0,0) its centre is (1,1.5).
 			m_gravityBounds.center = new Vector3(gameObject.transform.position.x+m_gravityBounds.size.x/2, gameObject.transform.position.y+m_gravityBounds.size.y/2, 0);
-			if(m_gravityBounds.Intersects(m_ragdollParts[i].gameObject.GetComponent<BoxCollider2D>().bounds) && !f)
+			if(m_gravityBounds.Intersects(m_ragdollParts[i].gameObject.GetComponent<BoxCollider2D>().bounds) && !found)
 			{
-				f = true;
+				found = true;
 				Debug.Log("AAAA");
 			}
 		}
