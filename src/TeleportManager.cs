@@ -82,25 +82,24 @@ public class TeleportManager : MonoBehaviour
     /// </summary>
     public GameObject GetTeleport()
     {
-        GameObject obj = null;
-        obj = Instantiate(m_teleportPref);
-        m_arrTeleport[m_teleportCount] = obj;
+        GameObject teleport = Instantiate(m_teleportPref);
+        m_arrTeleport[m_teleportCount] = teleport;
         
         m_teleportCount++;
         if (m_teleportCount == 2)
         {
-            obj.transform.Find("teleport1").gameObject.SetActive(false);
-            obj.transform.Find("teleport2").gameObject.SetActive(true);
+            teleport.transform.Find("teleport1").gameObject.SetActive(false);
+            teleport.transform.Find("teleport2").gameObject.SetActive(true);
 
-            obj.GetComponent<Teleport>().SetCurrTeleportAnim(obj.transform.Find("teleport2").gameObject);
+            teleport.GetComponent<Teleport>().SetCurrTeleportAnim(teleport.transform.Find("teleport2").gameObject);
         }
         else
         {
-            obj.GetComponent<Teleport>().SetCurrTeleportAnim(obj.transform.Find("teleport1").gameObject);
-            obj.GetComponent<Teleport>().SetAsFirst();
+            teleport.GetComponent<Teleport>().SetCurrTeleportAnim(teleport.transform.Find("teleport1").gameObject);
+            teleport.GetComponent<Teleport>().SetAsFirst();
         }
 
-        return obj;
+        return teleport;
     }
 
     public void RemoveTeleport(GameObject _currTeleport)
@@ -186,10 +185,10 @@ public class TeleportManager : MonoBehaviour
         Teleport targetT = m_targetTeleport.GetComponent<Teleport>();
 
         targetT.PlaySoundOut();
-        targetT.state = 0;
+        targetT.state = Teleport.GRAVITATION_FROM;
 
-        Vector2 start = _startTeleport.transform.Find("anchor").transform.position;
-        Vector2 target = m_targetTeleport.transform.Find("anchor").transform.position;
+        Vector2 start = _startTeleport.transform.Find("anchor").position;
+        Vector2 target = m_targetTeleport.transform.Find("anchor").position;
         
         m_arrNotDeadPartOfRagdoll = GameObject.Find("ragdoll").GetComponent<Ragdoll>().GetPartsOfRagdoll();
 
@@ -202,7 +201,7 @@ public class TeleportManager : MonoBehaviour
         int indTarget = m_targetTeleport.GetComponent<GridElement>().GetMyPlacement();
         int indStart = _startTeleport.GetComponent<GridElement>().GetMyPlacement();
 
-        if (indStart == 4)
+        if (indStart == GridElement.CEILING)
         {
             Achievement18.Progress();
         }
@@ -211,19 +210,19 @@ public class TeleportManager : MonoBehaviour
         // the previous direction and rotation.
         switch (indTarget)
         {
-            case 1:
+            case GridElement.FLOOR:
                 m_directon.Set(0.0f, 1.0f);
                 rotationZ = 0;
                 break;
-            case 4:
+            case GridElement.CEILING:
                 m_directon.Set(0.0f, -1.0f);
                 rotationZ = -180;
                 break;
-            case 2:
+            case GridElement.LEFT:
                 m_directon.Set(1.0f, 0.0f);
                 rotationZ = -90;
                 break;
-            case 3:
+            case GridElement.RIGHT:
                 m_directon.Set(-1.0f, 0.0f);
                 rotationZ = 90;
                 break;
@@ -268,7 +267,7 @@ public class TeleportManager : MonoBehaviour
         // portals lose one ammo.
         if (targetT.HaveAmmo() && m_cube == null && !m_needCube && targetT.GetLevel() == 2)
         {
-            SpawnCube(m_targetTeleport.transform.Find("anchor").transform.position, indTarget);
+            SpawnCube(m_targetTeleport.transform.Find("anchor").position, indTarget);
             targetT.DecAmmo();
             startT.DecAmmo();
         }
@@ -286,16 +285,16 @@ public class TeleportManager : MonoBehaviour
             // right 0, left 2.
             switch (indTarget)
             {
-                case 1:
+                case GridElement.FLOOR:
                     barrel.ChangeDirection(Vector2.up, 1);
                     break;
-                case 4:
+                case GridElement.CEILING:
                     barrel.ChangeDirection(Vector2.down, 3);
                     break;
-                case 2:
+                case GridElement.LEFT:
                     barrel.ChangeDirection(Vector2.right, 0);
                     break;
-                case 3:
+                case GridElement.RIGHT:
                     barrel.ChangeDirection(Vector2.left, 2);
                     break;
             }
@@ -322,7 +321,7 @@ public class TeleportManager : MonoBehaviour
 
         Achievement29.Progress();
         Achievement30.AddActivation(Time.time);
-        Achievement78.Progress(8);
+        Achievement78.Progress(BuildingGUI.TELEPORT_ID);
     }
     
     void UpdateSensors()
@@ -381,7 +380,7 @@ public class TeleportManager : MonoBehaviour
         }
 
         m_targetTeleport = GetOtherTeleport(_startTeleport);
-        Vector2 target = m_targetTeleport.transform.Find("anchor").transform.position;
+        Vector2 target = m_targetTeleport.transform.Find("anchor").position;
         _object.transform.position = target;
 
         SetDirection();
@@ -399,7 +398,7 @@ public class TeleportManager : MonoBehaviour
     /// </summary>
     public void TeleportBullets(GameObject _object, GameObject _startTeleport)
     {
-        GameObject startTeleport = GetOtherTeleport(_startTeleport);
+        GameObject targetTeleport = GetOtherTeleport(_startTeleport);
 
         if (_object.name == "suriken")
         {
@@ -463,7 +462,7 @@ public class TeleportManager : MonoBehaviour
             {
                 return;
             }
-            _object.transform.parent.gameObject.GetComponent<Monstro>().Teleportation(startTeleport);
+            _object.transform.parent.gameObject.GetComponent<Monstro>().Teleportation(targetTeleport);
             _object.GetComponent<BulletStat>().SetIgnoreTeleport(true);
         }
 
@@ -527,8 +526,6 @@ public class TeleportManager : MonoBehaviour
     /// </summary>
     private void SetAddVecAngle(Rigidbody2D _rigidbody)
     {
-        int indTarget = m_targetTeleport.GetComponent<GridElement>().GetMyPlacement();
-
         addVecAgle.Set(0, 0);
         if(m_directon.x == 0)
         {
@@ -544,16 +541,16 @@ public class TeleportManager : MonoBehaviour
     {
         switch (m_targetTeleport.GetComponent<GridElement>().GetMyPlacement())
         {
-            case 1:
+            case GridElement.FLOOR:
                 m_directon.Set(0.0f, 1.0f);
                 break;
-            case 4:
+            case GridElement.CEILING:
                 m_directon.Set(0.0f, -1.0f);
                 break;
-            case 2:
+            case GridElement.LEFT:
                 m_directon.Set(1.0f, 0.0f);
                 break;
-            case 3:
+            case GridElement.RIGHT:
                 m_directon.Set(-1.0f, 0.0f);
                 break;
             default:
@@ -584,16 +581,16 @@ public class TeleportManager : MonoBehaviour
             float impulse = 40;
             switch (place)
             {
-                case 1:
+                case GridElement.FLOOR:
                     body.AddForce(new Vector2(0, impulse), ForceMode2D.Impulse);
                     break;
-                case 4:
+                case GridElement.CEILING:
                     body.AddForce(new Vector2(0, -impulse), ForceMode2D.Impulse);
                     break;
-                case 2:
+                case GridElement.LEFT:
                     body.AddForce(new Vector2(impulse, 0), ForceMode2D.Impulse);
                     break;
-                case 3:
+                case GridElement.RIGHT:
                     body.AddForce(new Vector2(-impulse, 0), ForceMode2D.Impulse);
                     break;
                 default:
