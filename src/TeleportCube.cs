@@ -51,7 +51,7 @@ public class TeleportCube : MonoBehaviour
             if (rp.isDead == false)
             {
                 GameObject explotion = Instantiate(m_explotionPrefab, transform.position, new Quaternion());
-                Functions.ExplotionDamageAndImpulse(rp.GetRagdoll(), gameObject.transform.position, m_damageRadius, m_impulse, m_damage, 8);
+                Functions.ExplotionDamageAndImpulse(rp.GetRagdoll(), gameObject.transform.position, m_damageRadius, m_impulse, m_damage, BuildingGUI.TELEPORT_ID);
                 Destroy(gameObject);
 
                 // Checked after the damage, so the explosion goes to the fatality layer when this
