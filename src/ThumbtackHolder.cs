@@ -83,8 +83,7 @@ public class ThumbtackHolder : BaseWeapon
 
     void CreateThumbtack()
     {
-        GameObject thumbtack = null;
-        thumbtack = Instantiate(m_prefThumbtack);
+        GameObject thumbtack = Instantiate(m_prefThumbtack);
         thumbtack.transform.parent = gameObject.transform;
         // Spawns within 0.3 of (0.5, -0.5) in the holder's space, with random angle and spin.
         thumbtack.transform.localPosition = new Vector3(0.5f + Random.Range(-0.3f, 0.3f), -0.5f + Random.Range(-0.3f, 0.3f), 0);
