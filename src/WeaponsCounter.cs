@@ -6,8 +6,8 @@ using UnityEngine;
  /// </summary>
  public class WeaponsCounter : MonoBehaviour {
 
-	private static int[] m_weaponsCount = new int[39];
-    private static int[] m_weaponsMaxCount = new int[39];
+	private static int[] m_weaponsCount = new int[GameSave.WEAPONS_COUNT];
+    private static int[] m_weaponsMaxCount = new int[GameSave.WEAPONS_COUNT];
 	
 	public static void Init() {
 		// A max of -1 means unlimited. ZEROGRAVITY allows 2, POISONGUN 1, SHURIKEN 3, BLACKHOLE 1,
@@ -50,7 +50,7 @@ using UnityEngine;
 	/// Clears placed counts only; the limits set by Init are kept.
 	/// </summary>
 	public static void ResetCounters() {
-		for (int i = 0; i < 39; ++i) {
+		for (int i = 0; i < GameSave.WEAPONS_COUNT; ++i) {
 			m_weaponsCount[i] = 0;
 		}
 	}
@@ -71,8 +71,7 @@ using UnityEngine;
 	/// Gives a negative result for unlimited types, e.g. -1 - 3 = -4, so check for -1 first.
 	/// </summary>
 	public static int GetWeaponRemaining(int _type) {
-		int remain = m_weaponsMaxCount[_type] - m_weaponsCount[_type];
-		return (remain);
+		return m_weaponsMaxCount[_type] - m_weaponsCount[_type];
 	}
 	
 	/// <summary>
