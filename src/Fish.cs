@@ -394,11 +394,11 @@ public class Fish : CachedTransform
         else
         {
             Transform fish = transform.Find("fish_holder 1/fish_animation");
-            int offset = fish.Find("fish_body/body").gameObject.GetComponent<SpriteRenderer>().sortingOrder;
+            int bodyOrder = fish.Find("fish_body/body").gameObject.GetComponent<SpriteRenderer>().sortingOrder;
             // Body, gill and fin sprites land at _offset minus (5 minus their current order), so a
             // sprite at order 2 with _offset 20 ends at 17, while the eye, pupil and fish_ch are
             // shifted up by _offset.
-            fish.Find("fish_body/body").gameObject.GetComponent<SpriteRenderer>().sortingOrder = _offset - (5 - offset);
+            fish.Find("fish_body/body").gameObject.GetComponent<SpriteRenderer>().sortingOrder = _offset - (5 - bodyOrder);
             fish.Find("fish_ch/fish_ch").gameObject.GetComponent<SpriteRenderer>().sortingOrder = _offset + fish.Find("fish_ch/fish_ch").gameObject.GetComponent<SpriteRenderer>().sortingOrder;
             fish.Find("fish_ch0/fish_ch0").gameObject.GetComponent<SpriteRenderer>().sortingOrder = _offset - (5 - fish.Find("fish_ch0/fish_ch0").gameObject.GetComponent<SpriteRenderer>().sortingOrder);
 
