@@ -77,7 +77,7 @@ public class LaserRay : MonoBehaviour
         // Two casts of 20 units each: one finds ragdoll parts and one finds walls, so a part is
         // hit even when it is behind a wall.
         RaycastHit2D hit = Physics2D.Raycast(transform.position, dir, 20f, mask);
-        RaycastHit2D hit1 = Physics2D.Raycast(transform.position, dir, 20f, mask_walls);
+        RaycastHit2D wallHit = Physics2D.Raycast(transform.position, dir, 20f, mask_walls);
 
         float angle = 0;
         float dist = 0;
@@ -91,21 +91,21 @@ public class LaserRay : MonoBehaviour
             distToPlayer = hit.distance;
         }
 
-        if (hit1.collider)
+        if (wallHit.collider)
         {
-            if (hit1.collider.gameObject.tag == Const.WALLS_TAG || hit1.collider.gameObject.tag == "wallsForDisco")
+            if (wallHit.collider.gameObject.tag == Const.WALLS_TAG || wallHit.collider.gameObject.tag == "wallsForDisco")
             {
                 // A wall with the block name does not stop the beam, and dist then stays 0.
-                if (hit1.collider.gameObject.name != Const.BLOCK_NAME)
+                if (wallHit.collider.gameObject.name != Const.BLOCK_NAME)
                 {
-                    dist = hit1.distance;
+                    dist = wallHit.distance;
 
-                    Vector3 normal = transform.InverseTransformVector(hit1.normal);
+                    Vector3 normal = transform.InverseTransformVector(wallHit.normal);
                     if (!hitedPlayer)
                     {
                         // A wall with a vertical normal shows the h particles and one with a
                         // horizontal normal shows the v particles; a slanted normal starts both.
-                        if (hit1.normal.y != 0)
+                        if (wallHit.normal.y != 0)
                         {
                             if (m_particles_v.isPlaying)
                             {
@@ -116,7 +116,7 @@ public class LaserRay : MonoBehaviour
                                 m_particles_h.Play();
                             }
                         }
-                        if (hit1.normal.x != 0)
+                        if (wallHit.normal.x != 0)
                         {
                             if (m_particles_v.isStopped)
                             {
