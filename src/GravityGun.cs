@@ -208,31 +208,31 @@ public class GravityGun : BaseWeapon {
   }
 
   private void ShowWave(bool _val) {
-    Color _c = new Color();
-    ParticleSystem _part = null;
+    Color _color = new Color();
+    ParticleSystem _particles = null;
     m_wave.GetComponent<Animator>().enabled = _val;
     for(int i = 0; i < m_arrWaves.Count; i++) {
-      _c = m_arrWaves[i].GetComponent<SpriteRenderer>().color;
+      _color = m_arrWaves[i].GetComponent<SpriteRenderer>().color;
       if(_val) {
-        _c.a = m_maxAlpha;
+        _color.a = m_maxAlpha;
       } else {
-        _c.a = 0f;
+        _color.a = 0f;
       }
-      m_arrWaves[i].GetComponent<SpriteRenderer>().color = _c;
+      m_arrWaves[i].GetComponent<SpriteRenderer>().color = _color;
       for(int j = 0; j < m_arrWaves[i].transform.childCount; j++) {
-        _part = m_arrWaves[i].transform.GetChild(j).GetComponent<ParticleSystem>();
+        _particles = m_arrWaves[i].transform.GetChild(j).GetComponent<ParticleSystem>();
         // Only children named "top" or "bot" are shown or hidden; particle systems on any child
         // are started or stopped.
         if(m_arrWaves[i].transform.GetChild(j).gameObject.name == "top" || m_arrWaves[i].transform.GetChild(j).gameObject.name == "bot") {
           m_arrWaves[i].transform.GetChild(j).gameObject.SetActive(_val);
         }
-        if(_part != null) {
+        if(_particles != null) {
           if(_val) {
-            if(!_part.isPlaying) {
+            if(!_particles.isPlaying) {
               m_arrWaves[i].transform.GetChild(j).GetComponent<ParticleSystem>().Play();
             }
           } else {
-            if(_part.isPlaying) {
+            if(_particles.isPlaying) {
               m_arrWaves[i].transform.GetChild(j).GetComponent<ParticleSystem>().Stop();
             }
           }
