@@ -40,11 +40,11 @@ void Start()
 	public void StartInit()
 	{
 		m_buildingGUI = GameObject.Find("Canvas").GetComponent<GUIManager>().GetBuildingGUI();
-		m_damage = base.gameObject.transform.Find("health_val").GetComponent<Text>();
-		m_greenBar = base.gameObject.transform.Find("health_bar").gameObject;
-		m_greenGradient = base.gameObject.transform.Find("health_gradient").gameObject;
-		m_damageRecordLine = base.gameObject.transform.Find("damage_record").gameObject;
-		m_recordBar = base.gameObject.transform.Find("record_bar").gameObject;
+		m_damage = transform.Find("health_val").GetComponent<Text>();
+		m_greenBar = transform.Find("health_bar").gameObject;
+		m_greenGradient = transform.Find("health_gradient").gameObject;
+		m_damageRecordLine = transform.Find("damage_record").gameObject;
+		m_recordBar = transform.Find("record_bar").gameObject;
 		m_weapons1 = transform.Find("weapons_1").gameObject;
 		m_newWeapons = transform.Find("new_weapons").GetComponent<NewWeapons>();
 		m_record = transform.Find("record").gameObject;
@@ -88,12 +88,12 @@ void Start()
             // Example: hp 1000, record 300, damage 450 gives prc 0.3 and recordPrc 0.15.
             float dmgMinRecord = Mathf.Min(m_damageVal, m_damageRecord);
 			// hp of zero gives an infinite or NaN scale.
-			float prc = dmgMinRecord / (float)hp;
+			float prc = dmgMinRecord / hp;
 
 			float recordPrc = 0f;
 			if (m_damageVal > m_damageRecord)
 			{
-				recordPrc = (m_damageVal - m_damageRecord) / (float)hp;
+				recordPrc = (m_damageVal - m_damageRecord) / hp;
 			}
             
 			m_damage.text = string.Empty + (int)m_damageVal;
@@ -129,7 +129,7 @@ void Start()
             
             // Example: damage 500 of 1000 health on a 400-wide bar puts the line at 200; the line
             // is capped at the bar end.
-            float pos = (float)m_damageVal / (float)m_ragdoll.GetTotalHealth() * _greenBarTransform.rect.width;
+            float pos = m_damageVal / m_ragdoll.GetTotalHealth() * _greenBarTransform.rect.width;
             if (pos > _greenBarTransform.rect.width)
             {
                 pos = _greenBarTransform.rect.width;
@@ -138,7 +138,7 @@ void Start()
 			m_damageRecordLine.transform.localPosition = new Vector2(pos, m_damageRecordLine.transform.localPosition.y);
 
 			float h = m_ragdoll.GetTotalHealth();
-			float percent = (float)m_damageVal / h;
+			float percent = m_damageVal / h;
 
             // Sandbox always only moves the line, so no money is given there.
             if (GameMode.GetInSandbox()) { onlyMoveBar = true; }
@@ -155,7 +155,7 @@ void Start()
 	void SetPrc(float prc, float recordPrc)
 	{
 		_greenBarTransform.localScale = new Vector3(prc, _greenBarTransform.localScale.y, _greenBarTransform.localScale.z);
-		float pos = (float)prc * _greenBarTransform.rect.width;
+		float pos = prc * _greenBarTransform.rect.width;
 
 		float grad = (prc + recordPrc) * _greenBarTransform.rect.width;
 		m_greenGradient.transform.localPosition = new Vector3(grad, m_greenGradient.transform.localPosition.y, m_greenGradient.transform.localPosition.z);
@@ -200,7 +200,7 @@ void Start()
         {
             PlayerMoney.SetCurrRecordMoneyPrc(recordPrc);
         }
-        float pos = (float)recordPrc * _greenBarTransform.rect.width;
+        float pos = recordPrc * _greenBarTransform.rect.width;
 		m_damageRecordLine.transform.localPosition = new Vector3(pos, m_damageRecordLine.transform.localPosition.y, m_damageRecordLine.transform.localPosition.z);
 
         if (!GameMode.GetInSandbox())

@@ -30,7 +30,7 @@ public class UpgradesProgressor : MonoBehaviour {
             var offsetX = 0f;
             var offsetY = 0f;
             if (i >= MAX_DOTS_IN_LINE) {
-                offsetX = (float) MAX_DOTS_IN_LINE * (size + space);
+                offsetX = MAX_DOTS_IN_LINE * (size + space);
                 offsetY = size + space;
             }
             // Position is set again as localPosition below, so the parent's layout space is what
