@@ -36,13 +36,13 @@ public class UpgradesGUI : MonoBehaviour {
     private GameObject m_resetMenu;
 
     private bool m_upgradesInited;
-    private int m_counterBlyat;
+    private int m_updateCount;
     private int m_resetMode;
     /// <summary>
     /// Indexed by weapon id 0..38; a level here is upgrades bought, starting at 0.
     /// </summary>
-    private int[] m_weaponsLevels = new int[39];
-    private int[] m_maxWeaponsLevels = new int[39];
+    private int[] m_weaponsLevels = new int[GameSave.WEAPONS_COUNT];
+    private int[] m_maxWeaponsLevels = new int[GameSave.WEAPONS_COUNT];
     private int m_selectedWeapon = -1;
     private bool _needSound = true;
 
@@ -76,7 +76,7 @@ public class UpgradesGUI : MonoBehaviour {
         m_moneyAnim = transform.Find("caption").GetComponent<Animator>();
 
         // Every weapon starts with no upgrades and may buy one; ids 0, 1 and 9 may buy two.
-        for (int i = 0; i < 39; i++) {
+        for (int i = 0; i < GameSave.WEAPONS_COUNT; i++) {
             m_weaponsLevels[i] = 0;
             m_maxWeaponsLevels[i] = 1;
         }
@@ -124,8 +124,8 @@ public class UpgradesGUI : MonoBehaviour {
     /// sound plays at startup.
     /// </summary>
     private void Update() {
-        m_counterBlyat += 1;
-        if (!m_upgradesInited && m_counterBlyat == 2) {
+        m_updateCount += 1;
+        if (!m_upgradesInited && m_updateCount == 2) {
             m_upgradesInited = true;
             _needSound = false;
             ShowExplosives();
@@ -382,7 +382,7 @@ public class UpgradesGUI : MonoBehaviour {
 
     public List<int> GetWeaponLevelsAsList() {
         List<int> save = new List<int>();
-        for (int i = 0; i < 39; i++) {
+        for (int i = 0; i < GameSave.WEAPONS_COUNT; i++) {
             save.Add(m_weaponsLevels[i]);
         }
         return save;
@@ -393,13 +393,13 @@ public class UpgradesGUI : MonoBehaviour {
     /// overwritten.
     /// </summary>
     public void SetWeaponLevels(List<int> upgrades) {
-        for (int i = 0; i < 39; i++) {
+        for (int i = 0; i < GameSave.WEAPONS_COUNT; i++) {
             m_weaponsLevels[i] = upgrades[i];
         }
     }
 
     public void SetWeaponLevelsToMax() {
-        for (int i = 0; i < 39; i++) {
+        for (int i = 0; i < GameSave.WEAPONS_COUNT; i++) {
             m_weaponsLevels[i] = m_maxWeaponsLevels[i];
         }
     }
@@ -535,7 +535,7 @@ public class UpgradesGUI : MonoBehaviour {
         foreach (Transform child in objGrid) {
             objToDisable = child.GetComponent<WeaponInfoForUpgrade>();
             if (objToDisable != null) {
-                objSelection = objToDisable.gameObject.transform.Find("selection");
+                objSelection = objToDisable.transform.Find("selection");
                 if (objSelection != null) {
                     objSelection.gameObject.SetActive(false);
                 }
