@@ -16,7 +16,7 @@ public class WeaponButton : MonoBehaviour {
     private string m_name;
     private Image m_icon;
     private Button m_button;
-    private BuildingGUI b;
+    private BuildingGUI m_buildingGUI;
 
     private WeaponInfo m_weaponInfo;
 
@@ -31,11 +31,11 @@ public class WeaponButton : MonoBehaviour {
         m_inited = true;
 
         PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
-        b = GameObject.Find("Canvas").GetComponent<GUIManager>().GetBuildingGUI();
+        m_buildingGUI = GameObject.Find("Canvas").GetComponent<GUIManager>().GetBuildingGUI();
         m_button = GetComponent<Button>();
         // Cost and icon are read once here; only the name is refreshed on a language change.
         m_cost = "$" + grid.GetCost(m_weaponId);
-        m_name = b.GetWeaponNameById(m_weaponId);
+        m_name = m_buildingGUI.GetWeaponNameById(m_weaponId);
         m_icon = transform.GetComponent<Image>();
         m_weaponInfo = GameObject.Find("WeaponInfo").GetComponent<WeaponInfo>();
         m_newAnim = transform.Find("avaible").GetComponent<Animator>();
@@ -53,7 +53,7 @@ public class WeaponButton : MonoBehaviour {
     }
 
     private void UpdateText() {
-        m_name = b.GetWeaponNameById(m_weaponId);
+        m_name = m_buildingGUI.GetWeaponNameById(m_weaponId);
     }
 
     void Update () {
@@ -63,7 +63,7 @@ public class WeaponButton : MonoBehaviour {
 
         // Без этого заблокированная кнопка не меняет свое изображение на разблокированное.
         // Поэтому если оружие этого типа было разлочено, а кнопка в неактивном состоянии, мы меняем фон
-        if (m_weaponId == 11 && b.IsWeaponOpened(m_weaponId)) {
+        if (m_weaponId == 11 && m_buildingGUI.IsWeaponOpened(m_weaponId)) {
             if (!m_button.interactable) {
                 if (m_button.spriteState.disabledSprite != m_blockDisabledImage) {
                     // SpriteState is a struct, so it is rebuilt and assigned whole; highlighted
@@ -78,7 +78,7 @@ public class WeaponButton : MonoBehaviour {
             }
         }
 
-        if (m_weaponId == 23 && b.IsWeaponOpened(m_weaponId)) {
+        if (m_weaponId == 23 && m_buildingGUI.IsWeaponOpened(m_weaponId)) {
             if (!m_button.interactable) {
                 if (m_button.spriteState.disabledSprite != m_discoDisabledImage) {
                     var tempSprite = new SpriteState {
@@ -91,7 +91,7 @@ public class WeaponButton : MonoBehaviour {
             }
         }
 
-        if (m_weaponId == 8 && b.IsWeaponOpened(m_weaponId)) {
+        if (m_weaponId == BuildingGUI.TELEPORT_ID && m_buildingGUI.IsWeaponOpened(m_weaponId)) {
             if (!m_button.interactable) {
                 if (m_button.spriteState.disabledSprite != m_teleportDisabledImage) {
                     var tempSprite = new SpriteState {
@@ -104,7 +104,7 @@ public class WeaponButton : MonoBehaviour {
             }
         }
 
-        if (m_weaponId == 12 && b.IsWeaponOpened(m_weaponId)) {
+        if (m_weaponId == 12 && m_buildingGUI.IsWeaponOpened(m_weaponId)) {
             if (!m_button.interactable) {
                 if (m_button.spriteState.disabledSprite != m_hookDisabledImage) {
                     var tempSprite = new SpriteState {
@@ -117,7 +117,7 @@ public class WeaponButton : MonoBehaviour {
             }
         }
 
-        if (m_weaponId == 32 && b.IsWeaponOpened(m_weaponId)) {
+        if (m_weaponId == 32 && m_buildingGUI.IsWeaponOpened(m_weaponId)) {
             if (!m_button.interactable) {
                 if (m_button.spriteState.disabledSprite != m_monstroDisabledImage) {
                     var tempSprite = new SpriteState {
@@ -140,7 +140,7 @@ public class WeaponButton : MonoBehaviour {
             m_weaponInfo.Show(m_icon.sprite, m_name, m_cost, transform.localPosition.x);
             m_newAnim.SetBool("new", false);
 
-            b.DontBlinkAsNewAnymore(m_weaponId);
+            m_buildingGUI.DontBlinkAsNewAnymore(m_weaponId);
         }
     }
 }
