@@ -179,13 +179,13 @@ public class LoadRoomGUI : MonoBehaviour {
 		}
 
 		m_selectedRoomPath = path;
-		string str = string.Empty;
+		string previewSuffix = string.Empty;
 		// Cloud rooms keep their previews under "<name>_sub.png", so local and cloud previews with
 		// the same name don't overwrite each other.
 		if(m_mode == M_CLOUD){
-			str = "_" + SUB_ADD;
+			previewSuffix = "_" + SUB_ADD;
 		}
-		m_selectedRoomImgPath = Application.persistentDataPath + "/" + name + str + ".png";
+		m_selectedRoomImgPath = Application.persistentDataPath + "/" + name + previewSuffix + ".png";
 
 		// The last preview's texture and sprite are freed before the next one is shown.
 		if(m_previewSprite != null){
@@ -275,16 +275,16 @@ public class LoadRoomGUI : MonoBehaviour {
 	/// The button starts enabled each call. Outside sandbox it is disabled when money falls short
 	/// or a weapon or upgrade check fails. In sandbox it always stays enabled.
 	/// </summary>
-	private void UpdateLoadRoomButtonAvaible(int cost, bool upgradesCheck, bool weaponsCheck){
+	private void UpdateLoadRoomButtonAvaible(int cost, bool weaponsCheck, bool upgradesCheck){
 		m_loadRoomCost.SetActive(false);
 		m_loadRoom.GetComponent<Button>().interactable = true;
 
 		if(GameMode.GetInSandbox() == false){
-			PlacementGrid pc = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
+			PlacementGrid grid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid>();
 
 			// The setup cost of the current room counts toward the budget, since loading replaces
 			// it.
-			int roomCost = pc.GetCurrentRoomSetupCost();
+			int roomCost = grid.GetCurrentRoomSetupCost();
 			
 			int total = roomCost + PlayerMoney.GetDollars();
 			// Example: current setup 300, wallet 200, room cost 600 gives diff -100, so the button
