@@ -203,7 +203,7 @@ public class GUIAchievement : MonoBehaviour
 				GameObject.Find("Canvas").GetComponent<GUIManager>().GetAchievementProgress().UpdateProgress();
 				
 				// Saving happens only once tutorial progress has reached 8.
-				if (GameSave.GetTutorialProgress() >= 8)
+				if (GameSave.GetTutorialProgress() >= GameSave.STEP_8)
 				{
 					GameSave.Save();
 				}

@@ -47,7 +47,7 @@ public class GUIManager : MonoBehaviour
          
         m_damageGUI = transform.Find("DamageGUI").gameObject;
         transform.Find("TotalAchievementsProgress_holder").Find("TotalAchievementsProgress_pc").gameObject.SetActive(false);
-        RectTransform t = transform.Find("TotalAchievementsProgress_holder").transform as RectTransform;
+        RectTransform t = transform.Find("TotalAchievementsProgress_holder") as RectTransform;
         t.localPosition = new Vector3(-960f, 450f, 0f);
         m_achievementsProgress = transform.Find("TotalAchievementsProgress_holder").Find("TotalAchievementsProgress_mobile").GetComponent<TotalAchievementsProgress>();
         // Both BaseGUI variants are switched off first; only the mobile one is switched back on
@@ -79,7 +79,7 @@ public class GUIManager : MonoBehaviour
         transform.Find("HealthGUI_holder").Find("HealthGUI_pc").gameObject.SetActive(false);
         transform.Find("HealthGUI_holder").Find("HealthGUI_mobile").gameObject.SetActive(false);
         m_healthGUI = transform.Find("HealthGUI_holder").Find("HealthGUI_mobile").gameObject;
-        m_healthGUI.gameObject.SetActive(true);
+        m_healthGUI.SetActive(true);
         m_healthGUI.GetComponent<HealthGUI>().StartInit();
         m_healthGUI.transform.localScale = new Vector3(1f, 1f, 1f);
         m_upgradesButton = m_baseGUI.transform.Find("upgrades").gameObject;
@@ -125,7 +125,7 @@ public class GUIManager : MonoBehaviour
         // Tutorial progress 5 moves to STEP_6 when the panel opens, and HideDamageGUI moves 6 on
         // to STEP_7, so the step advances only when the panel is opened and then closed in order;
         // sandbox has no tutorial, so neither step moves there.
-        if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == 5)
+        if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == GameSave.STEP_5)
         {
             SetTutorialStage2(GameSave.STEP_6);
             GameSave.SetTutorialProgress2(GameSave.STEP_6);
@@ -141,7 +141,7 @@ public class GUIManager : MonoBehaviour
     {
 
         m_damageGUI.SetActive(false);
-        if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == 6)
+        if (!GameMode.GetInSandbox() && GameSave.GetTutorialProgress() == GameSave.STEP_6)
         {
             // Looks up the GUIManager on "Canvas" instead of using this instance, so the result
             // depends on that object being present.
@@ -308,7 +308,7 @@ public class GUIManager : MonoBehaviour
         if (m_tutorial == null)
         {
             // Always uses the mobile prefab; m_tutorialPrefab_pc is never used here.
-            m_tutorial = UnityEngine.Object.Instantiate(m_tutorialPrefab_mobile, this.transform.Find("tutorial_holder").transform) as GameObject;
+            m_tutorial = UnityEngine.Object.Instantiate(m_tutorialPrefab_mobile, this.transform.Find("tutorial_holder"));
             m_tutorial.transform.localScale = new Vector3(1f, 1f, 1f);
 
             if (setStage)

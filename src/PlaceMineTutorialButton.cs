@@ -16,8 +16,8 @@ public class PlaceMineTutorialButton : MonoBehaviour {
     {
         // Progress is saved before the stage changes, so the step survives even if the lookup
         // below fails.
-        GameSave.SetTutorialProgress2(1);
+        GameSave.SetTutorialProgress2(GameSave.STEP_1);
 
-        GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(1);
+        GameObject.Find("Canvas").GetComponent<GUIManager>().SetTutorialStage2(GameSave.STEP_1);
     }
 }
