@@ -33,7 +33,7 @@ public class Achievement3 : BaseAchievement{
 	/// </summary>
 	public override void OnWeaponAttack(int type)
 	{
-		if(type == 36)
+		if(type == (int)WEAPON.WALL)
 		{
 		}
 		else if(type == 0)

@@ -28,7 +28,7 @@ public class Achievement6 : BaseAchievement{
 	/// </summary>
 	public override void OnWeaponAttack(int weaponType){
 		
-		if(weaponType == 1 || weaponType == 2 || weaponType == 3 || weaponType == 26 || weaponType == 36){
+		if(weaponType == 1 || weaponType == 2 || weaponType == 3 || weaponType == 26 || weaponType == (int)WEAPON.WALL){
 		}
 		else{
 			m_counter = 0;

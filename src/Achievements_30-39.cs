@@ -20,14 +20,14 @@ public class Achievement30 : BaseAchievement{
 	/// Time.time, progress is 8 and the achievement completes.
 	/// </summary>
 	public override void Update(){
-		int num = 0;
+		int recentActivations = 0;
 		for(int x = 0; x < m_activations.Count; x++){
 			if(m_activations[x] + MAX_TIME_OFFSET > Time.time){
-				num ++;
+				recentActivations ++;
 			}
 		}
 		
-		m_curProgress = num;
+		m_curProgress = recentActivations;
 		
 		// Uses equality because at most eight activations can be counted, so progress never passes
 		// the goal.
@@ -184,9 +184,9 @@ public class Achievement34 : BaseAchievement{
 	
 	public static void Progress(int weaponType){
 		if(weaponType == 5) 	{ m_minigun = true; }
-		if(weaponType == 14) 	{ m_firegun = true; }
+		if(weaponType == (int)WEAPON.FIREGUN) 	{ m_firegun = true; }
 		if(weaponType == 6) 	{ m_gun = true; }
-		if(weaponType == 28) 	{ m_laser = true; }
+		if(weaponType == (int)WEAPON.LASER) 	{ m_laser = true; }
 	}
 }
 

@@ -248,7 +248,7 @@ public class Achievement46 : BaseAchievement{
 	/// Each weapon type 14 attack refreshes a 0.2 second burning window.
 	/// </summary>
 	public override void OnWeaponAttack(int type){
-		if(type == 14){
+		if(type == (int)WEAPON.FIREGUN){
 			m_onFire = 0.2f;
 		}
 	}

@@ -46,10 +46,10 @@ public class Achievement51 : BaseAchievement{
 		Ragdoll ragdoll = Game.instance.GetRagdoll();
 		if(ragdoll){
 			if(ragdoll.isOnRocket){
-				if(weaponType == 14){ m_fireDamage = true; }
-				if(weaponType == 13){ m_ligtingDamage = true; }
+				if(weaponType == (int)WEAPON.FIREGUN){ m_fireDamage = true; }
+				if(weaponType == (int)WEAPON.SHOCK){ m_ligtingDamage = true; }
 				if(weaponType == 21){ m_piranhaDamage = true; }
-				if(weaponType == 31){ m_acidDamage = true; }
+				if(weaponType == (int)WEAPON.POISON){ m_acidDamage = true; }
 			}
 		}
 	}

@@ -293,7 +293,7 @@ public class Achievement78 : BaseAchievement{
 	/// </summary>
 	public static void Progress(int weaponType){
 		
-		if(m_status == 0 && weaponType == 8){ m_status = 1; }
+		if(m_status == 0 && weaponType == BuildingGUI.TELEPORT_ID){ m_status = 1; }
 		else if(m_status == 1 && weaponType == 29){ m_status = 2; }
 		else if(m_status == 2 && weaponType == 27){ m_status = 3; }
 	}
