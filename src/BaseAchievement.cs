@@ -167,8 +167,8 @@ public class BaseAchievement
 	private static bool ORDER_INITED = false;
 	
 	/// <summary>
-	/// Reward currency codes, compared against m_rewardType. The factory assigns the literal 2,
-	/// which matches CRYSTALS.
+	/// Reward currency codes, compared against m_rewardType. The factory assigns CRYSTALS to the
+	/// cases that override the reward.
 	/// </summary>
 	public const int COINS = 1;
 	public const int CRYSTALS = 2;
@@ -443,7 +443,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement3(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH4:
 		{
@@ -457,7 +457,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement6(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH7:
 		{
@@ -475,7 +475,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement10(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH11:
 		{
@@ -489,7 +489,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement13(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH14:
 		{
@@ -499,7 +499,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement15(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH16:
 		{
@@ -513,7 +513,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement18(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH19:
 		{
@@ -531,7 +531,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement22(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH23:
 		{
@@ -549,7 +549,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement26(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH27:
 		{
@@ -567,7 +567,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement30();
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH31:
 		{
@@ -585,7 +585,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement34(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH35:
 		{
@@ -599,7 +599,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement37();
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH38:
 		{
@@ -641,7 +641,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement47(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH48:
 		{
@@ -659,7 +659,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement51();
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH52:
 		{
@@ -669,13 +669,13 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement53(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH54:
 		{
 			newAchievement = new Achievement54(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH55:
 		{
@@ -689,7 +689,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement57(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH58:
 		{
@@ -711,7 +711,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement62(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH63:
 		{
@@ -733,7 +733,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement67(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH68:
 		{
@@ -743,7 +743,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement69(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH70:
 		{
@@ -777,13 +777,13 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement77(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH78:
 		{
 			newAchievement = new Achievement78(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH79:
 		{
@@ -797,13 +797,13 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement81(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH82:
 		{
 			newAchievement = new Achievement82(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH83:
 		{
@@ -825,7 +825,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement87(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH88:
 		{
@@ -843,7 +843,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement91(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH92:
 		{
@@ -853,13 +853,13 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement93(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH94:
 		{
 			newAchievement = new Achievement94(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH95:
 		{
@@ -881,7 +881,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement99(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH100:
 		{
@@ -915,7 +915,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement107(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH108:
 		{
@@ -929,7 +929,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement110(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH111:
 		{
@@ -947,7 +947,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement114(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH115:
 		{
@@ -969,7 +969,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement119(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;	
 		case ACH120:
 		{
@@ -999,7 +999,7 @@ public class BaseAchievement
 		{
 			newAchievement = new Achievement126(); 
 			newAchievement.m_reward = 1;
-			newAchievement.m_rewardType = 2;
+			newAchievement.m_rewardType = CRYSTALS;
 		} break;
 		case ACH127:
 		{
