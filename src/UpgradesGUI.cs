@@ -404,8 +404,8 @@ public class UpgradesGUI : MonoBehaviour {
         }
     }
 
-    public void SetProgressor(GameObject obj, int i) {
-        obj.transform.Find("progresor").GetComponent<UpgradesProgressor>().SetProgress(i);
+    public void SetProgressor(GameObject obj, int progress) {
+        obj.transform.Find("progresor").GetComponent<UpgradesProgressor>().SetProgress(progress);
     }
 
     /// <summary>
