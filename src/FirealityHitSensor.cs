@@ -44,7 +44,7 @@ public class FirealityHitSensor : MonoBehaviour {
             // Assumes every object tagged "Player" carries a RagdollPart.
             RagdollPart part = coll.gameObject.GetComponent<RagdollPart>();
             int ragdollPartType = part.GetPartType();
-            if (ragdollPartType == 6 || ragdollPartType == 7 || ragdollPartType == 8)
+            if (ragdollPartType == RagdollPart.T_BODY_0 || ragdollPartType == RagdollPart.T_BODY_1 || ragdollPartType == RagdollPart.T_BODY_2)
             {
                 HookRagdoll(coll.gameObject);
                 m_hooked = true;

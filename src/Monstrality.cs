@@ -31,7 +31,7 @@ public class Monstrality : MonoBehaviour
         m_bear.SetActive(false);
         transform.position = Vector2.zero;
 
-        m_mainBody = m_ragdoll.GetPartByType(6);
+        m_mainBody = m_ragdoll.GetPartByType(RagdollPart.T_BODY_0);
 
         FatalitySound.PlayFatalitySound(FatalitySoundType.MONSTRALITY_START, m_ragdoll.audioSourceMain, 1);
     }
@@ -70,9 +70,9 @@ public class Monstrality : MonoBehaviour
         // Parts are read before BreakApart and used after it, so GetPartByType must still return
         // these objects once the ragdoll is broken.
         Ragdoll ragdol = m_ragdoll;
-        RagdollPart body0 = ragdol.GetPartByType(6);
-        RagdollPart body1 = ragdol.GetPartByType(7);
-        RagdollPart body2 = ragdol.GetPartByType(8);  
+        RagdollPart body0 = ragdol.GetPartByType(RagdollPart.T_BODY_0);
+        RagdollPart body1 = ragdol.GetPartByType(RagdollPart.T_BODY_1);
+        RagdollPart body2 = ragdol.GetPartByType(RagdollPart.T_BODY_2);  
 
         ragdol.BreakApart();
 

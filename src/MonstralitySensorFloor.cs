@@ -12,9 +12,9 @@ public class MonstralitySensorFloor : MonoBehaviour
         if (_collider.gameObject.tag == "Player")
         {
             // Any collider tagged "Player" must carry a RagdollPart, or this line throws.
-            if (_collider.gameObject.GetComponent<RagdollPart>().GetPartType() == 6
-                || _collider.gameObject.GetComponent<RagdollPart>().GetPartType() == 7
-                || _collider.gameObject.GetComponent<RagdollPart>().GetPartType() == 8)
+            if (_collider.gameObject.GetComponent<RagdollPart>().GetPartType() == RagdollPart.T_BODY_0
+                || _collider.gameObject.GetComponent<RagdollPart>().GetPartType() == RagdollPart.T_BODY_1
+                || _collider.gameObject.GetComponent<RagdollPart>().GetPartType() == RagdollPart.T_BODY_2)
             {
                 transform.parent.gameObject.GetComponent<Monstrality>().OnFloor();
             }

@@ -25,9 +25,9 @@ public class Plasmality : MonoBehaviour
     {
         m_ragdoll = GameObject.Find("Game").GetComponent<Game>().GetRagdoll();
 
-        m_body0 = m_ragdoll.GetPartByType(6);
-        m_body1 = m_ragdoll.GetPartByType(7);
-        m_body2 = m_ragdoll.GetPartByType(8);
+        m_body0 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_0);
+        m_body1 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_1);
+        m_body2 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_2);
 
         m_body1.rigidbody.velocity = Vector2.zero;
         // Setting the rigidbody kinematic keeps the spin going with no gravity or collisions. 2000

@@ -55,9 +55,9 @@ public class Poisonality : MonoBehaviour
         
         m_mainBody = m_game.GetRagdoll().mainBody;
 
-        m_body0 = m_game.GetRagdoll().GetPartByType(6).gameObject;
-        m_body1 = m_game.GetRagdoll().GetPartByType(7).gameObject;
-        m_body2 = m_game.GetRagdoll().GetPartByType(8).gameObject;
+        m_body0 = m_game.GetRagdoll().GetPartByType(RagdollPart.T_BODY_0).gameObject;
+        m_body1 = m_game.GetRagdoll().GetPartByType(RagdollPart.T_BODY_1).gameObject;
+        m_body2 = m_game.GetRagdoll().GetPartByType(RagdollPart.T_BODY_2).gameObject;
 
         m_hookPos = m_mainBody.GetPosition();
         // The hook starts at y = 7, above the body, and is shown after 0.5 s.
@@ -228,9 +228,9 @@ public class Poisonality : MonoBehaviour
 		// serialized sprite lists are not read.
 		for(int i = 0; i < 3; ++i)
 		{
-            m_body0.GetComponent<SpriteRenderer>().sprite = SkinManager.instance.skin.GetAcidSprite(6, i);
-            m_body1.GetComponent<SpriteRenderer>().sprite = SkinManager.instance.skin.GetAcidSprite(7, i);
-            m_body2.GetComponent<SpriteRenderer>().sprite = SkinManager.instance.skin.GetAcidSprite(8, i);
+            m_body0.GetComponent<SpriteRenderer>().sprite = SkinManager.instance.skin.GetAcidSprite(RagdollPart.T_BODY_0, i);
+            m_body1.GetComponent<SpriteRenderer>().sprite = SkinManager.instance.skin.GetAcidSprite(RagdollPart.T_BODY_1, i);
+            m_body2.GetComponent<SpriteRenderer>().sprite = SkinManager.instance.skin.GetAcidSprite(RagdollPart.T_BODY_2, i);
 			yield return new WaitForSeconds(1);
 		}
 	}

@@ -30,9 +30,9 @@ public class Rocketality : MonoBehaviour
 	void Start ()
     {
         m_ragdoll = GameObject.Find("Game").GetComponent<Game>().GetRagdoll();
-        m_body0 = m_ragdoll.GetPartByType(6);
-        m_body1 = m_ragdoll.GetPartByType(7);
-        m_body2 = m_ragdoll.GetPartByType(8);
+        m_body0 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_0);
+        m_body1 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_1);
+        m_body2 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_2);
 
         m_body0.rigidbody.drag = 2;
         m_body1.rigidbody.drag = 2;
@@ -132,9 +132,9 @@ public class Rocketality : MonoBehaviour
 
                 m_ragdoll.BreakApart();
 
-                RagdollPart body0 = m_ragdoll.GetPartByType(6);
-                RagdollPart body1 = m_ragdoll.GetPartByType(7);
-                RagdollPart body2 = m_ragdoll.GetPartByType(8);
+                RagdollPart body0 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_0);
+                RagdollPart body1 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_1);
+                RagdollPart body2 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_2);
 
                 // Each part gets its own random unit push. A zero random vector normalizes to
                 // zero.
