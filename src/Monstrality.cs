@@ -69,12 +69,11 @@ public class Monstrality : MonoBehaviour
        
         // Parts are read before BreakApart and used after it, so GetPartByType must still return
         // these objects once the ragdoll is broken.
-        Ragdoll ragdol = m_ragdoll;
-        RagdollPart body0 = ragdol.GetPartByType(RagdollPart.T_BODY_0);
-        RagdollPart body1 = ragdol.GetPartByType(RagdollPart.T_BODY_1);
-        RagdollPart body2 = ragdol.GetPartByType(RagdollPart.T_BODY_2);  
+        RagdollPart body0 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_0);
+        RagdollPart body1 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_1);
+        RagdollPart body2 = m_ragdoll.GetPartByType(RagdollPart.T_BODY_2);  
 
-        ragdol.BreakApart();
+        m_ragdoll.BreakApart();
 
         body0.SetImpuls(new Vector2(-1, 0));
         body1.SetImpuls(new Vector2(0, 1));
