@@ -12,7 +12,7 @@ public class Fishality : MonoBehaviour
     float m_currTime = 0.0f;
     int m_currBloodSpawns = 0;
 
-    DecalManager d;
+    DecalManager m_decalManager;
 
     GameObject m_bones;
 
@@ -25,7 +25,7 @@ public class Fishality : MonoBehaviour
     void Start()
     {
 
-        d = GameObject.Find("DecalManager").GetComponent<DecalManager>();
+        m_decalManager = GameObject.Find("DecalManager").GetComponent<DecalManager>();
 
         m_bones = transform.Find("fish_pooping").gameObject;
         m_ragdoll = GameObject.Find("Game").GetComponent<Game>().GetRagdoll();
@@ -64,7 +64,7 @@ public class Fishality : MonoBehaviour
 
             float angle = UnityEngine.Random.Range(0, 360);
             Vector3 newVelocity = LightingSegment.SetAngle(new Vector3(1.0f, 0.0f, 0.0f), angle);
-            d.SpawnMinigunBlood(transform.position, newVelocity);
+            m_decalManager.SpawnMinigunBlood(transform.position, newVelocity);
             
             // Each burst also spawns ten blood drops around the ragdoll, heading left and tilted
             // up or down at random.
@@ -85,7 +85,7 @@ public class Fishality : MonoBehaviour
                 pos.x +=  UnityEngine.Random.Range(-0.5f, 0.5f);
                 pos.y +=  UnityEngine.Random.Range(-0.5f, 0.5f);
 
-                d.SpawnAllBlood(pos, newVelocity, UnityEngine.Random.Range(0.8f, 1.0f), true, false);
+                m_decalManager.SpawnAllBlood(pos, newVelocity, UnityEngine.Random.Range(0.8f, 1.0f), true, false);
             }
 
             // The body is hidden on the last burst, after all blood has been spawned.
