@@ -28,7 +28,5 @@ public class Fireality : MonoBehaviour {
         _audioSource = GetComponent<AudioSource>();
         FatalitySound.SetIdleSound(_audioSource, FatalitySoundType.FIREALITY_IDLE);
         FatalitySound.PlayFatalitySound(FatalitySoundType.FIREALITY_SPIKE, _audioSource);
-
-        Ragdoll rDoll = GameObject.Find("Game").GetComponent<Game>().GetRagdoll();
     }
 }

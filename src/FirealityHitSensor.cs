@@ -14,7 +14,6 @@ public class FirealityHitSensor : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        int bodyLayerMask = 10;
 	}
 	
 	// Update is called once per frame
