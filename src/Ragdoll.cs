@@ -187,9 +187,7 @@ public class Ragdoll : MonoBehaviour
 
 	public void InitHealthForPlayMode()
 	{
-		float mult = 1.0f;
-
-		InitHealth (mult);
+		InitHealth (1.0f);
 
 		GUIManager gm = GameObject.Find("Canvas").GetComponent<GUIManager>();
 		gm.GetHealthGUI().UpdateRecordPos(true, true);
@@ -201,9 +199,7 @@ public class Ragdoll : MonoBehaviour
 	/// </summary>
 	public void InitHealthForSandboxMode()
 	{
-		float mult = 5.0f;
-		
-		InitHealth (mult);
+		InitHealth (SANDBOX_HEALTH_MULTIPLER);
 		
 		GUIManager gm = GameObject.Find("Canvas").GetComponent<GUIManager>();
 		gm.GetHealthGUI().UpdateRecordPos(true, true);
@@ -602,9 +598,7 @@ public class Ragdoll : MonoBehaviour
 		// healthBeforeDamage is never 0 after InitHealth.
 		Achievement102.Progress(totalDamage/healthBeforeDamage);
 
-		float damageDone = totalDamage - damageBefore;
-
-		return damageDone;
+		return totalDamage - damageBefore;
 	}
 	
 	public RagdollPart GetPartByType( int partType ) {
@@ -673,9 +667,7 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrBodyHealth()
 	{
-		float bodyHealth = m_body0.GetCurrHealth() + m_body1.GetCurrHealth() + m_body2.GetCurrHealth();
-		
-		return bodyHealth;
+		return m_body0.GetCurrHealth() + m_body1.GetCurrHealth() + m_body2.GetCurrHealth();
 	}
 	
 	public float GetHeadMaxHealth()
@@ -685,9 +677,7 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrHeadHealth()
 	{
-		float headHealth = m_head.GetCurrHealth();
-		
-		return headHealth;
+		return m_head.GetCurrHealth();
 	}
 	
 	public float GetLHandMaxHealth()
@@ -697,9 +687,7 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrLHandHealth()
 	{
-		float lHandHealth = m_armL0.GetCurrHealth() + m_armL1.GetCurrHealth();
-		
-		return lHandHealth;
+		return m_armL0.GetCurrHealth() + m_armL1.GetCurrHealth();
 	}
 	
 	public float GetLLeg0MaxHealth()
@@ -714,16 +702,12 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrLLeg0Health()
 	{
-		float lLeg0Health = m_legL0.GetCurrHealth();
-		
-		return lLeg0Health;
+		return m_legL0.GetCurrHealth();
 	}
 	
 	public float GetCurrLLeg1Health()
 	{
-		float lLeg1Health = m_legL1.GetCurrHealth();
-		
-		return lLeg1Health;
+		return m_legL1.GetCurrHealth();
 	}
 	
 	public float GetRHand0MaxHealth()
@@ -738,23 +722,17 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrRHandHealth()
 	{
-		float rHandHealth = m_armR0.GetCurrHealth() + m_armR1.GetCurrHealth();
-		
-		return rHandHealth;
+		return m_armR0.GetCurrHealth() + m_armR1.GetCurrHealth();
 	}
 	
 	public float GetCurrRHand0Health()
 	{
-		float rHand0Health = m_armR0.GetCurrHealth();
-		
-		return rHand0Health;
+		return m_armR0.GetCurrHealth();
 	}
 	
 	public float GetCurrRHand1Health()
 	{
-		float rHand1Health = m_armR1.GetCurrHealth();
-		
-		return rHand1Health;
+		return m_armR1.GetCurrHealth();
 	}
 	
 	public float GetLHand0MaxHealth()
@@ -769,16 +747,12 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrLHand0Health()
 	{
-		float lHand0Health = m_armL0.GetCurrHealth();
-		
-		return lHand0Health;
+		return m_armL0.GetCurrHealth();
 	}
 	
 	public float GetCurrLHand1Health()
 	{
-		float lHand1Health = m_armL1.GetCurrHealth();
-		
-		return lHand1Health;
+		return m_armL1.GetCurrHealth();
 	}
 	
 	public float GetRLeg0MaxHealth()
@@ -793,16 +767,12 @@ public class Ragdoll : MonoBehaviour
 	
 	public float GetCurrRLeg0Health()
 	{
-		float rLeg0Health = m_legR0.GetCurrHealth();
-		
-		return rLeg0Health;
+		return m_legR0.GetCurrHealth();
 	}
 	
 	public float GetCurrRLeg1Health()
 	{
-		float rLeg1Health = m_legR1.GetCurrHealth();
-		
-		return rLeg1Health;
+		return m_legR1.GetCurrHealth();
 	}
 	public float GetTotalDamage()
 	{
@@ -1004,7 +974,7 @@ public class Ragdoll : MonoBehaviour
 	
 	public static void SetActiveRecursively(GameObject obj, bool active) 
 	{
-		obj.gameObject.SetActive(active);
+		obj.SetActive(active);
 		foreach (Transform childTransform in obj.transform) 
 		{
 			
@@ -1208,8 +1178,6 @@ public class Ragdoll : MonoBehaviour
 
 	public void ShadeForBuletality()
 	{
-		float koef = 0.5f;
-
 		var r = new Vector2 (Random.Range (-1f, 1f), 0);
 		
 		var r2 = new Vector2 (Random.Range (-1f, 1f), 0);
@@ -1353,9 +1321,7 @@ public class Ragdoll : MonoBehaviour
 			}
 		}
 
-		float part = (float)poisenParts / (float)count;
-
-		return part;
+		return (float)poisenParts / (float)count;
 	}
 
 	public void PutOnPoison(Vector3 pos, float radius)
