@@ -542,7 +542,7 @@ public class RagdollPart : CachedTransform
 
             if (m_shockDamageTime > SHOCK_DAMAGE_DELAY)
             {
-                m_shockDamageTime -= 1f;
+                m_shockDamageTime -= SHOCK_DAMAGE_DELAY;
                 m_ragdoll.DealDamage(m_type, SHOCK_DAMAGE, (int)WEAPON.ELECTRIC, new Vector2(0, 1), false, null);
             }
             
@@ -646,7 +646,7 @@ public class RagdollPart : CachedTransform
 
                         if (_collision.gameObject.name == "block(Clone)")
                         {
-                            m_ragdoll.DealDamage(m_type, hitCrashDamage, T_LEG_R_0, new Vector2(0, 1), false, _collision.gameObject);
+                            m_ragdoll.DealDamage(m_type, hitCrashDamage, (int)FatalityType.FATALITY_MECH_CONSTRUCT_WALL, new Vector2(0, 1), false, _collision.gameObject);
                         }
                         else
                             m_ragdoll.DealDamage(m_type, hitCrashDamage, (int)WEAPON.WALL, new Vector2(0, 1), false, WallManager.fakeWall);
@@ -684,7 +684,7 @@ public class RagdollPart : CachedTransform
     {
         if (!m_isDead)
         {
-            ((ParticleBloodSwitcher)m_blood.gameObject.GetComponent(typeof(ParticleBloodSwitcher))).ChangeColor();
+            m_blood.gameObject.GetComponent<ParticleBloodSwitcher>().ChangeColor();
             m_blood.Play();
         }
 
