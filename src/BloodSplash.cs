@@ -18,7 +18,7 @@ public class BloodSplash : MonoBehaviour {
     {
         if(!_isInitedParentTransform)
         {
-            _decaleManagerTransfom = GameObject.Find("DecalManager").gameObject.transform;
+            _decaleManagerTransfom = GameObject.Find("DecalManager").transform;
             _isInitedParentTransform = true;
         }
         m_particles = transform.Find("particles").GetComponent<ParticleSystem>();

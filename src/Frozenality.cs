@@ -76,9 +76,9 @@ public class Frozenality : MonoBehaviour {
 
         
         // Parenting makes these parts follow the barrel's later movement.
-        m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_LEFT_FOOT).gameObject.transform.parent = transform;
-        m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_LEFT_HAND_DOWN).gameObject.transform.parent = transform;
-        m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_RIGHT_HAND_DOWN).gameObject.transform.parent = transform;
+        m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_LEFT_FOOT).transform.parent = transform;
+        m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_LEFT_HAND_DOWN).transform.parent = transform;
+        m_ragdoll.GetPartByType(RagdollPartType.RAGDOLL_RIGHT_HAND_DOWN).transform.parent = transform;
 
 
 
@@ -166,7 +166,7 @@ public class Frozenality : MonoBehaviour {
     IEnumerator FrozenScreen()
     {
         yield return new WaitForSeconds(1.0f);
-        m_frozenScreenSprite.gameObject.transform.position = new Vector3(0, 0, 0);
+        m_frozenScreenSprite.transform.position = new Vector3(0, 0, 0);
         if (_isScreenFrozeSoundStart == false)
         {
             FatalitySound.PlayFatalitySound(FatalitySoundType.FROZENALITY_WINDOW_FROZE);

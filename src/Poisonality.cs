@@ -41,7 +41,7 @@ public class Poisonality : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-        m_game = GameObject.Find("Game").gameObject.GetComponent<Game>();
+        m_game = GameObject.Find("Game").GetComponent<Game>();
 
         m_barrel = transform.Find("barrel_poisonality").gameObject;
         m_barrelAnim = m_barrel.GetComponent<Animator>();
