@@ -57,7 +57,7 @@ public class ZeroGravity : BaseWeapon {
             m_currActiveTime += Time.deltaTime;
             if (m_currActiveTime > m_maxActiveTime) {
                 m_active = false;
-                ChangeState(2);
+                ChangeState(State.ATTACK);
                 // Pairs with the m_game.ZeroG() call made in Trigger.
                 m_game.ReduceZeroG();
                 m_anim.SetBool("activated", false);
