@@ -3,22 +3,22 @@ using UnityEngine;
 public class RagdollNumber : MonoBehaviour
 {
     private TextMesh m_text;
-    private Renderer m_r;
+    private Renderer m_renderer;
 
     private void Awake()
     {
-        m_r = GetComponent<Renderer>();
+        m_renderer = GetComponent<Renderer>();
 
         // Starts on sorting order 6 of the "Ragdoll" layer until UpdateLayer moves it.
-        m_r.sortingOrder = 6;
-        m_r.sortingLayerName = "Ragdoll";
+        m_renderer.sortingOrder = 6;
+        m_renderer.sortingLayerName = "Ragdoll";
     }
 
     // update number sorting
     public void UpdateLayer( string name, int id )
     {
-        m_r.sortingOrder = id;
-        m_r.sortingLayerName = name;
+        m_renderer.sortingOrder = id;
+        m_renderer.sortingLayerName = name;
     }
 
     // update number text
