@@ -431,7 +431,7 @@ public class Ragdoll : MonoBehaviour
 		// 15% goes to the body with dontSpreadBodyDamage set, so the body cannot bounce it back
 		// out to limbs. Example: 100 gives 15 to the body and 85 to the head.
 		case(RagdollPart.TYPE_HEAD):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage (RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage (dealt, weaponType, impulse, weap);
@@ -505,7 +505,7 @@ public class Ragdoll : MonoBehaviour
 			
 			break;
 		case(RagdollPart.TYPE_LLEG0):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			// After the 15% body share, half goes to the upper leg and the other half passes to
@@ -521,7 +521,7 @@ public class Ragdoll : MonoBehaviour
 			part.TakeDamage(dealt, weaponType, impulse, weap);
 			break;
 		case(RagdollPart.TYPE_LLEG1):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt, weaponType, impulse, weap);
@@ -530,7 +530,7 @@ public class Ragdoll : MonoBehaviour
 			DealDamage(RagdollPart.TYPE_LLEG0, 0, weaponType, impulse, false, weap);
 			break;
 		case(RagdollPart.TYPE_RLEG0):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt/2, weaponType, impulse, weap);
@@ -544,14 +544,14 @@ public class Ragdoll : MonoBehaviour
 			part.TakeDamage(dealt, weaponType, impulse, weap);
 			break;
 		case(RagdollPart.TYPE_RLEG1):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt, weaponType, impulse, weap);
 			DealDamage(RagdollPart.TYPE_RLEG0, 0, weaponType, impulse, false, weap);
 			break;
 		case(RagdollPart.TYPE_LHAND0):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt/2, weaponType, impulse, weap);
@@ -565,14 +565,14 @@ public class Ragdoll : MonoBehaviour
 			part.TakeDamage(dealt, weaponType, impulse, weap);
 			break;
 		case(RagdollPart.TYPE_LHAND1):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt, weaponType, impulse, weap);
 			DealDamage(RagdollPart.TYPE_LHAND0, 0, weaponType, impulse, false, weap);
 			break;
 		case(RagdollPart.TYPE_RHAND0):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt/2, weaponType, impulse, weap);
@@ -585,7 +585,7 @@ public class Ragdoll : MonoBehaviour
 			part.TakeDamage(dealt, weaponType, impulse, weap);
 			break;
 		case(RagdollPart.TYPE_RHAND1):
-			bodyAmount = damage * 0.15f;
+			bodyAmount = damage * SOME_BODY_DAMAGE_MUL;
 			DealDamage(RagdollPart.TYPE_BODY0, bodyAmount, weaponType, impulse, true, weap);
 			dealt = damage - bodyAmount;
 			part.TakeDamage(dealt, weaponType, impulse, weap);
