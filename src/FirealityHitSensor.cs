@@ -14,7 +14,6 @@ public class FirealityHitSensor : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        int bodyLayerMask = 10;
 	}
 	
 	// Update is called once per frame
@@ -44,7 +43,7 @@ public class FirealityHitSensor : MonoBehaviour {
             // Assumes every object tagged "Player" carries a RagdollPart.
             RagdollPart part = coll.gameObject.GetComponent<RagdollPart>();
             int ragdollPartType = part.GetPartType();
-            if (ragdollPartType == 6 || ragdollPartType == 7 || ragdollPartType == 8)
+            if (ragdollPartType == RagdollPart.T_BODY_0 || ragdollPartType == RagdollPart.T_BODY_1 || ragdollPartType == RagdollPart.T_BODY_2)
             {
                 HookRagdoll(coll.gameObject);
                 m_hooked = true;
