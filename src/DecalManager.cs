@@ -139,7 +139,7 @@ public class DecalManager : MonoBehaviour
 
         if(!headDead)
             {
-                tmp = Instantiate(m_headDecal, headPos, headQ) as GameObject;
+                tmp = Instantiate(m_headDecal, headPos, headQ);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -147,7 +147,7 @@ public class DecalManager : MonoBehaviour
 
             if(!body0Dead)
             {
-                tmp = Instantiate(m_body0Decal, body0Pos, body0Q) as GameObject;
+                tmp = Instantiate(m_body0Decal, body0Pos, body0Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -155,7 +155,7 @@ public class DecalManager : MonoBehaviour
 
             if(!armL0Dead)
             {
-                tmp = Instantiate(m_armL0Decal, armL0Pos, armL0Q) as GameObject;
+                tmp = Instantiate(m_armL0Decal, armL0Pos, armL0Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -163,7 +163,7 @@ public class DecalManager : MonoBehaviour
 
             if(!armL1Dead)
             {
-                tmp = Instantiate(m_armL1Decal, armL1Pos, armL1Q) as GameObject;
+                tmp = Instantiate(m_armL1Decal, armL1Pos, armL1Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -171,7 +171,7 @@ public class DecalManager : MonoBehaviour
 
             if(!armR0Dead)
             {
-                tmp = Instantiate(m_armR0Decal, armR0Pos, armR0Q) as GameObject;
+                tmp = Instantiate(m_armR0Decal, armR0Pos, armR0Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -179,7 +179,7 @@ public class DecalManager : MonoBehaviour
 
             if(!armR1Dead)
             {
-                tmp = Instantiate(m_armR1Decal, armR1Pos, armR1Q) as GameObject;
+                tmp = Instantiate(m_armR1Decal, armR1Pos, armR1Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -187,7 +187,7 @@ public class DecalManager : MonoBehaviour
 
             if(!legL0Dead)
             {
-                tmp = Instantiate(m_legL0Decal, legL0Pos, legL0Q) as GameObject;
+                tmp = Instantiate(m_legL0Decal, legL0Pos, legL0Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -195,7 +195,7 @@ public class DecalManager : MonoBehaviour
 
             if(!legL1Dead)
             {
-                tmp = Instantiate(m_legL1Decal, legL1Pos, legL1Q) as GameObject;
+                tmp = Instantiate(m_legL1Decal, legL1Pos, legL1Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -203,7 +203,7 @@ public class DecalManager : MonoBehaviour
 
             if(!LegR0Dead)
             {
-                tmp = Instantiate(m_legR0Decal, legR0Pos, legR0Q) as GameObject;
+                tmp = Instantiate(m_legR0Decal, legR0Pos, legR0Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;
@@ -211,7 +211,7 @@ public class DecalManager : MonoBehaviour
 
             if(!LegR1Dead)
             {
-                tmp = Instantiate(m_legR1Decal, legR1Pos, legR1Q) as GameObject;
+                tmp = Instantiate(m_legR1Decal, legR1Pos, legR1Q);
                 SetAlpha(tmp, alpha);
 
                 tmp.transform.parent = m_shockHolder.transform;

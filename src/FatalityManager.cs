@@ -205,10 +205,10 @@ public class FatalityManager : MonoBehaviour {
                 ragdollPart.FreezPos();
                 pos = ragdollPos;
                
-                m_currFatality = Instantiate(m_fishality, pos, new Quaternion(0, 0, 0, 0)) as GameObject;
+                m_currFatality = Instantiate(m_fishality, pos, new Quaternion(0, 0, 0, 0));
                 m_currFatality.GetComponent<Fishality>().SetWaterPoolRed(weap.GetComponent<WaterPool>());
 
-                m_currFatalityWord = Instantiate(m_fishality_word, new Vector3(), new Quaternion(0, 0, 0, 0)) as GameObject;
+                m_currFatalityWord = Instantiate(m_fishality_word, new Vector3(), new Quaternion(0, 0, 0, 0));
                 // Word placement by weapon height: above 1.7 it goes 4.2 below the weapon (y 2.0
                 // gives -2.2), between -1.2 and 1.7 it goes 1.2 above (y 0 gives 1.2), otherwise
                 // it stays at the origin.
@@ -230,153 +230,153 @@ public class FatalityManager : MonoBehaviour {
                 // The fire scene rises from a fixed height of -4.3 under the ragdoll's x.
                 pos.y = -4.3f;
 
-                m_currFatality = Instantiate(m_fireality, pos, new Quaternion(0, 0, 0, 0)) as GameObject;
-                m_currFatalityWord = Instantiate(m_fireality_word, new Vector3(), new Quaternion(0, 0, 0, 0)) as GameObject;
+                m_currFatality = Instantiate(m_fireality, pos, new Quaternion(0, 0, 0, 0));
+                m_currFatalityWord = Instantiate(m_fireality_word, new Vector3(), new Quaternion(0, 0, 0, 0));
                 m_game.GetRagdoll().Stop();
                 Achievement40.Progress();
                 break;
             case (int)FatalityType.FATALITY_POISONALITY:
             case (int)FatalityType.FATALITY_GAS:
                 m_game.GetRagdoll().mainBody.FixX();
-                m_currFatality = Instantiate(m_poisonality) as GameObject;
+                m_currFatality = Instantiate(m_poisonality);
                 Achievement96.Progress();
                 break;
             case (int)FatalityType.FATALITY_BLADALITY:
-                m_currFatality = Instantiate(m_bladality) as GameObject;
+                m_currFatality = Instantiate(m_bladality);
                 Achievement24.Progress();
                 break;
             case (int)FatalityType.FATALITY_BOMBALITY:
-                m_currFatality = Instantiate(m_bombality) as GameObject;
+                m_currFatality = Instantiate(m_bombality);
                 Achievement52.Progress();
                 break;
             case (int)FatalityType.FATALITY_GRENADALITY:
-                m_currFatality = Instantiate(m_grenadality) as GameObject;
+                m_currFatality = Instantiate(m_grenadality);
                 Achievement120.Progress();
                 break;
             case (int)FatalityType.FATALITY_BULLETALITY:
 
-                m_currFatality = Instantiate(m_bulletality) as GameObject;
+                m_currFatality = Instantiate(m_bulletality);
                 ragdollPart.FreezPos();
-                m_currFatalityWord = Instantiate(m_bulletality_word, new Vector3(), new Quaternion(0, 0, 0, 0)) as GameObject;
+                m_currFatalityWord = Instantiate(m_bulletality_word, new Vector3(), new Quaternion(0, 0, 0, 0));
                 Achievement16.Complete();
                 break;
             case (int)FatalityType.FATALITY_SAWALITY:
-                m_currFatality = Instantiate(m_sawality) as GameObject;
+                m_currFatality = Instantiate(m_sawality);
                 ragdollPart.FreezPos();
                 Achievement28.Complete();
                 break;
             // Mine, spring and grip kills all reuse the spring scene, bound to the killing weapon,
             // with the same achievement.
             case (int)FatalityType.FATALITY_MINALITY:
-                m_currFatality = Instantiate(m_springality) as GameObject;
+                m_currFatality = Instantiate(m_springality);
                 m_currFatality.GetComponent<Springality>().SetSpring(weap);
                 m_currFatality.GetComponent<Springality>().Init();
                 Achievement8.Complete();
                 break;
             case (int)FatalityType.FATALITY_SPRINGALITY:
-                m_currFatality = Instantiate(m_springality) as GameObject;
+                m_currFatality = Instantiate(m_springality);
                 m_currFatality.GetComponent<Springality>().SetSpring(weap);
                 m_currFatality.GetComponent<Springality>().Init();
                 Achievement8.Complete();
                 break;
             case (int)FatalityType.FATALITY_GRIPPALITY:
-                m_currFatality = Instantiate(m_springality) as GameObject;
+                m_currFatality = Instantiate(m_springality);
                 m_currFatality.GetComponent<Springality>().SetSpring(weap);
                 m_currFatality.GetComponent<Springality>().Init();
                 Achievement8.Complete();
                 break;
             case (int)FatalityType.FATALITY_HOOKALITY:
-                m_currFatality = Instantiate(m_hookality) as GameObject;
+                m_currFatality = Instantiate(m_hookality);
                 Achievement64.Progress();
                 break;
             case (int)FatalityType.FATALITY_STAKALITY:
-                m_currFatality = Instantiate(m_stakality) as GameObject;
+                m_currFatality = Instantiate(m_stakality);
                 Achievement92.Progress();
                 break;
             case (int)FatalityType.FATALITY_MECH_LASER:
-                m_currFatality = Instantiate(m_laserality) as GameObject;
+                m_currFatality = Instantiate(m_laserality);
                 Achievement84.Progress();
                 break;
             case (int)FatalityType.FATALITY_MECH_SAW:
-                m_currFatality = Instantiate(m_laserality) as GameObject;
+                m_currFatality = Instantiate(m_laserality);
                 Achievement84.Progress();
                 break;
             case (int)FatalityType.FATALITY_MONSTRALITY:
-                m_currFatality = Instantiate(m_monstrality) as GameObject;
+                m_currFatality = Instantiate(m_monstrality);
                 Achievement108.Progress();
                 break;
             case (int)FatalityType.FATALITY_CROSSBOWALITY:
 
-                m_currFatality = Instantiate(m_crossbowality) as GameObject;
+                m_currFatality = Instantiate(m_crossbowality);
                 Achievement12.Complete();
                 break;
             case (int)FatalityType.FATALITY_ROCKETALITY:
-                m_currFatality = Instantiate(m_rocketality) as GameObject;
+                m_currFatality = Instantiate(m_rocketality);
                 Achievement44.Progress();
                 break;
             case (int)FatalityType.FATALITY_LIGHTNALITY:
             case (int)FatalityType.FATALITY_MECH_LIGHTING:
-                m_currFatality = Instantiate(m_lightingality) as GameObject;
+                m_currFatality = Instantiate(m_lightingality);
                 Achievement56.Progress();
                 break;
             case (int)FatalityType.FATALITY_SHOTGUNALITY:
-                m_currFatality = Instantiate(m_shotgunality) as GameObject;
+                m_currFatality = Instantiate(m_shotgunality);
                 Achievement76.Progress();
                 break;
             case (int)FatalityType.FATALITY_PORTALITY:
-                m_currFatality = Instantiate(m_portality) as GameObject;
+                m_currFatality = Instantiate(m_portality);
                 Achievement32.Complete();
                 break;
             case (int)FatalityType.FATALITY_PLASMALITY:
-                m_currFatality = Instantiate(m_plasmality) as GameObject;
+                m_currFatality = Instantiate(m_plasmality);
                 m_currFatality.GetComponent<Plasmality>().SetWeapon(weap);
                 Achievement20.Complete();
                 break;
             case (int)FatalityType.FATALITY_MINIGUN:
                 Achievement88.Progress();
-                m_currFatality = Instantiate(m_fatality) as GameObject;
+                m_currFatality = Instantiate(m_fatality);
                 break;
             case (int)FatalityType.FATALITY_SPIKALITY:
-                m_currFatality = Instantiate(m_spikality) as GameObject;
+                m_currFatality = Instantiate(m_spikality);
                 Achievement100.Progress();
                 break;
             case (int)FatalityType.FATALITY_MINE:
-                m_currFatality = Instantiate(m_minality) as GameObject;
+                m_currFatality = Instantiate(m_minality);
                 Achievement4.Complete();
                 break;
             case (int)FatalityType.FATALITY_SHURIKENALITY:
-                m_currFatality = Instantiate(m_shurikenality) as GameObject;
+                m_currFatality = Instantiate(m_shurikenality);
                 Achievement68.Progress();
                 break;
             case (int)FatalityType.FATALITY_BLACKHOLEALITY:
 
-                m_currFatality = Instantiate(m_blackholeality) as GameObject;
+                m_currFatality = Instantiate(m_blackholeality);
 
                 Achievement48.Progress();
                 break;
             case (int)FatalityType.FATALITY_MECH_SHOCK_PULSE:
             case (int)FatalityType.FATALITY_MECH_SHOCK:
                 Achievement116.Progress();
-                m_currFatality = Instantiate(m_frosenality) as GameObject;
+                m_currFatality = Instantiate(m_frosenality);
                 break;
             case (int)FatalityType.FATALITY_GRAVITANILITY:
                 
-                m_currFatality = Instantiate(m_gravitality) as GameObject;
+                m_currFatality = Instantiate(m_gravitality);
 
                 m_currFatality.GetComponent<Gravitality>().SetWeapon(weap);
                 Achievement60.Progress();
                 break;
             case (int)FatalityType.FATALITY_DISKALITY:
-                m_currFatality = Instantiate(m_diskality) as GameObject;
+                m_currFatality = Instantiate(m_diskality);
                 Achievement80.Progress();
                 break;
             case (int)FatalityType.FATALITY_MECH_CONSTRUCT_WALL:
-                m_currFatality = Instantiate(m_wallality) as GameObject;
+                m_currFatality = Instantiate(m_wallality);
                 m_currFatality.GetComponent<Wallality>().Create(weap);
                 Achievement130.Progress();
                 break;
             case (int)FatalityType.FATALITY_WALL:
-                m_currFatality = Instantiate(m_wallality) as GameObject;
+                m_currFatality = Instantiate(m_wallality);
                 m_currFatality.GetComponent<Wallality>().Create(weap);
                 break;
         }

@@ -141,7 +141,7 @@ public class Frozenality : MonoBehaviour {
     {
         yield return new WaitForSeconds(1.0f);
 
-        GameObject text =  Instantiate(m_text) as GameObject;
+        GameObject text =  Instantiate(m_text);
         text.transform.position = new Vector3(0.0f, 2.4f, 0.0f);
 
         // Reads the AudioSource from the prefab, not from the text instance.

@@ -160,7 +160,7 @@ public class HelmetManager : MonoBehaviour
 
         GameObject _helmet = _game.GetRagdoll().GetPartByType(RagdolPartEnum.Head).transform.Find("helmet").Find("staticHelmet").gameObject;
 
-        GameObject brokenHelmet = (GameObject)Instantiate(m_brokenHelmets[m_currentHelmet]);
+        GameObject brokenHelmet = Instantiate(m_brokenHelmets[m_currentHelmet]);
         m_helmetSpriteRenderer = brokenHelmet.GetComponent<SpriteRenderer>();
         Rigidbody2D _rb = brokenHelmet.GetComponent<Rigidbody2D>();
         // Position is read before the static helmet is destroyed.
@@ -224,7 +224,7 @@ public class HelmetManager : MonoBehaviour
         m_openHelmetsIndex.Add(_id);
         PlayerPrefs.SetString("helmets", SaveString.FromList(m_openHelmetsIndex));
 
-        m_openHelmetAnim = (Instantiate(m_openHatPref) as GameObject).GetComponent<Animator>();
+        m_openHelmetAnim = Instantiate(m_openHatPref).GetComponent<Animator>();
         m_openHelmetAnim.GetComponentInChildren<SpriteRenderer>().sprite = m_helmets[_id];
         StartCoroutine(HideOpenHelmet());
     }
